@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SelectPlanesUnit : MonoBehaviour {
+
+	public Image imageBg;
+    public Image buttonCheck;
+    public Text textModel;
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NoticeItem : MonoBehaviour
+{
+    public Image newMark;
+    public Text noticeMsg;
+}
