@@ -398,6 +398,7 @@ public class Global : MonoBehaviour
     //Message
     public int MessageGroup = 0;
     public int MessageIndex = 0;
+    public int MSG_TYPE_INFO = 1, MSG_TYPE_ERROR = 2, MSG_TYPE_YESNO = 3;
     public int[] MessageTag;
     public string[] MessageContent;
     public string MessageAdd;

@@ -819,6 +819,6 @@ public class AIPlayer : MonoBehaviour
 		}
 		else
 			g.EmployeeRate[user] = 0;
-		g.SalaryRate [user] = (float)g.User [user].salary_basis;
+		g.SalaryRate [user] = g.User [user].salary_basis;
 	}
 }

@@ -1,0 +1,33 @@
+// Stand-in for Unity's legacy Input: no touch screen or mouse here, so no touches and no clicks;
+// keys pressed through Engine.PressKey are down for the next frame only.
+namespace UnityEngine
+{
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        static readonly Touch[] none = new Touch[0];
+        public static int touchCount => 0;
+        public static Touch[] touches => none;
+        public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
+        public static Vector3 mousePosition => Vector3.zero;
+        // A device lying flat and still.
+        public static Vector3 acceleration => new Vector3(0, 0, -1);
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetButtonDown(string buttonName) => false;
+        public static bool GetButtonUp(string buttonName) => false;
+        public static bool GetKeyDown(KeyCode key) => Engine.keysThisFrame.Contains(key);
+        public static bool GetKey(KeyCode key) => Engine.keysThisFrame.Contains(key);
+    }
+}
