@@ -85,6 +85,7 @@ public class SelectMainHub : NetworkObject {
 		// 정렬
 		getOrder();
 		planet_mgr.UpdateNotExistCitySymbol();
+		planet_mgr.selectMainHubVC = this;		// 지구에서 도시를 터치하면 touchCity 로
 	}
 	
 	void OnDisable() {

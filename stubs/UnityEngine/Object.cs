@@ -141,7 +141,7 @@ namespace UnityEngine
             {
                 if (f.GetValue(o) != null) continue;
                 var t = f.FieldType;
-                object v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
+                object v = t == typeof(string) ? "" : t.IsArray ? (t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0) : null)
                     : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || typeof(Events.UnityEventBase).IsAssignableFrom(t) && !t.IsAbstract ? Activator.CreateInstance(t, true)
                     : SerializableClass(t) ? New(t) : null;
                 if (v == null) continue;
