@@ -1090,6 +1090,7 @@ public class Global : MonoBehaviour
         CheckSlotRequestSub = new bool[3];
 
         SavePeriod =  PlayerPrefs.GetInt("SAVE_PERIOD", 4);
+        Language = PlayerPrefs.GetInt("CHECK_LANGUAGE", 0);
 
         if (PlayerPrefs.GetInt("SLOT_SUB_COUNTER", 1)== 1)
             CheckSlotRequestSub[(int)SaveDataManager.SLOT_SUB.COUNTER] = true;
