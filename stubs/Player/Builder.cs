@@ -41,7 +41,7 @@ namespace Player
         }
 
         // ---- the table's language ----
-        sealed class FieldSpec { public int? size; public bool inactive, template, empty; public string comps; public string[] links; public List<(string path, string comps)> kids = new List<(string, string)>(); }
+        sealed class FieldSpec { public int? size; public bool inactive, template, empty; public string comps; public string[] links; public float[] range; public List<(string path, string comps)> kids = new List<(string, string)>(); }
         sealed class Spec { public List<(string path, string comps)> objects = new List<(string, string)>(); public Dictionary<string, FieldSpec> fields = new Dictionary<string, FieldSpec>(); }
 
         static IEnumerable<string> Expand(string s)
@@ -76,11 +76,12 @@ namespace Player
                 string left = eq < 0 ? raw : raw.Substring(0, eq), right = eq < 0 ? null : raw.Substring(eq + 1);
                 foreach (var tok in Expand(left).Select(x => x.Replace('+', ' ')))
                 {
-                    var m = Regex.Match(tok, @"^([A-Za-z_]\w*)\.(\w+)(\*\d+)?(!)?(@)?(-)?(?:/(.*))?(?:>(.*))?$");
+                    var m = Regex.Match(tok, @"^([A-Za-z_]\w*)\.(\w+)(\*\d+)?(?:~(?<lo>\d+)\.\.(?<hi>\d+))?(!)?(@)?(-)?(?:/(.*))?(?:>(.*))?$");
                     if (!m.Success) { spec.objects.Add((tok, right ?? "")); continue; }
                     var key = m.Groups[1].Value + "." + m.Groups[2].Value;
                     if (!spec.fields.TryGetValue(key, out var fs)) spec.fields[key] = fs = new FieldSpec();
                     if (m.Groups[3].Success) fs.size = int.Parse(m.Groups[3].Value.Substring(1));
+                    if (m.Groups["lo"].Success) fs.range = new[] { float.Parse(m.Groups["lo"].Value), float.Parse(m.Groups["hi"].Value) };
                     fs.inactive |= m.Groups[4].Success; fs.template |= m.Groups[5].Success; fs.empty |= m.Groups[6].Success;
                     if (m.Groups[8].Success) fs.links = m.Groups[8].Value.Split(',');
                     if (m.Groups[7].Success) fs.kids.Add((m.Groups[7].Value, right ?? ""));
@@ -100,6 +101,7 @@ namespace Player
             public Spec spec;
             public readonly Dictionary<string, GameObject> at = new Dictionary<string, GameObject>();
             public readonly List<Component> declared = new List<Component>();
+            public readonly List<GameObject> kids = new List<GameObject>();
             public readonly Queue<(Component c, int depth)> todo = new Queue<(Component, int)>();
         }
 
@@ -276,6 +278,8 @@ namespace Player
             if (IsAsset(t)) return Asset(t, name);
             bool bare = fs == null || fs.comps == null && fs.kids.Count == 0;
             if (bare && t.Assembly == game && ctx.declared.FirstOrDefault(c => c && t.IsInstanceOfType(c)) is Component found) return found;
+            if (bare && ctx.kids.FirstOrDefault(k => k && Norm(k.name) == Norm(name) && Under(k.transform, owner.transform)) is GameObject kid)
+                return t == typeof(GameObject) || typeof(Transform).IsAssignableFrom(t) ? As(kid, t) : Add(kid, t);
             if (bare)
                 foreach (var kv in ctx.at)
                     if (kv.Key.Length > 0 && Norm(kv.Value.name) == Norm(name) && !Under(owner.transform, kv.Value.transform))
@@ -284,11 +288,12 @@ namespace Player
             bool template = fs != null && fs.template || name.IndexOf("pref", StringComparison.OrdinalIgnoreCase) >= 0;
             var g = NewObj(name, template ? null : owner.transform, template || templates.Contains(owner.gameObject));
             Component made = t == typeof(GameObject) ? null : Add(g, t);
+            if (made is Slider sl && fs?.range != null) { sl.maxValue = fs.range[1]; sl.minValue = fs.range[0]; }
             if (made is MonoBehaviour && t.Assembly == game) ctx.todo.Enqueue((made, depth + 1));
             if (fs != null)
             {
                 AddComps(ctx, g, fs.comps, index, false, depth + 1);
-                foreach (var (path, comps) in fs.kids) AddComps(ctx, Ensure(ctx, path, g), comps, index, false, depth + 1);
+                foreach (var (path, comps) in fs.kids) { var k = Ensure(ctx, path, g); ctx.kids.Add(k); AddComps(ctx, k, comps, index, false, depth + 1); }
                 if (fs.inactive) g.SetActive(false);
             }
             return As(g, t);

@@ -52,8 +52,14 @@ namespace Player
                 case "javaSetClipboard": Clipboard = s0; break;
                 case "javaGetClipboard": Send("GameManager", "unitySetClipboard", Clipboard ?? ""); break;
                 case "javaOpenURL": case "javaLinkPlayStore": OpenedUrls.Add(s0); Debug.Log("device: opened " + s0); break;
-                case "javaPostEmail": Mails.Add((s0, a.Length > 1 && a[1] is int slot ? slot : -1)); break;
-                case "javaPostNotification": Notifications.Add((s0, a.Length > 1 && a[1] is int sec ? sec : 0)); break;
+                case "javaPostEmail":
+                    Mails.Add((s0, a.Length > 1 && a[1] is int slot ? slot : -1));
+                    Debug.Log("device: mail composed with save slot " + Mails[^1].slot + " of " + s0);
+                    break;
+                case "javaPostNotification":
+                    Notifications.Add((s0, a.Length > 1 && a[1] is int sec ? sec : 0));
+                    Debug.Log("device: notification in " + Notifications[^1].seconds + " s: " + s0);
+                    break;
                 case "javaCancelNotification": Notifications.Clear(); break;
                 case "setLog": break;
                 default: Debug.LogWarning("device: no such Java member " + cls + "." + member); break;

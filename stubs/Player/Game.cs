@@ -55,10 +55,13 @@ namespace Player
             var sb = new StringBuilder();
             try
             {
+                if (cmd == "tap" || cmd == "press" || cmd == "set") Engine.StartPending();  // a screen is set up before it can be touched
                 switch (cmd)
                 {
                     case "tap": sb.AppendLine(Tap(rest)); Settle(sb, SettleFrames); break;
                     case "set": sb.AppendLine(Set(rest)); Settle(sb, SettleFrames); break;
+                    case "press": sb.AppendLine(Press(rest)); Settle(sb, SettleFrames); break;
+                    case "hold": sb.AppendLine(Hold(rest)); Settle(sb, SettleFrames); break;
                     case "key":
                         Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
                         sb.AppendLine("pressed " + rest); Settle(sb, SettleFrames); break;
@@ -68,7 +71,7 @@ namespace Player
                     case "show": sb.Append(Show()); break;
                     case "gl": sb.AppendLine(rest + " = " + Format(Eval(SceneLoader.gl, rest), 0)); break;
                     case "quit": Quit = true; sb.AppendLine("bye"); break;
-                    default: sb.AppendLine("unknown command: " + cmd + " (tap, set, key, frame, show, gl, quit)"); break;
+                    default: sb.AppendLine("unknown command: " + cmd + " (tap, press, hold, set, key, frame, show, gl, quit)"); break;
                 }
             }
             catch (Exception e) { sb.AppendLine("cannot: " + (e is TargetInvocationException t && t.InnerException != null ? t.InnerException.Message : e.Message)); Changes(sb); }
@@ -181,6 +184,32 @@ namespace Player
             throw new ArgumentException(c.GetType().Name + " has no public method or button " + name);
         }
 
+        // A button on screen by its object's name or path (a list row, a cell's button).
+        static string Press(string name)
+        {
+            var b = Find(name, typeof(Button)) as Button ?? throw new ArgumentException("no active button " + name);
+            if (!b.interactable || !b.enabled) return name + " is disabled";
+            Select(b.gameObject);
+            Call(() => b.onClick.Invoke());
+            return "pressed " + name;
+        }
+
+        // A finger held on a button (by name or path) as Input sees it: Fire1 down with the button
+        // selected, up after the seconds given (default 0.1); for buttons a screen reads in Update.
+        static string Hold(string rest)
+        {
+            var m = Regex.Match(rest, @"^(.*?)(?:\s+([\d.]+))?$");
+            string name = m.Groups[1].Value;
+            float secs = m.Groups[2].Success ? float.Parse(m.Groups[2].Value, Inv) : 0.1f;
+            var b = Find(name, typeof(Button)) as Button ?? throw new ArgumentException("no active button " + name);
+            if (!b.interactable || !b.enabled) return name + " is disabled";
+            Select(b.gameObject);
+            Engine.PressButton("Fire1", true);
+            Engine.Frames(Math.Max(1, (int)Math.Round(secs * SettleFrames)));
+            Engine.PressButton("Fire1", false);
+            return "held " + name + " for " + secs.ToString(Inv) + "s";
+        }
+
         static void Select(GameObject g) { if (g != null && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(g); }
 
         static void Call(Action a)
@@ -203,11 +232,15 @@ namespace Player
             var m = Regex.Match(rest, @"^(\S+)\s*(.*)$");
             var (c, name) = Target(m.Groups[1].Value);
             string value = m.Groups[2].Value;
+            string shown = name;
+            var im = Regex.Match(name, @"^(\w+)\[(\d+)\]$");  // one element of an array of UI parts: field[i]
+            if (im.Success) name = im.Groups[1].Value;
             var t = c.GetType();
             var f = t.GetField(name, Inst);
             var p = f == null ? t.GetProperty(name, Inst) : null;
             var mt = f?.FieldType ?? p?.PropertyType ?? throw new ArgumentException(t.Name + " has no member " + name);
             var cur = f != null ? f.GetValue(c) : p.GetValue(c);
+            if (im.Success) cur = ((IList)cur)[int.Parse(im.Groups[2].Value, Inv)];
             switch (cur)
             {
                 case InputField x:
@@ -226,7 +259,7 @@ namespace Player
                     if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
                     break;
             }
-            return "set " + t.Name + "." + name + " = " + value;
+            return "set " + t.Name + "." + shown + " = " + value;
         }
 
         static object Convert(string s, Type t)

@@ -46,6 +46,9 @@ namespace UnityEngine
         }
 
         public static void PressKey(KeyCode key) => keys.Add(key);
+        // A virtual button ("Fire1": the finger) going down or up in the next frame.
+        public static void PressButton(string name, bool down) => (down ? buttonsDown : buttonsUp).Add(name);
+        internal static readonly HashSet<string> buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>(), downThisFrame = new HashSet<string>(), upThisFrame = new HashSet<string>();
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
@@ -53,9 +56,9 @@ namespace UnityEngine
         {
             Time.Advance();
             keysThisFrame.Clear(); keysThisFrame.UnionWith(keys); keys.Clear();
+            downThisFrame.Clear(); downThisFrame.UnionWith(buttonsDown); buttonsDown.Clear(); upThisFrame.Clear(); upThisFrame.UnionWith(buttonsUp); buttonsUp.Clear();
             if (loads.Count > 0) DoLoads();
-            foreach (var mb in behaviours.ToArray())
-                if (mb.onEnabled && !mb.started && mb) { mb.started = true; Run(mb, "Start"); }
+            StartPending();
             Each("Update");
             foreach (var c in coroutines.ToArray()) c.Step();
             coroutines.RemoveAll(c => c.done);
@@ -72,6 +75,12 @@ namespace UnityEngine
             foreach (var d in doomed.ToArray())
                 if (d.at <= Time.time) { doomed.Remove(d); if (d.obj) DestroyNow(d.obj); }
         }
+        // Start for every enabled behaviour not started yet (at a frame's head, before input).
+        public static void StartPending()
+        {
+            foreach (var mb in behaviours.ToArray())
+                if (mb.onEnabled && !mb.started && mb) { mb.started = true; Run(mb, "Start"); }
+        }
         internal static readonly HashSet<KeyCode> keysThisFrame = new HashSet<KeyCode>();
 
         public static void Reset()
@@ -79,6 +88,7 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (g && g.tr.parentT == null) DestroyNow(g);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); loads.Clear();
             keys.Clear(); keysThisFrame.Clear(); pendingSync.Clear(); defer = 0;
+            buttonsDown.Clear(); buttonsUp.Clear(); downThisFrame.Clear(); upThisFrame.Clear();
             Errors.Clear(); QuitRequested = false; BuildingPrefab = false;
             Time.ResetClock(); Application.ResetState(); PlayerPrefs.cache = null; Resources.ResetCache();
             EventSystems.EventSystem.current = null; AndroidJavaObject.Calls.Clear();

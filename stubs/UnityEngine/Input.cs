@@ -1,5 +1,6 @@
 // Stand-in for Unity's legacy Input: no touch screen or mouse here, so no touches and no clicks;
-// keys pressed through Engine.PressKey are down for the next frame only.
+// keys pressed through Engine.PressKey are down for the next frame only; a virtual button
+// ("Fire1") goes down and up through Engine.PressButton.
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -25,8 +26,8 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
+        public static bool GetButtonDown(string buttonName) => Engine.downThisFrame.Contains(buttonName);
+        public static bool GetButtonUp(string buttonName) => Engine.upThisFrame.Contains(buttonName);
         public static bool GetKeyDown(KeyCode key) => Engine.keysThisFrame.Contains(key);
         public static bool GetKey(KeyCode key) => Engine.keysThisFrame.Contains(key);
     }

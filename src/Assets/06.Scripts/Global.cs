@@ -1091,6 +1091,13 @@ public class Global : MonoBehaviour
 
         SavePeriod =  PlayerPrefs.GetInt("SAVE_PERIOD", 4);
         Language = PlayerPrefs.GetInt("CHECK_LANGUAGE", 0);
+        SoundOn = PlayerPrefs.GetInt("SOUND_ON", 1);
+        SoundVolume = PlayerPrefs.GetFloat("SOUND_VOLUME", 0.5f);
+        MusicOn = PlayerPrefs.GetInt("MUSIC_ON", 1);
+        MusicVolume = PlayerPrefs.GetFloat("MUSIC_VOLUME", 0.5f);
+        DistanceUnits = PlayerPrefs.GetInt("DISTANCE_UNITS", 0);
+        IncrementRoutes = PlayerPrefs.GetInt("INCREMENT_ROUTES", 0);
+        ShowOtherRoute = PlayerPrefs.GetInt("SHOW_OTHER_ROUTE", 0) == 1;
 
         if (PlayerPrefs.GetInt("SLOT_SUB_COUNTER", 1)== 1)
             CheckSlotRequestSub[(int)SaveDataManager.SLOT_SUB.COUNTER] = true;
@@ -1154,7 +1161,7 @@ public class Global : MonoBehaviour
         IsAirportView = false;
         IsAirportSubView = false;
 
-        ShowCargoRoute = 0;
+        ShowCargoRoute = PlayerPrefs.GetInt("SHOW_CARGO_ROUTE", 0);
 
 
         IsEndTurn = false;

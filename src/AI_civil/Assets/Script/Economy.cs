@@ -8,7 +8,7 @@ public class Economy : MonoBehaviour
     const float BaseFuelGrowth = 0.001f;    // 평상시 기름값 월 상승률
     const float BaseFuelPrice = 120f;       // 1960년 기름값 ($K / Mℓ)
 
-    // 경제 위기 : 시작 -> 하락기(CrisisFallingPeriod) -> 바닥(CrisisBottomPeriod) -> 회복 (뉴스 8 위기, 9 회복)
+    // 경제 위기 : 시작 -> 하락기(CrisisFallingPeriod) -> 바닥(CrisisBottomPeriod) -> 회복 (뉴스 11 침체, 10 호황)
     public static void UpdateEconomyGrowth()
     {
         Global gl = SceneLoader.gl;
@@ -23,7 +23,7 @@ public class Economy : MonoBehaviour
                 gl.CrisisStartTurn = gl.TurnNum;
                 gl.CrisisFallingPeriod = UnityEngine.Random.Range(4, 11);
                 gl.CrisisBottomPeriod = UnityEngine.Random.Range(6, 19);
-                Info.AddNewNews(8, 0, 0, 0, gl.TurnNum + 1);
+                Info.AddNewNews(11, 0, 0, 0, gl.TurnNum + 1);
             }
         }
         else
@@ -36,14 +36,14 @@ public class Economy : MonoBehaviour
             else
             {
                 gl.EconomyCrisis = 0;
-                Info.AddNewNews(9, 0, 0, 0, gl.TurnNum + 1);
+                Info.AddNewNews(10, 0, 0, 0, gl.TurnNum + 1);
             }
         }
 
         gl.EconomyGrowth = Mathf.Clamp(gl.EconomyGrowth, -0.1f, 0.1f);
     }
 
-    // 기름값 : 완만한 상승 + 변동, 석유 위기 시 급등 후 진정 (뉴스 10 위기, 11 진정)
+    // 기름값 : 완만한 상승 + 변동, 석유 위기 시 급등 후 진정 (뉴스 8 급등, 9 하락)
     public static void UpdateFuelPrice()
     {
         Global gl = SceneLoader.gl;
@@ -60,7 +60,7 @@ public class Economy : MonoBehaviour
                 gl.FuelCrisis = 1;
                 gl.FuelCrisisStartTurn = gl.TurnNum;
                 gl.FuelCrisisRisingPeriod = UnityEngine.Random.Range(3, 9);
-                Info.AddNewNews(10, 0, 0, 0, gl.TurnNum + 1);
+                Info.AddNewNews(8, 0, 0, 0, gl.TurnNum + 1);
             }
         }
         else
@@ -74,7 +74,7 @@ public class Economy : MonoBehaviour
             {
                 gl.FuelCrisis = 0;
                 gl.FuelPriceGrowth = BaseFuelGrowth;
-                Info.AddNewNews(11, 0, 0, 0, gl.TurnNum + 1);
+                Info.AddNewNews(9, 0, 0, 0, gl.TurnNum + 1);
             }
         }
 
@@ -82,7 +82,7 @@ public class Economy : MonoBehaviour
         gl.FuelPrice = Mathf.Clamp(gl.FuelPrice, BaseFuelPrice * 0.5f, BaseFuelPrice * 20f);
     }
 
-    // 재해 : 진행 중인 재해는 매달 회복, 가끔 새 재해 (도시와 가장 가까운 도시 두 곳, 뉴스 18~20)
+    // 재해 : 진행 중인 재해는 매달 회복, 가끔 새 재해 (도시와 가장 가까운 도시 두 곳, 뉴스 15 : arg[0], arg[1] 도시)
     // DisasterCityDownRate : 그 도시 수요 감소율
     public static void SelectDisasterCity()
     {
@@ -127,6 +127,6 @@ public class Economy : MonoBehaviour
         gl.DisasterCity[1] = near;
         gl.DisasterCityDownRate[1] = rate * 0.5f;
 
-        Info.AddNewNews(18 + UnityEngine.Random.Range(0, 3), city, near, 0, gl.TurnNum + 1);
+        Info.AddNewNews(15, city, near, 0, gl.TurnNum + 1);
     }
 }

@@ -297,6 +297,10 @@ public class Function : MonoBehaviour
 
         g.RouteNum[user]++;
         if (r.idx < Global.MaxRouteIdx) g.RouteArrayIndex[user, r.idx] = j;
+
+        // 플레이어가 운항하는 도시 쌍에 AI 가 들어오면 뉴스 (16 여객, 17 화물 : arg[0], arg[1] 도시, arg[2] 회사)
+        if (user >= g.PlayerNum && CheckRouteInTwoCity(0, c0, c1, classify) != 0)
+            Info.AddNewNews(classify == (int)PlaneClassification.Cargo ? 17 : 16, c0, c1, user, g.TurnNum + 1);
         return j;
     }
 }

@@ -10,8 +10,8 @@ public enum PlaneClassification
 }
 
 // 비행기 관리 : 노선 배치 검사, 사고, 만족도/가치/수명, 인도, 신기종 뉴스
-// 플레이어(0) 알람 : 0 수명 1년 남음, 1 만족도 50% 미만(개조 권장), 2 수명 끝, 3 리스 만료 반납 (arg[0] 대수, arg[1] 기종)
-//                    13 노선 배치 해제 (arg[0] 도시0*1000+도시1, arg[1] 기종), 14 사고 (+ arg[2] 배상금), 17 인도 (arg[0] 기종, arg[1] 대수)
+// 플레이어(0) 알람 : 0 수명 1년 남음, 1 수명 6개월 남음, 2 수명 끝, 3 리스 만료 반납, 4 항속거리 부족으로 노선 해제 (arg[0] 대수, arg[1] 기종)
+//                    13 비상착륙, 14 사고 (arg[0] 도시0*1000+도시1, arg[1] 기종, arg[2] 배상금), 17 인도 (arg[0] 기종, arg[1] 대수)
 public class Plane : MonoBehaviour
 {
     // 이번 턴에 생긴 플레이어 비행기 알람 (알람 번호, 기종) : MakePlaneAlarm 에서 기종별로 묶어 알림
@@ -56,7 +56,8 @@ public class Plane : MonoBehaviour
     }
 
     // 사고 (드묾) : 운항 중인 비행기, 만족도가 낮거나 낡을수록 잘 남. 정비창고가 있으면 줄어듦
-    // 비행기 손실 (보험으로 가치의 80% 보상), 승객/화물 배상금, 브랜드 가치 하락, 뉴스 16(여객) / 17(화물)
+    // 사고 : 비행기 손실 (보험으로 가치의 80% 보상), 승객/화물 배상금, 브랜드 가치 하락 (알람 14)
+    // 비상착륙 (사고의 3배 빈도) : 피해 없이 브랜드 가치만 조금 하락 (알람 13)
     public static void MakePlaneAccident()
     {
         Global gl = SceneLoader.gl;
@@ -76,10 +77,22 @@ public class Plane : MonoBehaviour
 
                 float risk = (1f + 2f * (1f - Mathf.Clamp01(p.satisfaction / 1000f))) * (p.lifetime_left < 60 ? 1.5f : 1f);
                 if (gl.UserAirport[u, r.city[0]].mnt_depot > 0 || gl.UserAirport[u, r.city[1]].mnt_depot > 0) risk *= 0.7f;
-                if (UnityEngine.Random.Range(0f, 60000f) >= risk) continue;
+                float roll = UnityEngine.Random.Range(0f, 60000f);
+                if (roll >= risk * 4) continue;
 
                 int city0 = r.city[0];
                 int city1 = r.stop_over == 1 && j + 1 < gl.RouteNum[u] ? gl.Route[u][j + 1].city[1] : r.city[1];
+                bool crash = roll < risk;
+                for (int c = 0; c < 2; c++)
+                {
+                    int cont = gl.CountryContinent[gl.City[r.city[c]].country];
+                    gl.NameValue[u, cont] = Mathf.Max(0f, gl.NameValue[u, cont] - (crash ? 10f : 2f));
+                }
+                if (!crash)
+                {
+                    if (u == 0) Info.AddNewAlarm(13, city0 * 1000 + city1, p.model, 0, gl.TurnNum + 1);
+                    continue;
+                }
 
                 int compensation;
                 if (r.classify == (int)PlaneClassification.Passenger)
@@ -89,13 +102,6 @@ public class Plane : MonoBehaviour
                 int insurance = (int)(p.value * 0.8f);
 
                 gl.CompanyCash[u] += insurance - compensation;
-                for (int c = 0; c < 2; c++)
-                {
-                    int cont = gl.CountryContinent[gl.City[r.city[c]].country];
-                    gl.NameValue[u, cont] = Mathf.Max(0f, gl.NameValue[u, cont] - 10f);
-                }
-
-                Info.AddNewNews(r.classify == (int)PlaneClassification.Passenger ? 16 : 17, city0, city1, u, gl.TurnNum + 1);
                 if (u == 0)
                     Info.AddNewAlarm(14, city0 * 1000 + city1, p.model, compensation, gl.TurnNum + 1);
 
@@ -178,11 +184,7 @@ public class Plane : MonoBehaviour
 
                     r.plane_idx[k] = 0;
                     pl.route_idx = -1;
-                    if (u == 0)
-                    {
-                        int last = r.stop_over == 1 && j + 1 < gl.RouteNum[u] ? gl.Route[u][j + 1].city[1] : r.city[1];
-                        Info.AddNewAlarm(13, r.city[0] * 1000 + last, pl.model, 0, gl.TurnNum + 1);
-                    }
+                    if (u == 0 && pl.flight_range < dist) pending_alarm.Add(new int[] { 4, pl.model });
                 }
                 Function.RemovePlaneFromRoute(u, j, 0);
             }
@@ -272,10 +274,7 @@ public class Plane : MonoBehaviour
                 Global.plane p = gl.Plane[u][i];
                 if (p.order_status != 0) continue;
 
-                int before = p.satisfaction;
                 p.satisfaction = Mathf.Max(0, (int)(p.satisfaction * 0.997f));
-                if (u == 0 && before >= 500 && p.satisfaction < 500 && gl.PlaneInfo[p.model].classnum > 0)
-                    pending_alarm.Add(new int[] { 1, p.model });
 
                 if (p.value > 0)
                 {
@@ -302,6 +301,7 @@ public class Plane : MonoBehaviour
 
                 p.lifetime_left--;
                 if (u == 0 && p.lifetime_left == 12) pending_alarm.Add(new int[] { 0, p.model });
+                if (u == 0 && p.lifetime_left == 6) pending_alarm.Add(new int[] { 1, p.model });
                 if (u == 0 && p.lifetime_left == 0 && p.value > 0) pending_alarm.Add(new int[] { 2, p.model }); // 리스기는 반납 알람(3)
             }
         }

@@ -730,7 +730,7 @@ public class SelectPlanes : NetworkObject
         if (gl.IsNewRoute)
         {
             gl.PlaySound_BackButton();
-            GameObject new_plane = (GameObject)Resources.Load("SubView/MakeRouteVC", typeof(GameObject));
+            GameObject new_plane = (GameObject)Resources.Load("SubView/MakeRoute/MakeRouteVC", typeof(GameObject));
             Instantiate(new_plane);
 
             Resources.UnloadUnusedAssets();
