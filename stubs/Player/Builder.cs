@@ -115,7 +115,7 @@ namespace Player
         {
             string name = path.Substring(path.LastIndexOf('/') + 1), key = path.Replace('\\', '/');
             if (typeof(TextAsset) == type) return null;
-            if (key.StartsWith("Music/") || type == typeof(AudioClip)) return new AudioClip { name = name };
+            if (key.StartsWith("Music/") || type == typeof(AudioClip)) return new AudioClip { name = name, length = 120f };
             if (key.StartsWith("Sprite/") || type == typeof(Sprite)) return Asset(typeof(Sprite), name);
             if (type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Material) || type == typeof(Mesh)) return Asset(type, name);
             if (typeof(Component).IsAssignableFrom(type)) return (Provide(path, typeof(GameObject)) as GameObject)?.GetComponent(type);

@@ -48,7 +48,7 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) => keys.Add(key);
         // A virtual button ("Fire1": the finger) going down or up in the next frame.
         public static void PressButton(string name, bool down) => (down ? buttonsDown : buttonsUp).Add(name);
-        internal static readonly HashSet<string> buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>(), downThisFrame = new HashSet<string>(), upThisFrame = new HashSet<string>();
+        internal static readonly HashSet<string> buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>(), downThisFrame = new HashSet<string>(), upThisFrame = new HashSet<string>(), held = new HashSet<string>();
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
@@ -57,6 +57,7 @@ namespace UnityEngine
             Time.Advance();
             keysThisFrame.Clear(); keysThisFrame.UnionWith(keys); keys.Clear();
             downThisFrame.Clear(); downThisFrame.UnionWith(buttonsDown); buttonsDown.Clear(); upThisFrame.Clear(); upThisFrame.UnionWith(buttonsUp); buttonsUp.Clear();
+            held.UnionWith(downThisFrame); held.ExceptWith(upThisFrame);
             if (loads.Count > 0) DoLoads();
             StartPending();
             Each("Update");
@@ -88,7 +89,7 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (g && g.tr.parentT == null) DestroyNow(g);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); loads.Clear();
             keys.Clear(); keysThisFrame.Clear(); pendingSync.Clear(); defer = 0;
-            buttonsDown.Clear(); buttonsUp.Clear(); downThisFrame.Clear(); upThisFrame.Clear();
+            buttonsDown.Clear(); buttonsUp.Clear(); downThisFrame.Clear(); upThisFrame.Clear(); held.Clear();
             Errors.Clear(); QuitRequested = false; BuildingPrefab = false;
             Time.ResetClock(); Application.ResetState(); PlayerPrefs.cache = null; Resources.ResetCache();
             EventSystems.EventSystem.current = null; AndroidJavaObject.Calls.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's legacy Input: no touch screen or mouse here, so no touches and no clicks;
+// Stand-in for Unity's legacy Input: no touch screen or mouse here, so no touches or pointer moves;
 // keys pressed through Engine.PressKey are down for the next frame only; a virtual button
 // ("Fire1") goes down and up through Engine.PressButton.
 namespace UnityEngine
@@ -23,9 +23,10 @@ namespace UnityEngine
         public static Vector3 mousePosition => Vector3.zero;
         // A device lying flat and still.
         public static Vector3 acceleration => new Vector3(0, 0, -1);
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        // The left mouse button is "Fire1" (Unity's default input settings).
+        public static bool GetMouseButton(int button) => button == 0 && Engine.held.Contains("Fire1");
+        public static bool GetMouseButtonDown(int button) => button == 0 && Engine.downThisFrame.Contains("Fire1");
+        public static bool GetMouseButtonUp(int button) => button == 0 && Engine.upThisFrame.Contains("Fire1");
         public static bool GetButtonDown(string buttonName) => Engine.downThisFrame.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => Engine.upThisFrame.Contains(buttonName);
         public static bool GetKeyDown(KeyCode key) => Engine.keysThisFrame.Contains(key);

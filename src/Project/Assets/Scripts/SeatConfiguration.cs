@@ -641,6 +641,7 @@ public class SeatConfiguration : NetworkObject
 				GameObject.Instantiate(clone);
 			}
 			gl.IsRenovation = false;
+			gl.IsSelectSeatFromPlaneDetail = false;
 			Destroy(gameObject);
 		}
 	}
