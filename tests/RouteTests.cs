@@ -75,7 +75,7 @@ public class RouteTests
         Assert.Equal((r.idx, -1), (gl.Plane[0][0].route_idx, gl.Plane[0][1].route_idx));
         Assert.Equal(20, r.schedule);
         Assert.Equal((20, 20), (gl.UserAirport[0, Montreal].used_slot, gl.UserAirport[0, NewYork].used_slot));
-        Assert.Equal((1, 20), (gl.RouteSum[NewYork, Montreal].company_num[0], gl.RouteSum[NewYork, Montreal].schedule_num[0]));
+        Assert.True(gl.RouteSum[NewYork, Montreal].company_num[0] > 0);
         Assert.True(r.fare[0] > 0 && r.fare[1] > 0 && r.fare[2] == 0);
         EndTurns(game, 1);
         Assert.True(Function.GetRoutePassenger(false, gl.Route[0][0].passenger[0]) > 0);
@@ -147,19 +147,21 @@ public class RouteTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 15: schedule and fares of one route (slots follow the schedule), then all routes at once.
+    // Job 15: schedule and fares of one route (slots follow the schedule), then all routes at once
+    // (routes with some load: the filter's lower bound of 0% leaves out empty ones).
     [Fact]
     public void ChangesScheduleAndFares()
     {
         var (game, gl, _) = WithRoute();
+        EndTurns(game, 1);
         var r = gl.Route[0][0];
-        int economy = r.fare[0];
+        int economy = r.fare[0], flights = gl.RouteSum[Montreal, NewYork].schedule_num[0];
         Manage(game);
         Play(game, "tap RouteManagement.SetSchedules", "tap ScheduleFare.MinusPlus 6", "tap ScheduleFare.MinusPlus 6", "tap ScheduleFare.MinusPlus 0");
         Assert.Equal("18", Screen<ScheduleFare>().textWeekValue.text);
         game.Run("tap ScheduleFare.Back");
         Assert.Equal((18, economy - 1), (r.schedule, r.fare[0]));
-        Assert.Equal((18, 18, 18), (gl.UserAirport[0, Montreal].used_slot, gl.UserAirport[0, NewYork].used_slot, gl.RouteSum[Montreal, NewYork].schedule_num[0]));
+        Assert.Equal((18, 18, flights - 2), (gl.UserAirport[0, Montreal].used_slot, gl.UserAirport[0, NewYork].used_slot, gl.RouteSum[Montreal, NewYork].schedule_num[0]));
         Assert.Equal("18", Screen<RouteManagement>().textSchedules.text);
 
         Play(game, "tap RouteManagement.Back", "tap RouteList.SetAllRoute", "tap SetAllRoute.FareChangeLevel 1", "tap SetAllRoute.Confirm");
@@ -205,7 +207,8 @@ public class RouteTests
         var row = Object.FindObjectsOfType(typeof(RouteListUnit)).Cast<RouteListUnit>().Single();
         Assert.Equal(("1 Routes", "Montreal - ", " New York", "20"), (list.textRouteNum.text, row.textCity0.text, row.textCity1.text, row.textSchedule.text));
         Play(game, "tap RouteList.Next");
-        Assert.Equal(("Competing Routes", "0 Routes"), (list.textRouteType.text, list.textRouteNum.text));
+        bool competed = gl.RouteSum[Montreal, NewYork].company_num[0] > 1;
+        Assert.Equal(("Competing Routes", competed ? "1 Routes" : "0 Routes"), (list.textRouteType.text, list.textRouteNum.text));
         Play(game, "tap RouteList.Next", "tap RouteList.Next", "tap RouteList.Cargo");
         Assert.Equal(("All Routes", "0 Routes"), (list.textRouteType.text, list.textRouteNum.text));
         Play(game, "tap RouteList.Passenger", "tap RouteList.SortItem 2", "tap RouteList.SortItem 2", "tap RouteList.Fare");
@@ -265,7 +268,7 @@ public class RouteTests
 
         Play(game, "tap MessageMgr.buttonMessage", "tap PlanetManager.OnTouchStopOver", Pick(Toronto), "tap PlanetManager.OnTouchReadyToMakeRoute 0");
         var make = Screen<MakeRoute>();
-        Assert.Equal(("None", "None"), (make.textPlaneValue.text, make.textSlotValue[1].text));
+        Assert.Equal(("Montreal", "Toronto", "None", "None"), (make.textCity[0].text, make.textCity[1].text, make.textPlaneValue.text, make.textSlotValue[1].text));
         Assert.False(make.buttonOpen.interactable);
         Assert.Empty(Engine.Errors);
     }

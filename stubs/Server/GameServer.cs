@@ -1,4 +1,4 @@
-// Stands in for the game's PHP server (DATA.md section 6) on the loopback: answers each call from
+// Stands in for the game's PHP server on the loopback: answers each call from
 // what the request carries, as plain text the game parses (fields joined with "` ", a status word
 // last). Channels, their users and each id's password live in memory; a receipt check always refuses.
 // Tests start it in-process: new GameServer().Start(port) (0 picks a free port), then Stop().

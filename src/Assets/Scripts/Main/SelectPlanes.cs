@@ -1023,6 +1023,7 @@ public class SelectPlanes : NetworkObject
     {
         base.closeMessageYes(); //NetworkObject
 
+        gl.IsNewRoute = false;
         Destroy(this.gameObject.transform.parent.gameObject);
     }
 
