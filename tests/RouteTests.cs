@@ -3,7 +3,6 @@
 // through the player from a new game.
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -84,8 +83,9 @@ public class RouteTests
     }
 
     // Job 13: a stop-over route (two legs on one long-range plane; a first try left at the plane
-    // screen, message 191, makes nothing) and a cargo route (warehouses at both ends, no service
-    // screen), in a game started in 1970.
+    // screen, message 191, makes nothing; the same cities again, message 187) and a cargo route
+    // (warehouses at both ends, no service screen), in a game started in 1970; then Set All
+    // Routes from the stop-over list (job 15) leaves a direct route alone.
     [Fact]
     public void OpensStopOverAndCargoRoutes()
     {
@@ -97,6 +97,7 @@ public class RouteTests
         Assert.Equal(120, gl.TurnNum);
         Buy(game, 23);
         Buy(game, 4);
+        Buy(game, 3);
         EndTurns(game, 3);
 
         Play(game, Pick(Montreal, NewYork, -1, Miami), "tap PlanetManager.OnTouchReadyToMakeRoute 0");
@@ -114,6 +115,10 @@ public class RouteTests
         Assert.Equal((Montreal, NewYork, 1, Miami, 2), (a.city[0], a.city[1], a.stop_over, b.city[1], b.stop_over));
         Assert.Equal((a.plane_idx[0], a.idx), (b.plane_idx[0], gl.Plane[0][0].route_idx));
         Assert.Equal(2 * a.schedule, gl.UserAirport[0, NewYork].used_slot);
+        Play(game, Pick(Montreal, NewYork, -1, Miami), "tap PlanetManager.OnTouchReadyToMakeRoute 0");
+        Assert.Equal(187, gl.MessageIndex);
+        Assert.Null(Screen<MakeRouteStopOver>());
+        Play(game, "tap MessageMgr.buttonMessage", "tap PlanetManager.OnTouchStopOver");
 
         Play(game, Pick(Montreal, Toronto), "tap PlanetManager.OnTouchReadyToMakeRoute 1",
             "tap MakeRoute.AirportFromMakeRoute 0", "tap AirportUIManager.BuildSub buttonCargo", "tap BuildSubManager.Build", "tap AirportUIManager.Back");
@@ -125,6 +130,19 @@ public class RouteTests
         var c = gl.Route[0][2];
         Assert.Equal((Montreal, Toronto, 1, 0, c.idx), (c.city[0], c.city[1], c.classify, c.fare[1], gl.Plane[0][1].route_idx));
         Assert.Equal((1, 1), (gl.UserAirport[0, Montreal].warehouse, gl.UserAirport[0, Toronto].warehouse));
+
+        // all routes at once from the stop-over list: its two legs change, a direct route does not
+        Play(game, Pick(Montreal, Miami), "tap PlanetManager.OnTouchReadyToMakeRoute 0", "tap MakeRoute.OpenRoute", "press scroll_content_0/ButtonCheck",
+            "tap SelectPlanes.Next", "tap ScheduleFare.Next", "tap MessageMgr.buttonMessage", "tap SelectService.Next", "tap MessageMgr.buttonOk", "tap AirportUIManager.BackForRouteOpen");
+        var d = gl.Route[0][3];
+        Assert.Equal((Montreal, Miami, 0, d.idx), (d.city[0], d.city[1], d.stop_over, gl.Plane[0][2].route_idx));
+        EndTurns(game, 1);
+        int fare = d.fare[0];
+        Play(game, "tap MainButtonManager.OnTouchButton 4", "tap RouteList.Next", "tap RouteList.Next", "tap RouteList.Next");
+        Assert.Equal(("Stopover Routes", "2 Routes"), (Screen<RouteList>().textRouteType.text, Screen<RouteList>().textRouteNum.text));
+        Play(game, "tap RouteList.SetAllRoute", "tap SetAllRoute.FareChangeLevel 0", "tap SetAllRoute.Confirm", "tap MessageMgr.buttonOk", "frame 30");
+        Assert.Equal(37, gl.MessageIndex);
+        Assert.Equal(((int)(gl.GetBasicFare(Montreal, NewYork, 0) * 0.4f), (int)(gl.GetBasicFare(NewYork, Miami, 0) * 0.4f), fare), (a.fare[0], b.fare[0], d.fare[0]));
         Assert.Empty(Engine.Errors);
     }
 
@@ -256,13 +274,14 @@ public class RouteTests
     public void RefusesShortRoutesAndUnreadyOnes()
     {
         var (game, gl) = Boot.NewGame();
-        Play(game, Pick(NewYork, Philadelphia), "tap PlanetManager.OnTouchReadyToMakeRoute 0");
+        const string refused = "opened: MessageVC(Clone) (MessageMgr)";
+        Assert.Contains(refused, Play(game, Pick(NewYork, Philadelphia), "tap PlanetManager.OnTouchReadyToMakeRoute 0"));
         Assert.Equal(61, gl.MessageIndex);
         Assert.Null(Screen<MakeRoute>());
-        Play(game, "tap MessageMgr.buttonMessage", "tap PlanetManager.OnTouchStopOver");
+        Assert.Contains(refused, Play(game, "tap MessageMgr.buttonMessage", "tap PlanetManager.OnTouchStopOver"));
         Assert.Equal(61, gl.MessageIndex);
-        Play(game, "tap MessageMgr.buttonMessage", "tap PlanetManager.OnTouchRouteInfoClear 0",
-            Pick(Montreal, NewYork, -1, Philadelphia), "tap PlanetManager.OnTouchReadyToMakeRoute 0");
+        Assert.Contains(refused, Play(game, "tap MessageMgr.buttonMessage", "tap PlanetManager.OnTouchRouteInfoClear 0",
+            Pick(Montreal, NewYork, -1, Philadelphia), "tap PlanetManager.OnTouchReadyToMakeRoute 0"));
         Assert.Equal(61, gl.MessageIndex);
         Assert.Null(Screen<MakeRouteStopOver>());
 

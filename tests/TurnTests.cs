@@ -10,7 +10,6 @@ using Object = UnityEngine.Object;
 public class TurnTests
 {
     static string Text<T>(System.Func<T, Text> f) where T : Object => f(Object.FindObjectOfType<T>()).text;
-    static string Show(Player.Game game) => game.Show();
 
     // A B707-120 on normal order (three months) and slots with counters and offices at Seoul and Tokyo.
     static void BuyPlaneAndSlots(Player.Game game)
@@ -30,11 +29,13 @@ public class TurnTests
             "tap PlanetManager.OnTouchReadyToMakeRoute 0", "tap MakeRoute.OpenRoute", "press scroll_content_0/ButtonCheck", "tap SelectPlanes.Next",
             "tap ScheduleFare.Next", "tap MessageMgr.buttonMessage", "tap SelectService.Next", "tap MessageMgr.buttonOk", "tap AirportUIManager.BackForRouteOpen");
 
+    // The turn runs a second after msg 8's OK (the loading screen); Next is tapped as soon as the
+    // results appear, before their opening slide (0.1 s) has run.
     static void EndTurns(Player.Game game, int n)
     {
         for (int i = 0; i < n; i++)
         {
-            Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
+            Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 1", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
             if (Object.FindObjectOfType<News>() != null) game.Run("tap News.OnTouchBack");
         }
     }
@@ -49,13 +50,14 @@ public class TurnTests
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonCancel");
         Assert.Equal((8, 0), (gl.MessageIndex, gl.TurnNum));
         long cash = gl.CompanyCash[0];
-        Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "tap TurnOverInfoVC.OnNext");
+        Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 70");  // the cash counts up
+        Assert.Equal("$" + Currency.currencyL(gl.CompanyCash[0]), Text<TurnOverInfoState>(s => s.textCash));
+        game.Run("tap TurnOverInfoVC.OnNext");
         var info = Object.FindObjectOfType<TurnOverInfoVC>();
         Assert.True(info.objectAllRoute.activeSelf);
-        Assert.Contains("Company_1/textCompanyName: \"" + gl.CompanyName[1], Show(game));
+        Assert.Contains("Company_1/textCompanyName: \"" + gl.CompanyName[1], game.Show());
         game.Run("tap TurnOverInfoVC.OnBack");
         Assert.True(info.objectState.activeSelf && !info.objectAllRoute.activeSelf);
-        Assert.Equal("$" + Currency.currencyL(gl.CompanyCash[0]), Text<TurnOverInfoState>(s => s.textCash));
         Boot.Play(game, "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
         Assert.Null(Object.FindObjectOfType<TurnOverInfoVC>());
         Assert.Equal((1, "1960", "2"), (gl.TurnNum, Text<TurnOverVC>(v => v.text_date[0]), Text<TurnOverVC>(v => v.text_date[1])));
@@ -72,7 +74,7 @@ public class TurnTests
         game.Run("tap MainButtonManager.OnTouchButton 8");
         Assert.Equal(Currency.currencyL(gl.CompanyCash[0] - cash), Text<ReportVC>(r => r.netProfit));
         Assert.NotEqual("$ 0K", Text<ReportVC>(r => r.passengerIncome));
-        Assert.Equal((5, 1), (gl.TurnNum, gl.User[0].passenger_income[0] > 0 ? 1 : 0));
+        Assert.Equal(5, gl.TurnNum);
         Assert.Empty(Engine.Errors);
     }
 
@@ -90,18 +92,18 @@ public class TurnTests
             "tap Tutorial.Skip", "tap MessageMgr.buttonOk");
         Assert.Equal((24, 1), (gl.TurnNum, gl.FullVersion));
         gl.EndTurnNum = 25;  // the game's last month
-        game.Run("tap MainButtonManager.OnTouchButton 15");
+        Boot.Play(game, "tap TurnOverVC.OnTouchDestroy", "tap MainButtonManager.OnTouchButton 15");
         Assert.Equal(8, gl.MessageIndex);
-        Boot.Play(game, "tap MessageMgr.buttonOk", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
+        Boot.Play(game, "tap MessageMgr.buttonOk", "frame 10", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
         Assert.True(gl.IsEndTurn);
         Assert.Null(Object.FindObjectOfType<News>());
         Assert.Equal("End Turn", Text<TurnOverVC>(v => v.text_left_turn));
-        game.Run("tap TurnOverVC.OnTouchDestroy");
-        Assert.NotNull(GameObject.Find("EndingVC(Clone)"));
+        Assert.Contains("opened: EndingVC(Clone)", game.Run("tap TurnOverVC.OnTouchDestroy"));
 
         gl.FullVersion = 0;
-        System.Console.WriteLine("XXX" + game.Run("tap MainButtonManager.OnTouchButton 15") + Show(game));
-        Assert.Null(Object.FindObjectOfType<MessageMgr>());
+        gl.MessageIndex = -1;
+        Assert.Contains("opened: InAppVC", game.Run("tap MainButtonManager.OnTouchButton 15"));
+        Assert.Equal((25, true), (gl.TurnNum, gl.MessageIndex != 8));
         Assert.Empty(Engine.Errors);
     }
 
@@ -112,15 +114,15 @@ public class TurnTests
     {
         var (game, gl) = Boot.NewGame();
         EndTurns(game, 2);
-        Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
+        Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 1", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
         Assert.NotNull(Object.FindObjectOfType<News>());
-        Assert.Contains("The DC-8-30 is now on sale. Take a look in the plane catalogue.", Show(game));
+        Assert.Contains("The DC-8-30 is now on sale. Take a look in the plane catalogue.", game.Show());
         Assert.Equal(0, gl.NewNewsCount);
         game.Run("tap News.OnTouchBack");
         Assert.Equal((null, 3), (Object.FindObjectOfType<News>(), PlayerPrefs.GetInt("NEWS_TURN")));
         game.Run("tap MoneyVC.OnTouchButton 1");
         Assert.Equal(("1960.04", "$" + gl.FuelPriceHistory[0].ToString("F1") + "K"), (Text<News>(n => n.news_date), Text<News>(n => n.fuel_price)));
-        Assert.Contains("NewsVC(Clone)/NewsScroll/scrolling_layer/scroll_content_0/textNewsDate: \"1960.04\"", Show(game));
+        Assert.Contains("NewsVC(Clone)/NewsScroll/scrolling_layer/scroll_content_0/textNewsDate: \"1960.04\"", game.Show());
         Assert.Empty(Engine.Errors);
     }
 
@@ -141,7 +143,7 @@ public class TurnTests
         Assert.Equal((0, -1), (gl.Plane[0][0].lifetime_left, gl.Plane[0][0].route_idx));
         Assert.Equal(new[] { 2, 17, 17 }, gl.Alarm.Select(a => a.msg_index));
         game.Run("tap MoneyVC.OnTouchButton 2");
-        string screen = Show(game);
+        string screen = game.Show();
         Assert.Contains("alarm0/alarmMsg: \"A B707-120 has reached the end of its service life. Replace it soon.\"", screen);
         Assert.Contains("alarm2/alarmMsg: \"Delivery complete: B707-120\"", screen);
         Assert.DoesNotContain("No alarms.", screen);
@@ -153,7 +155,7 @@ public class TurnTests
         Assert.Equal((53, 2), (gl.MessageIndex, gl.AlarmNum));
         Boot.Play(game, "tap AlarmVC.OnRemoveAll", "tap MessageMgr.buttonOk");
         Assert.Equal((0, 0), (gl.AlarmNum, gl.Alarm.Count));
-        Assert.Contains("No alarms.", Show(game));
+        Assert.Contains("No alarms.", game.Show());
         game.Run("tap AlarmVC.OnTouchClose");
         Assert.Null(Object.FindObjectOfType<AlarmVC>());
         Assert.Empty(Engine.Errors);

@@ -333,7 +333,7 @@ public class SetAllRoute : NetworkObject
 				                        gl.Route[0][i].occupancy_class[fare_class] > max_occupancy)) continue;
 				if (gl.RouteListType == 1 && company_num <= 1) continue;
 				if (gl.RouteListType == 2 && company_num > 1) continue;
-				if (gl.RouteListType == 4 && gl.Route[0][i].stop_over == 0) continue;
+				if (gl.RouteListType == 3 && gl.Route[0][i].stop_over == 0) continue;
 
 				// Change Fare
 				int[] base_fare = new int[3];
