@@ -11,12 +11,6 @@ public class AirportTests
     static string Open(Player.Game game, int city) =>
         Boot.Play(game, "tap PlanetManager.TouchCitySymbol " + city, "tap PlanetManager.OnTouchAirport 0");
 
-    static void EndTurn(Player.Game game)
-    {
-        Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 30", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
-        if (Object.FindObjectOfType<News>()) game.Run("tap News.OnTouchBack");
-    }
-
     // A free-play game started with 1,000,000K and every city on the map (the hub is then city 478).
     static (Player.Game, Global) RichGame()
     {
@@ -130,7 +124,7 @@ public class AirportTests
         for (int turn = 1; turn <= 3; turn++)
         {
             Assert.Equal(0, gl.AirportInfo[Whitehorse].level);
-            EndTurn(game);
+            Boot.EndTurns(game, 1);
         }
         Assert.Equal((1, 400), (gl.AirportInfo[Whitehorse].level, gl.AirportInfo[Whitehorse].total_slot));
 
@@ -193,7 +187,7 @@ public class AirportTests
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 11", "press rectTrCompanyScrollLayer/10", "frame 30",
             "press rectTrModelScrollLayer/136/front_view/buttonFrontCost", "tap BuyPlaneOverlay.buttonNext", "tap UpgradePlane.OnNext",
             "tap ConfirmBuyPlane.OnOrderNormal", "tap MessageMgr.buttonMessage");
-        for (int i = 0; i < 3; i++) EndTurn(game);
+        Boot.EndTurns(game, 3);
         Boot.Play(game, "tap PlanetManager.TouchCitySymbol " + Montreal, "tap PlanetManager.TouchCitySymbol " + Boston, "tap PlanetManager.OnTouchReadyToMakeRoute 1",
             "tap MakeRoute.AirportFromMakeRoute 1", "tap AirportUIManager.Slot", "tap SlotManager.updateSubRequest 2", "tap SlotManager.MaxSlot",
             "tap SlotManager.RequestSlot", "tap AirportUIManager.Back", "tap MakeRoute.AirportFromMakeRoute 0", "tap AirportUIManager.BuildSub buttonCargo",

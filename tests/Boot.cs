@@ -31,6 +31,16 @@ public static class Boot
         return (game, gl);
     }
 
+    // Ends turns as a person does: message 8 yes, the results pages as soon as they are up, the news closed.
+    public static void EndTurns(Player.Game game, int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 1", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
+            if (UnityEngine.Object.FindObjectOfType<News>() != null) game.Run("tap News.OnTouchBack");
+        }
+    }
+
     // Runs typed commands; returns what the player printed.
     public static string Play(Player.Game game, params string[] lines)
     {

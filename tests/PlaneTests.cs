@@ -18,14 +18,6 @@ public class PlaneTests
         Boot.Play(game, "tap ConfirmBuyPlane.OnOrderNormal", "tap MessageMgr.buttonMessage");
     }
 
-    static void EndTurns(Player.Game game, int n)
-    {
-        for (int i = 0; i < n; i++)
-            Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext",
-                Object.FindObjectOfType<News>() != null ? "tap News.OnTouchBack" : "");
-        if (Object.FindObjectOfType<News>() != null) game.Run("tap News.OnTouchBack");
-    }
-
     static T[] All<T>() => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
     static string Text<T>(System.Func<T, Text> f) where T : Object => f(Object.FindObjectOfType<T>()).text;
 
@@ -120,8 +112,7 @@ public class PlaneTests
         Buy(game, 0, 3);
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 12", "press rectTrScrollLayer/0/front_view/buttonFrontLease", "tap SeatConfiguration.OnNext",
             "tap ConfirmBuyPlane.OnOrderNormal", "tap MessageMgr.buttonMessage");
-        EndTurns(game, 3);
-        int seen = Engine.Errors.Count;  // the turn-over screens are not this test's
+        Boot.EndTurns(game, 3);
         Assert.All(gl.Plane[0].Take(5), p => Assert.Equal(0, p.order_status));
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 5");
         Assert.Equal(("5", "1"), (Text<PlaneListUnit>(u => u.textTotal), Text<PlaneListUnit>(u => u.textLease)));
@@ -142,7 +133,7 @@ public class PlaneTests
         Boot.Play(game, "press scroll_content_0", "tap PlaneDetail.SellThisPlane", "tap SellPlane.SellNow", "tap SellPlane.SellNowOptionSelect",
             "tap SellPlane.SellNowOptionOK", "tap MessageMgr.buttonMessage");
         Assert.Equal((0, cash + (int)(value * 0.6f) + (int)(3 * value * 0.6f)), (gl.PlaneNum[0], gl.CompanyCash[0]));
-        Assert.Equal(seen, Engine.Errors.Count);
+        Assert.Empty(Engine.Errors);
     }
 
     // Jobs 8 and 12: an owned plane's engine upgrade (21), its renovation (38); renovating a model
@@ -152,8 +143,7 @@ public class PlaneTests
     {
         var (game, gl) = Boot.NewGame();
         Buy(game, 0, 2);
-        EndTurns(game, 3);
-        int seen = Engine.Errors.Count;
+        Boot.EndTurns(game, 3);
         long cash = gl.CompanyCash[0];
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 5", "press scroll_content_0", "press scroll_content_0", "tap PlaneDetailOverlay.Upgrade",
             "tap UpgradePlane.OnSelectItem 0", "tap UpgradePlane.OnNext", "tap MessageMgr.buttonOk", "tap MessageMgr.buttonMessage");
@@ -183,7 +173,7 @@ public class PlaneTests
         game.Run("tap MessageMgr.buttonOk");
         Assert.Equal(cash - 1874, gl.CompanyCash[0]);
         Assert.True(p.satisfaction > 900);
-        Assert.Equal(seen, Engine.Errors.Count);
+        Assert.Empty(Engine.Errors);
     }
 
     // The order checks: cash for the quantity (44), credit for an urgent order (63, then 58 opens

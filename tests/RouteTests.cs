@@ -20,14 +20,6 @@ public class RouteTests
         Boot.Play(game, "tap ConfirmBuyPlane.OnOrderNormal", "tap MessageMgr.buttonMessage");
     }
 
-    // Ends turns as a person does, waiting for the results screen before paging on.
-    static void EndTurns(Player.Game game, int n)
-    {
-        for (int i = 0; i < n; i++)
-            Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 10", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
-        if (Object.FindObjectOfType<News>() != null) game.Run("tap News.OnTouchBack");
-    }
-
     static string Pick(params int[] cities) =>
         string.Join("\n", cities.Select(c => c < 0 ? "tap PlanetManager.OnTouchStopOver" : "tap PlanetManager.TouchCitySymbol " + c));
 
@@ -45,7 +37,7 @@ public class RouteTests
     {
         var (game, gl) = Boot.NewGame();
         Buy(game, 0, 1);
-        EndTurns(game, 3);
+        Boot.EndTurns(game, 3);
         Play(game, Pick(Montreal, NewYork), "tap PlanetManager.OnTouchReadyToMakeRoute 0");
         Slots(game, "MakeRoute", 1);
         string log = Play(game, "tap MakeRoute.OpenRoute", "tap SelectPlanes.Back", "tap MakeRoute.OpenRoute", "press scroll_content_0/ButtonCheck", "tap SelectPlanes.Next", "tap ScheduleFare.Next",
@@ -76,7 +68,7 @@ public class RouteTests
         Assert.Equal((20, 20), (gl.UserAirport[0, Montreal].used_slot, gl.UserAirport[0, NewYork].used_slot));
         Assert.True(gl.RouteSum[NewYork, Montreal].company_num[0] > 0);
         Assert.True(r.fare[0] > 0 && r.fare[1] > 0 && r.fare[2] == 0);
-        EndTurns(game, 1);
+        Boot.EndTurns(game, 1);
         Assert.True(Function.GetRoutePassenger(false, gl.Route[0][0].passenger[0]) > 0);
         Assert.True(Function.GetRoutePassenger(true, gl.Route[0][0].passenger[0]) > 0);
         Assert.Empty(Engine.Errors);
@@ -98,7 +90,7 @@ public class RouteTests
         Buy(game, 23);
         Buy(game, 4);
         Buy(game, 3);
-        EndTurns(game, 3);
+        Boot.EndTurns(game, 3);
 
         Play(game, Pick(Montreal, NewYork, -1, Miami), "tap PlanetManager.OnTouchReadyToMakeRoute 0");
         Slots(game, "MakeRouteStopOver", 1);
@@ -136,7 +128,7 @@ public class RouteTests
             "tap SelectPlanes.Next", "tap ScheduleFare.Next", "tap MessageMgr.buttonMessage", "tap SelectService.Next", "tap MessageMgr.buttonOk", "tap AirportUIManager.BackForRouteOpen");
         var d = gl.Route[0][3];
         Assert.Equal((Montreal, Miami, 0, d.idx), (d.city[0], d.city[1], d.stop_over, gl.Plane[0][2].route_idx));
-        EndTurns(game, 1);
+        Boot.EndTurns(game, 1);
         int fare = d.fare[0];
         Play(game, "tap MainButtonManager.OnTouchButton 4", "tap RouteList.Next", "tap RouteList.Next", "tap RouteList.Next");
         Assert.Equal(("Stopover Routes", "2 Routes"), (Screen<RouteList>().textRouteType.text, Screen<RouteList>().textRouteNum.text));
@@ -171,7 +163,7 @@ public class RouteTests
     public void ChangesScheduleAndFares()
     {
         var (game, gl, _) = WithRoute();
-        EndTurns(game, 1);
+        Boot.EndTurns(game, 1);
         var r = gl.Route[0][0];
         int economy = r.fare[0], flights = gl.RouteSum[Montreal, NewYork].schedule_num[0];
         Manage(game);
@@ -219,7 +211,7 @@ public class RouteTests
     public void ListsSwapsAndClosesRoute()
     {
         var (game, gl, _) = WithRoute();
-        EndTurns(game, 1);
+        Boot.EndTurns(game, 1);
         game.Run("tap MainButtonManager.OnTouchButton 4");
         var list = Screen<RouteList>();
         var row = Object.FindObjectsOfType(typeof(RouteListUnit)).Cast<RouteListUnit>().Single();
@@ -252,7 +244,7 @@ public class RouteTests
     public void ShowsCompetitorsOnCityPair()
     {
         var (game, gl) = Boot.NewGame();
-        EndTurns(game, 5);
+        Boot.EndTurns(game, 5);
         var (ai, r) = Enumerable.Range(1, gl.AIPlayerNum).SelectMany(u => gl.Route[u].Take(gl.RouteNum[u]).Select(x => (u, x)))
             .First(x => x.x.classify == 0 && x.x.stop_over == 0 && x.x.schedule > 0);
         Play(game, Pick(r.city[0], r.city[1]), "tap PlanetManager.OnTouchReadyToMakeRoute 0");

@@ -7,9 +7,6 @@ using Xunit;
 
 public class SaveTests
 {
-    static void Turn(Game g) => Boot.Play(g, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 100",
-        "tap TurnOverInfoVC.OnNext", "frame 60", "tap TurnOverInfoVC.OnNext", "frame 60");
-
     static void Save(Game g, int slot) => Boot.Play(g, "tap MoneyVC.OnTouchOptionMenuItem 3", "tap SaveLoadMgr.SelectSlot " + slot,
         "tap MessageMgr.buttonOk", "tap MessageMgr.buttonMessage");
 
@@ -35,11 +32,11 @@ public class SaveTests
         var (game, gl) = Boot.NewGame();
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 11", "tap BuyPlane.OnSelectModel", "tap SeatConfiguration.OnNext",
             "tap UpgradePlane.OnNext", "tap ConfirmBuyPlane.OnOrderNormal", "tap MessageMgr.buttonMessage");
-        for (int i = 0; i < 12 && gl.RouteNum.Sum() == 0; i++) Turn(game);  // until the AI airlines fly routes
+        for (int i = 0; i < 12 && gl.RouteNum.Sum() == 0; i++) Boot.EndTurns(game, 1);  // until the AI airlines fly routes
         Assert.NotEqual(0, gl.RouteNum.Sum());
         Save(game, 0);
         string saved = State(gl);
-        Turn(game); Turn(game);
+        Boot.EndTurns(game, 2);
         Assert.NotEqual(saved, State(gl));
         Load(game, 0);
         Assert.Equal(saved, State(gl));
@@ -74,7 +71,7 @@ public class SaveTests
     public void AutosaveLoadAndContinueFromTheTitle()
     {
         var (game, gl) = Boot.NewGame();
-        Turn(game);
+        Boot.EndTurns(game, 1);
         Assert.True(File.Exists(SlotFile(5)));
         string saved = State(gl);
         Logout(game);

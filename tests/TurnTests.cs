@@ -29,17 +29,6 @@ public class TurnTests
             "tap PlanetManager.OnTouchReadyToMakeRoute 0", "tap MakeRoute.OpenRoute", "press scroll_content_0/ButtonCheck", "tap SelectPlanes.Next",
             "tap ScheduleFare.Next", "tap MessageMgr.buttonMessage", "tap SelectService.Next", "tap MessageMgr.buttonOk", "tap AirportUIManager.BackForRouteOpen");
 
-    // The turn runs a second after msg 8's OK (the loading screen); Next is tapped as soon as the
-    // results appear, before their opening slide (0.1 s) has run.
-    static void EndTurns(Player.Game game, int n)
-    {
-        for (int i = 0; i < n; i++)
-        {
-            Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 1", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
-            if (Object.FindObjectOfType<News>() != null) game.Run("tap News.OnTouchBack");
-        }
-    }
-
     // Job 27: msg 8 (cancel keeps the month), the results pages, the new month, autosave to slot 5,
     // the AI airlines buying planes and opening routes, and cash moving by the report's net profit.
     [Fact]
@@ -64,13 +53,13 @@ public class TurnTests
         Assert.True(gl.CompanyCash[0] < cash);
         Assert.True(File.Exists(Application.persistentDataPath + "/savedgame_5.dat"));
 
-        EndTurns(game, 3);
+        Boot.EndTurns(game, 3);
         Assert.True(Enumerable.Range(1, gl.AIPlayerNum).All(i => gl.PlaneNum[i] > 0));
         Assert.True(Enumerable.Range(1, gl.AIPlayerNum).Sum(i => gl.RouteNum[i]) > 0);
         OpenRoute(game);
         Assert.Equal(1, gl.RouteNum[0]);
         cash = gl.CompanyCash[0];
-        EndTurns(game, 1);
+        Boot.EndTurns(game, 1);
         game.Run("tap MainButtonManager.OnTouchButton 8");
         Assert.Equal(Currency.currencyL(gl.CompanyCash[0] - cash), Text<ReportVC>(r => r.netProfit));
         Assert.NotEqual("$ 0K", Text<ReportVC>(r => r.passengerIncome));
@@ -113,7 +102,7 @@ public class TurnTests
     public void NewsAfterTheTurn()
     {
         var (game, gl) = Boot.NewGame();
-        EndTurns(game, 2);
+        Boot.EndTurns(game, 2);
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 1", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
         Assert.NotNull(Object.FindObjectOfType<News>());
         Assert.Contains("The DC-8-30 is now on sale. Take a look in the plane catalogue.", game.Show());
@@ -135,11 +124,11 @@ public class TurnTests
         BuyPlaneAndSlots(game);
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 11", "press rectTrModelScrollLayer/2/front_view/buttonFrontCost", "tap BuyPlaneOverlay.buttonNext",
             "tap SeatConfiguration.OnNext", "tap UpgradePlane.OnNext", "tap ConfirmBuyPlane.OnOrderNormal", "tap MessageMgr.buttonMessage");
-        EndTurns(game, 3);
+        Boot.EndTurns(game, 3);
         OpenRoute(game);
         Assert.True(gl.Plane[0][0].route_idx > 0);
         gl.Plane[0][0].lifetime_left = 1;  // the B707-120's last month of service
-        EndTurns(game, 1);
+        Boot.EndTurns(game, 1);
         Assert.Equal((0, -1), (gl.Plane[0][0].lifetime_left, gl.Plane[0][0].route_idx));
         Assert.Equal(new[] { 2, 17, 17 }, gl.Alarm.Select(a => a.msg_index));
         game.Run("tap MoneyVC.OnTouchButton 2");
@@ -167,7 +156,7 @@ public class TurnTests
     {
         var (game, gl) = Boot.NewGame();
         BuyPlaneAndSlots(game);
-        EndTurns(game, 3);
+        Boot.EndTurns(game, 3);
         OpenRoute(game);
         Assert.True(gl.IsNewQuestComplete);
         game.Run("tap MainButtonManager.OnTouchButton 9");
@@ -189,7 +178,7 @@ public class TurnTests
     public void DemandFallsWithFareAndBankruptAirlineStops()
     {
         var (game, gl) = Boot.NewGame();
-        EndTurns(game, 5);
+        Boot.EndTurns(game, 5);
         var (u, r) = Enumerable.Range(1, gl.AIPlayerNum).SelectMany(i => gl.Route[i].Take(gl.RouteNum[i]).Select(x => (i, x)))
             .First(p => p.x.classify == 0 && p.x.schedule > 0 && p.x.total_seat[0] > 0);
         int basic = gl.GetBasicFare(r.city[0], r.city[1], 0);
@@ -199,11 +188,11 @@ public class TurnTests
 
         gl.CompanyCash[u] = -5000000;
         gl.User[u].cash_history[0] = gl.User[u].cash_history[1] = -1;  // two months in debt already
-        EndTurns(game, 1);
+        Boot.EndTurns(game, 1);
         Assert.Equal((0, 0, 0), (gl.User[u].running, gl.PlaneNum[u], gl.RouteNum[u]));
         Assert.Contains(gl.News.Take(gl.NewsNum), n => n.msg_index == 21 && n.arg[0] == u);
         long cash = gl.CompanyCash[u];
-        EndTurns(game, 1);
+        Boot.EndTurns(game, 1);
         Assert.Equal((0, cash), (gl.PlaneNum[u], gl.CompanyCash[u]));
         Assert.Empty(Engine.Errors);
     }

@@ -18,7 +18,6 @@ public class GameManager : MonoBehaviour {
 	// 새 게임 시작 (RegisterCompany.OnNext): 공항 정보, 허브 슬롯, AI 회사, 튜토리얼, 시간 경과를 준비하고 GameMain 을 엽니다
 	public void NextFromRegisterCompanyVC() {
 		Global gl = SceneLoader.gl;
-		System.Random rnd = new System.Random();
 		int hub = gl.MainCity[0];
 
 		// 공항 슬롯 수와 사용료, 기름값과 경제 기록의 첫 값
@@ -37,16 +36,16 @@ public class GameManager : MonoBehaviour {
 		for (int c = 0; c < Global.CityNum; c++)
 			if (c != hub && gl.CitySelection[c] == 1 && gl.City[c].exist == 1 && gl.AirportInfo[c].level >= 0) hubs.Add(c);
 		for (int i = gl.PlayerNum; i < gl.TotalPlayerNum; i++) {
-			int n = rnd.Next(names.Count), h = rnd.Next(hubs.Count);
+			int n = Random.Range(0, names.Count), h = Random.Range(0, hubs.Count);
 			gl.CompanyName[i] = names[n];
 			names.RemoveAt(n);
 			gl.MainCity[i] = hubs[h];
 			if (hubs.Count > 1) hubs.RemoveAt(h);
 			gl.CompanyCash[i] = gl.CompanyValue[i] = gl.CompanyCash[0];
-			gl.CompanyLogoIndex[i] = rnd.Next(199);
-			gl.User[i].ai_character = rnd.Next(2);
+			gl.CompanyLogoIndex[i] = Random.Range(0, 199);
+			gl.User[i].ai_character = Random.Range(0, 2);
 			for (int p = 0; p < 8; p++)
-				for (int k = 0; k < 3; k++) gl.CompanyPlaneColor[i, p, k] = rnd.Next(256);
+				for (int k = 0; k < 3; k++) gl.CompanyPlaneColor[i, p, k] = Random.Range(0, 256);
 		}
 		Airport.CountAirportUsedSlot();
 
