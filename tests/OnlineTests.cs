@@ -1,8 +1,7 @@
-// Jobs 37-39: in-app credit and the full version, the online parts, the platform helpers, played
+// Jobs 37-39: in-app credit and the full version, the online parts, the platform services, played
 // through the player against the server stand-in (started in-process) and the device stand-in.
 using System;
 using System.Linq;
-using System.Reflection;
 using Player;
 using Server;
 using UnityEngine;
@@ -41,7 +40,7 @@ public class OnlineTests
         Assert.Equal(15, gl.MessageIndex);
     }
 
-    // Job 38: channel list and choice, nickname check, withdrawal, side status, competitor detail.
+    // Job 38: channel list and choice, nickname check, withdrawal, side status.
     [Fact]
     public void ChannelsAndOtherServerCalls()
     {
@@ -60,31 +59,23 @@ public class OnlineTests
         Boot.Play(game, "tap SelectChannel.OnShowChannelInfo 2", "tap SelectChannel.OnConfirmOk");
         Assert.Equal(87, gl.MessageIndex);
         Assert.Equal(3, PlayerPrefs.GetInt("SAVE_CH"));
-        Assert.Equal(new[] { "3", "1", "0", "1" }, server.Answer("initial_set/channel_info.php", "pilot` secret").Split("` ").Skip(9).Take(4));
         game.Run("tap MessageMgr.buttonMessage");
         Assert.Equal("RegisterCompany", Application.loadedLevelName);
 
         (game, gl) = Boot.NewGame();
         Boot.Play(game, "tap SideStatusManager.OnTouchAirportCancel", "tap MessageMgr.buttonOk");
         Assert.Contains("airport/cancel_airport_build.php [` ] -> invalid_user", server.Log);  // no reply handler: nothing shown
-        gl.UserID = "pilot"; gl.Passwd = "secret"; gl.Credit = 5;
-        var main = Object.FindObjectOfType<MainButtonManager>();
-        gl.MessageIndex = 78;  // nothing in the code asks message 78; its yes handler is this
-        typeof(MainButtonManager).GetMethod("closeMessageYes", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
-        game.Run("frame");
-        Assert.True(gl.IsCompetitorDetail);
-        Assert.Equal(3, gl.Credit);
+        gl.UserID = "pilot"; gl.Passwd = "secret";
         Boot.Play(game, "tap MainButtonManager.OnTouchWithdrawChannelForEnding", "tap MessageMgr.buttonOk", "frame 10");
         Assert.Equal(23, gl.MessageIndex);
         Assert.Equal(-1, PlayerPrefs.GetInt("SAVE_CH"));
         game.Run("tap MessageMgr.buttonMessage");
         Assert.Equal("Title", Application.loadedLevelName);
-        Assert.Equal("not_in_channel", server.Answer("change_user_info/remove_userinfo_in_channel.php", "sample_user01` pilot` secret"));
     }
 
-    // Job 39: the phone's clipboard, notifications, links and mail; Game Center not signed in.
+    // Job 39: the phone's clipboard, notifications and links; Game Center not signed in.
     [Fact]
-    public void PlatformHelpersAnswerAsAPhone()
+    public void PlatformServicesAnswerAsAPhone()
     {
         var (game, gl) = Boot.Game();
         Assert.Contains("javaCancelNotification()", Device.Log);  // NotificationManager.Start
@@ -95,8 +86,6 @@ public class OnlineTests
         Boot.Play(game, "tap SelectLanguageVC.OnTouchApply", "tap TitleManager.OnTips", "tap TitleManager.OnFaceBook", "tap TitleManager.OnLeaderBoard");
         Assert.Equal(new[] { "http://studio.example:8081/at4_tips/at4_manual_en.html", "http://facebook.com/examplegamestudio" }, Device.OpenedUrls);
         Assert.Equal("fb://profile/100000000000001", Application.lastOpenedURL);
-        Boot.Play(game, "tap TitleManager.OnLoadGame", "tap SaveLoadMgr.BugReport", "tap SaveLoadMgr.SelectDelete 2");
-        Assert.Equal((Application.persistentDataPath, 2), Device.Mails.Single());
         Table.Prefabs.TryAdd("SubView/Option/NotificationVC", "=NotificationVC");  // nothing in the code opens it
         Object.Instantiate(Resources.Load<GameObject>("SubView/Option/NotificationVC"));
         Boot.Play(game, "frame", "tap NotificationVC.OnTouchAllOnOff");

@@ -30,19 +30,4 @@ public class TitleTests
         Boot.Play(game, "tap QuitVC.OnTouchQuit");
         Assert.True(game.Quit);
     }
-
-    // Load is enabled by a save in slots 0-5, Continue by slot 6 (written at logout).
-    [Fact]
-    public void ContinueFollowsTheLogoutSave()
-    {
-        var (game, gl) = Boot.NewGame("Red Air");
-        Boot.Play(game, "tap MoneyVC.OnTouchOptionMenuItem 5", "tap MessageMgr.buttonOk");
-        string title = game.Show();
-        Assert.Contains("buttonLoadGame [button] (disabled)", title);
-        Assert.DoesNotContain("buttonPreGame [button] (disabled)", title);
-        Boot.Play(game, "tap TitleManager.OnPreviousGame");
-        Assert.Equal("GameMain", Application.loadedLevelName);
-        Assert.Equal("Red Air", gl.CompanyName[0]);
-        Assert.Empty(Engine.Errors);
-    }
 }

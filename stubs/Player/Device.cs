@@ -13,10 +13,9 @@ namespace Player
 {
     public static class Device
     {
-        public static bool NetworkConnected, StoreAvailable, PurchaseSucceeds;
+        public static bool PurchaseSucceeds;
         public static string[] StorePrices;           // as the store formats them, one per product
         public static string Clipboard;
-        public static int PurchasesTried;
         public static readonly List<string> OpenedUrls = new List<string>(), Log = new List<string>();
         public static readonly List<(string folder, int slot)> Mails = new List<(string, int)>();
         public static readonly List<(string message, int seconds)> Notifications = new List<(string, int)>();
@@ -25,7 +24,7 @@ namespace Player
 
         public static void Reset()
         {
-            NetworkConnected = StoreAvailable = true; PurchaseSucceeds = false; PurchasesTried = 0;
+            PurchaseSucceeds = false;
             StorePrices = new[] { "$1.09", "$3.29" }; Clipboard = null;
             OpenedUrls.Clear(); Log.Clear(); Mails.Clear(); Notifications.Clear();
         }
@@ -37,15 +36,13 @@ namespace Player
             switch (member)
             {
                 case "currentActivity": return null;  // the bridge hands out the activity's handle
-                case "javaNetworkState": Send("InAppVC", "NetworkState", NetworkConnected ? "1" : "0"); break;
+                case "javaNetworkState": Send("InAppVC", "NetworkState", "1"); break;
                 case "javaInAppInfo":
-                    if (StoreAvailable && NetworkConnected) Send("InAppVC", "unityInAppInfo", StorePrices.Length + "` " + string.Join("` ", StorePrices));
-                    else Send("InAppVC", "unityInAppInfoFail", "");
+                    Send("InAppVC", "unityInAppInfo", StorePrices.Length + "` " + string.Join("` ", StorePrices));
                     break;
                 case "javaInAppPurchase":
-                    PurchasesTried++;
                     int item = a.Length > 0 && a[0] is int i ? i : -1;
-                    if (PurchaseSucceeds && StoreAvailable && item >= 0 && item < StorePrices.Length)
+                    if (PurchaseSucceeds && item >= 0 && item < StorePrices.Length)
                         Send("InAppVC", "unityInAppPurchase", "signature-" + item + "` {\"productId\":\"credit_" + item + "\",\"purchaseState\":0}` payload-" + item);
                     else Send("InAppVC", "unityInAppPurchaseFail", "");
                     break;

@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool awoken, onEnabled, started;
 
-        public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -66,11 +65,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
         public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
 
-        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, rate = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
+        public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time });
     }
 
     public class YieldInstruction { }
@@ -82,7 +77,6 @@ namespace UnityEngine
         internal bool finished = true;
         public bool isDone => finished;
         public float progress => finished ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     // A running coroutine: a stack of iterators (nested IEnumerators run inside their caller) and what it waits for.

@@ -30,20 +30,7 @@ namespace UnityEngine
         static readonly List<GameObject> pendingSync = new List<GameObject>();
         internal static int defer;
 
-        internal sealed class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
-
-        // Turns a live object tree into a prefab template (no lifecycle, not found by Find).
-        public static GameObject MakePrefab(GameObject go)
-        {
-            foreach (var t in go.GetComponentsInChildren<Transform>(true))
-            {
-                var g = t.gameObject;
-                g.live = false;
-                objects.Remove(g);
-                foreach (var c in g.comps) if (c is MonoBehaviour mb) behaviours.Remove(mb);
-            }
-            return go;
-        }
+        internal sealed class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
         public static void PressKey(KeyCode key) => keys.Add(key);
         // A virtual button ("Fire1": the finger) going down or up in the next frame.
@@ -66,8 +53,8 @@ namespace UnityEngine
             foreach (var inv in invokes.ToArray())
             {
                 if (inv.at > Time.time || !invokes.Contains(inv)) continue;
-                if (inv.rate > 0) inv.at += inv.rate; else invokes.Remove(inv);
-                if (!inv.owner) { invokes.Remove(inv); continue; }
+                invokes.Remove(inv);
+                if (!inv.owner) continue;
                 var m = FindMethod(inv.owner.GetType(), inv.method, null);
                 if (m != null) Call(inv.owner, m, null);
                 else Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
@@ -92,7 +79,7 @@ namespace UnityEngine
             buttonsDown.Clear(); buttonsUp.Clear(); downThisFrame.Clear(); upThisFrame.Clear(); held.Clear();
             Errors.Clear(); QuitRequested = false; BuildingPrefab = false;
             Time.ResetClock(); Application.ResetState(); PlayerPrefs.cache = null; Resources.ResetCache();
-            EventSystems.EventSystem.current = null; AndroidJavaObject.Calls.Clear();
+            EventSystems.EventSystem.current = null;
         }
 
         static void Each(string method)
@@ -294,8 +281,6 @@ namespace UnityEngine
         internal static float levelLoadTime;
         public static float deltaTime { get; private set; }
         public static float time => (float)t;
-        public static float unscaledTime => (float)ut;
-        public static float realtimeSinceStartup => (float)ut;
         public static float timeSinceLevelLoad => (float)t - levelLoadTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }

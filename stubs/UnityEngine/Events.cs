@@ -18,7 +18,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
 
         // Not Unity API: lets a scene or prefab builder wire a listener as the inspector would.
-        public void AddPersistentListener(Delegate call) => persistent.Add((call, UnityEventCallState.RuntimeOnly));
         public void SetPersistentListenerState(int index, UnityEventCallState state)
         {
             if (index >= 0 && index < persistent.Count) persistent[index] = (persistent[index].call, state);
@@ -55,7 +54,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.Remove(call);
         public void Invoke() => Fire();
     }
 
@@ -63,7 +61,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
         public void Invoke(T0 arg0) => Fire(arg0);
     }
 }

@@ -118,18 +118,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Deliver(new[] { this }, methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            var all = new List<GameObject>();
-            foreach (var t in GetComponentsInChildren<Transform>()) all.Add(t.gameObject);
-            Deliver(all, methodName, value, options);
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            var all = new List<GameObject>();
-            for (var t = tr; t != null; t = t.parentT) all.Add(t.gameObject);
-            Deliver(all, methodName, value, options);
-        }
 
         // Calls the method (any access, no or one parameter) on every script of the active objects given.
         static void Deliver(IEnumerable<GameObject> targets, string methodName, object value, SendMessageOptions options)

@@ -20,16 +20,13 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch[] touches => none;
         public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
-        public static Vector3 mousePosition => Vector3.zero;
         // A device lying flat and still.
         public static Vector3 acceleration => new Vector3(0, 0, -1);
         // The left mouse button is "Fire1" (Unity's default input settings).
         public static bool GetMouseButton(int button) => button == 0 && Engine.held.Contains("Fire1");
-        public static bool GetMouseButtonDown(int button) => button == 0 && Engine.downThisFrame.Contains("Fire1");
         public static bool GetMouseButtonUp(int button) => button == 0 && Engine.upThisFrame.Contains("Fire1");
         public static bool GetButtonDown(string buttonName) => Engine.downThisFrame.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => Engine.upThisFrame.Contains(buttonName);
         public static bool GetKeyDown(KeyCode key) => Engine.keysThisFrame.Contains(key);
-        public static bool GetKey(KeyCode key) => Engine.keysThisFrame.Contains(key);
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }
 
@@ -25,7 +24,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public Material material { get; set; }
         public RectTransform rectTransform => transform as RectTransform;
     }
@@ -68,7 +66,6 @@ namespace UnityEngine.UI
     {
         public Sprite highlightedSprite { get; set; }
         public Sprite pressedSprite { get; set; }
-        public Sprite disabledSprite { get; set; }
     }
 
     public class Selectable : UIBehaviour
@@ -117,7 +114,6 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         float v, min, max = 1;
-        public bool wholeNumbers { get; set; }
         public float minValue { get => min; set { min = value; this.value = v; } }
         public float maxValue { get => max; set { max = value; this.value = v; } }
         public float value
@@ -126,7 +122,6 @@ namespace UnityEngine.UI
             set
             {
                 var n = Mathf.Clamp(value, min, max);
-                if (wholeNumbers) n = Mathf.Round(n);
                 if (n == v) return;
                 v = n;
                 onValueChanged.Invoke(v);

@@ -12,8 +12,7 @@ namespace Vectrosity
         static Canvas c2, c3;
         public static Canvas canvas => c2 ? c2 : c2 = MakeCanvas("VectorCanvas");
         public static Canvas canvas3D => c3 ? c3 : c3 = MakeCanvas("VectorCanvas3D");
-        public static Camera camera3D { get; private set; }
-        public static void SetCamera3D(Camera camera) => camera3D = camera;
+        public static void SetCamera3D(Camera camera) { }
         static Canvas MakeCanvas(string name) => new GameObject(name, typeof(RectTransform)).AddComponent<Canvas>();
 
         public string name { get; set; }

@@ -14,6 +14,7 @@ public class SendMessageVC : MonoBehaviour {
 		textReceiver.text = info[0];
 	}
 
+	/// <summary> 닫기 버튼 </summary>
 	public void Close() {
 		Destroy(gameObject);
 	}
