@@ -82,7 +82,7 @@ public class Economy : MonoBehaviour
         gl.FuelPrice = Mathf.Clamp(gl.FuelPrice, BaseFuelPrice * 0.5f, BaseFuelPrice * 20f);
     }
 
-    // 재해 : 진행 중인 재해는 매달 회복, 가끔 새 재해 (도시와 가장 가까운 도시 두 곳, 뉴스 15 : arg[0], arg[1] 도시)
+    // 재해 : 진행 중인 재해는 매달 회복, 가끔 새 재해 (도시와 가장 가까운 도시 두 곳; 뉴스 화면에 재해 항목이 없어 뉴스는 없음)
     // DisasterCityDownRate : 그 도시 수요 감소율
     public static void SelectDisasterCity()
     {
@@ -126,7 +126,5 @@ public class Economy : MonoBehaviour
         gl.DisasterCityDownRate[0] = rate;
         gl.DisasterCity[1] = near;
         gl.DisasterCityDownRate[1] = rate * 0.5f;
-
-        Info.AddNewNews(15, city, near, 0, gl.TurnNum + 1);
     }
 }
