@@ -47,14 +47,11 @@ public class OnlineTests
         using var server = Serve();
         var (game, gl) = Boot.Game();
         game.Run("tap SelectLanguageVC.OnTouchApply");
-        var title = GameObject.Find("TitleVC").transform;
-        title.Find("RegisterNickname").gameObject.SetActive(true);  // nothing in the code opens it
-        Boot.Play(game, "set RegisterNickname.inputNickname a`b", "tap RegisterNickname.OnInputEnded");
+        Boot.Play(game, "open TitleVC/RegisterNickname", "set RegisterNickname.inputNickname a`b", "tap RegisterNickname.OnInputEnded");
         Assert.Equal(152, gl.MessageIndex);
         Boot.Play(game, "tap MessageMgr.buttonMessage", "tap RegisterNickname.OnClose");
         gl.UserID = "pilot"; gl.Passwd = "secret";
-        title.Find("SelectChannel").gameObject.SetActive(true);     // nor this
-        game.Run("frame 3");
+        game.Run("open TitleVC/SelectChannel");
         Assert.Equal("Ch.3", Object.FindObjectOfType<SelectChannel>().textChannel[2].text);
         Boot.Play(game, "tap SelectChannel.OnShowChannelInfo 2", "tap SelectChannel.OnConfirmOk");
         Assert.Equal(87, gl.MessageIndex);

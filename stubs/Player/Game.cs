@@ -62,6 +62,7 @@ namespace Player
                     case "set": sb.AppendLine(Set(rest)); Settle(sb, SettleFrames); break;
                     case "press": sb.AppendLine(Press(rest)); Settle(sb, SettleFrames); break;
                     case "hold": sb.AppendLine(Hold(rest)); Settle(sb, SettleFrames); break;
+                    case "open": sb.AppendLine(Open(rest)); Settle(sb, SettleFrames); break;
                     case "key":
                         Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
                         sb.AppendLine("pressed " + rest); Settle(sb, SettleFrames); break;
@@ -192,6 +193,17 @@ namespace Player
             Select(b.gameObject);
             Call(() => b.onClick.Invoke());
             return "pressed " + name;
+        }
+
+        // Turns on a screen the scene holds switched off and nothing in the code opens (e.g.
+        // TitleVC/SelectChannel), as the scene's author would in the editor.
+        static string Open(string path)
+        {
+            int cut = path.IndexOf('/');
+            var t = cut < 0 ? null : GameObject.Find(path.Substring(0, cut))?.transform.Find(path.Substring(cut + 1));
+            if (t == null) throw new ArgumentException("no object " + path);
+            t.gameObject.SetActive(true);
+            return "turned on " + path;
         }
 
         // A finger held on a button (by name or path) as Input sees it: Fire1 down with the button
