@@ -289,6 +289,7 @@ namespace Player
             var g = NewObj(name, template ? null : owner.transform, template || templates.Contains(owner.gameObject));
             Component made = t == typeof(GameObject) ? null : Add(g, t);
             if (made is Slider sl && fs?.range != null) { sl.maxValue = fs.range[1]; sl.minValue = fs.range[0]; }
+            if (made is MinusPlusManager mp && fs?.range != null) { mp.MinimumValue = (int)fs.range[0]; mp.MaximumValue = (int)fs.range[1]; }
             if (made is MonoBehaviour && t.Assembly == game) ctx.todo.Enqueue((made, depth + 1));
             if (fs != null)
             {

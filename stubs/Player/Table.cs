@@ -3,7 +3,7 @@
 //   path=T1,T2      an object at path (root for a prefab: "=T"), its component types; a segment
 //                   may start with ! (inactive), end with #tag, and hold {a,b} or {1..9} (one each)
 //   Type.field*N    array or list size    Type.field=T1,T2   what the field's object(s) hold
-//   Type.field~a..b a slider's range (after *N)
+//   Type.field~a..b a slider's or plus/minus control's range (after *N)
 //   Type.field!     its object(s) inactive  Type.field@  a prefab template (also any "pref" field)
 //   Type.field/p=T  children of the field's object(s)   Type.field>p1,p2  links to objects at p
 //   Type.field-     left empty.  A field named like a listed object (less '_', any case), or
@@ -42,7 +42,7 @@ namespace Player
             ["SubView/Title/CreditVC"] = "=Credits",
             ["SubView/Option/SelectLanguageVC"] = "=SelectLanguageVC SelectLanguageVC.btnLanguage*8 SelectLanguageVC.txtLanguage*8 SelectLanguageVC.btnImage*2",
             ["SubView/Option/GraphicSettingVC"] = "=GraphicSetting",
-            ["SubView/Option/OptionVC"] = "=OptionVC OptionVC.musicVolumeSlider~0..10 OptionVC.soundVolumeSlider~0..10 OptionVC.btnImage*2 OptionVC.distanceToggle*2 OptionVC.incrementToggle*2 OptionVC.graphicButton*3 OptionVC.graphicButtonSprite*2",
+            ["SubView/Option/OptionVC"] = "=OptionVC OptionVC._AutoSaveMinusPlusManager~1..10 OptionVC.musicVolumeSlider~0..10 OptionVC.soundVolumeSlider~0..10 OptionVC.btnImage*2 OptionVC.distanceToggle*2 OptionVC.incrementToggle*2 OptionVC.graphicButton*3 OptionVC.graphicButtonSprite*2",
             ["SubView/Option/ChangeInfoVC"] = "=ChangeInfoVC",
             ["SubView/Option/UserInfomationVC"] = "=UserInfomationVC,UserInfomationLongClick,PlaneRotate UserInfomationVC.partButton*8 UserInfomationVC.partOn*8 UserInfomationVC.partOff*8 UserInfomationVC.colorSlider*3~0..255 {colorMinusButton,colorPlusButton}{0..2}=Button UserInfomationLongClick.longClickButton*6>colorMinusButton0,colorPlusButton0,colorMinusButton1,colorPlusButton1,colorMinusButton2,colorPlusButton2",
             ["SubView/Option/SelectCompanyLogoVC"] = "=SelectCompanyLogo SelectCompanyLogo.prefabScrollUnit=Button SelectCompanyLogo.prefabScrollUnit/Image=Image",
