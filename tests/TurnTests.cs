@@ -35,12 +35,14 @@ public class TurnTests
     public void EndTurnRunsTheMonth()
     {
         var (game, gl) = Boot.NewGame();
+        long start = gl.CompanyCash[0];
         BuyPlaneAndSlots(game);
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonCancel");
         Assert.Equal((8, 0), (gl.MessageIndex, gl.TurnNum));
         long cash = gl.CompanyCash[0];
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 15", "tap MessageMgr.buttonOk", "frame 70");  // the cash counts up
         Assert.Equal("$" + Currency.currencyL(gl.CompanyCash[0]), Text<TurnOverInfoState>(s => s.textCash));
+        Assert.Equal(Currency.currencyL(start - gl.CompanyCash[0]), Text<TurnOverInfoState>(s => s.textCashVariation));  // the month's fall
         game.Run("tap TurnOverInfoVC.OnNext");
         var info = Object.FindObjectOfType<TurnOverInfoVC>();
         Assert.True(info.objectAllRoute.activeSelf);

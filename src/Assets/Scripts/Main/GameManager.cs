@@ -52,6 +52,9 @@ public class GameManager : MonoBehaviour {
 		// 튜토리얼 : 끝내거나 건너뛰지 않은 게임 (TutorialDone 0) 이면 켬
 		gl.TutorialOn = gl.TutorialDone == 0;
 
+		// 첫 달 결과 화면이 비교할 시작 현금과 가치 (이후는 TurnOver 가 매달 기록)
+		User.UpdateUserHistory();
+
 		// 시간 경과 : 플레이어가 시작하기 전 TimePassing 년 동안 AI 만 운영 (TurnOver(1) 은 플레이어 회사를 계산하지 않음)
 		for (int t = 0; t < gl.TimePassing * 12 && gl.TurnNum < gl.EndTurnNum; t++)
 			TurnOverMgr.TurnOver(1);
