@@ -16,8 +16,8 @@ public class AirportTests
     {
         var (game, gl) = Boot.Game();
         Boot.Play(game, "tap SelectLanguageVC.OnTouchApply", "tap TitleManager.OnNewGame",
-            "hold _modeMinusPlusManager/buttonPlus", "tap GameSetting.updateMode");
-        for (int i = 0; i < 7; i++) game.Run("hold _moneyMinusPlusManager/buttonPlus");
+            "hold buttonPlusPlayMode", "tap GameSetting.updateMode");
+        for (int i = 0; i < 7; i++) game.Run("hold buttonPlusMoney");
         Boot.Play(game, "tap GameSetting.updateMoney", "tap GameSetting.OnNext", "tap SceneManager.OnNextByGameSetting",
             "tap SelectBackgroundCities.SelectAll", "tap SceneManager.OnNextBySelectBackgroundCities", "tap SelectMainHub.OnNext",
             "set RegisterCompany.inputCompanyName MyAir", "tap RegisterCompany.OnInputCompanyName", "tap RegisterCompany.OnSelectCompanyLogo",

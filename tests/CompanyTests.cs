@@ -64,9 +64,11 @@ public class CompanyTests
     public void ReportAndMoneyView()
     {
         var (game, gl) = Boot.NewGame();
-        string shown = Boot.Play(game, "tap MainButtonManager.OnTouchButton 8", "tap ReportVC.selectTab 1", "tap ReportVC.OnTouchGraph 2", "show");
+        Assert.Contains("currentCash: \"$ 300,000K\"", Boot.Play(game, "tap MainButtonManager.OnTouchButton 8", "show"));
+        string shown = Boot.Play(game, "tap ReportVC.selectTab 1", "tap ReportVC.OnTouchGraph 2", "show");
         Assert.Contains("opened: GraphVC", shown);
-        Assert.Contains("currentCash: \"$ 300,000K\"", shown);
+        Assert.Contains("netProfit: ", shown);
+        Assert.DoesNotContain("currentCash", shown);   // the other tab's
         Assert.Contains("tabBtn1 [button] (disabled)", shown);
         Assert.Equal(2, gl.GraphIndex);
         shown = Boot.Play(game, "tap ReportVC.OnTouchClose", "tap MoneyVC.OnTouchOption", "tap MoneyVC.OnTouchCredit", "tap MoneyVC.OnTouchOtherCompanyNotify", "show");

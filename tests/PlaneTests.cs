@@ -48,7 +48,9 @@ public class PlaneTests
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 11", "press rectTrModelScrollLayer/2/front_view/buttonFrontCost", "tap BuyPlaneOverlay.buttonNext",
             "set SeatConfiguration.sliderFirst 0.2", "tap SeatConfiguration.OnChangeSlider 0", "tap SeatConfiguration.OnSeatDetail 2");
         Assert.Equal("First", Text<SeatDetail>(d => d.textClass));
-        Boot.Play(game, "tap SeatDetail.OnConfirm");
+        int pitch = gl.BuyPlanePitch[2];
+        Boot.Play(game, "hold buttonPitchPlus", "tap SeatDetail.OnConfirm");   // a finger on plus: one step
+        Assert.Equal(pitch + 1, gl.BuyPlanePitch[2]);
         var seats = gl.BuyPlaneSeatNum.ToArray();
         Assert.Equal(seats[2] + "(", Text<SeatConfiguration>(s => s.textSeatNum[2]).Substring(0, seats[2].ToString().Length + 1));
         Assert.NotEqual(3, seats[2]);  // the default split gives first class 3 seats

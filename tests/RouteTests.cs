@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 public class RouteTests
 {
-    const int Montreal = 457, Toronto = 455, NewYork = 403, Miami = 409, Philadelphia = 418;
+    const int Montreal = 457, Toronto = 455, NewYork = 403, Miami = 409, Philadelphia = 418, Frankfurt = 174, Bangkok = 65;
 
     // Orders planes of a model from its family's tab, default seats, normal order.
     static void Buy(Player.Game game, int model, int more = 0)
@@ -24,6 +24,15 @@ public class RouteTests
         string.Join("\n", cities.Select(c => c < 0 ? "tap PlanetManager.OnTouchStopOver" : "tap PlanetManager.TouchCitySymbol " + c));
 
     static string Play(Player.Game game, params string[] lines) => Boot.Play(game, string.Join("\n", lines).Split('\n'));
+
+    // A stop-over route picked on the map: the map turns its passenger button on only for a route
+    // that passes its checks (total and end-to-end distance), then that button's handler.
+    static void StopOver(Player.Game game, int start, int stop, int end)
+    {
+        Play(game, Pick(start, stop, -1, end));
+        Assert.True(Screen<PlanetManager>().make_route_passenger.interactable, Screen<PlanetManager>().so_notice.text);
+        Play(game, "tap PlanetManager.OnTouchReadyToMakeRoute 0");
+    }
 
     // From a new-route screen: the airport of one of its cities, slots (with counter and office,
     // and a warehouse if asked) and back to the route screen.
@@ -82,7 +91,7 @@ public class RouteTests
     public void OpensStopOverAndCargoRoutes()
     {
         var (game, gl) = Boot.Game();
-        Play(game, "tap SelectLanguageVC.OnTouchApply", "tap TitleManager.OnNewGame", "set DoubleHandlesSlider.minValue 1", "tap GameSetting.updateGamePeriod",
+        Play(game, "tap SelectLanguageVC.OnTouchApply", "tap TitleManager.OnNewGame", "drag buttonLeftHandle 100", "tap GameSetting.updateGamePeriod",
             "tap GameSetting.OnNext", "tap SceneManager.OnNextByGameSetting", "tap SelectBackgroundCities.SelectNum 0", "tap SceneManager.OnNextBySelectBackgroundCities",
             "tap SelectMainHub.OnNext", "set RegisterCompany.inputCompanyName MyAir", "tap RegisterCompany.OnInputCompanyName", "tap RegisterCompany.OnSelectCompanyLogo",
             "tap SelectCompanyLogo.OnSelectLogo 5", "tap RegisterCompany.OnNext", "tap Tutorial.Skip", "tap MessageMgr.buttonOk");
@@ -92,7 +101,7 @@ public class RouteTests
         Buy(game, 3);
         Boot.EndTurns(game, 3);
 
-        Play(game, Pick(Montreal, NewYork, -1, Miami), "tap PlanetManager.OnTouchReadyToMakeRoute 0");
+        StopOver(game, Montreal, Frankfurt, Bangkok);
         Slots(game, "MakeRouteStopOver", 1);
         Slots(game, "MakeRouteStopOver", 2);
         Play(game, "tap MakeRouteStopOver.OpenRoute", "tap SelectPlanes.Close");
@@ -104,10 +113,10 @@ public class RouteTests
             "tap ScheduleFare.Next", "tap MessageMgr.buttonMessage", "tap SelectService.Next", "tap MessageMgr.buttonOk", "tap AirportUIManager.BackForRouteOpen");
         Assert.Equal(2, gl.RouteNum[0]);
         var (a, b) = (gl.Route[0][0], gl.Route[0][1]);
-        Assert.Equal((Montreal, NewYork, 1, Miami, 2), (a.city[0], a.city[1], a.stop_over, b.city[1], b.stop_over));
+        Assert.Equal((Montreal, Frankfurt, 1, Bangkok, 2), (a.city[0], a.city[1], a.stop_over, b.city[1], b.stop_over));
         Assert.Equal((a.plane_idx[0], a.idx), (b.plane_idx[0], gl.Plane[0][0].route_idx));
-        Assert.Equal(2 * a.schedule, gl.UserAirport[0, NewYork].used_slot);
-        Play(game, Pick(Montreal, NewYork, -1, Miami), "tap PlanetManager.OnTouchReadyToMakeRoute 0");
+        Assert.Equal(2 * a.schedule, gl.UserAirport[0, Frankfurt].used_slot);
+        StopOver(game, Montreal, Frankfurt, Bangkok);
         Assert.Equal(187, gl.MessageIndex);
         Assert.Null(Screen<MakeRouteStopOver>());
         Play(game, "tap MessageMgr.buttonMessage", "tap PlanetManager.OnTouchStopOver");
@@ -134,7 +143,7 @@ public class RouteTests
         Assert.Equal(("Stopover Routes", "2 Routes"), (Screen<RouteList>().textRouteType.text, Screen<RouteList>().textRouteNum.text));
         Play(game, "tap RouteList.SetAllRoute", "tap SetAllRoute.FareChangeLevel 0", "tap SetAllRoute.Confirm", "tap MessageMgr.buttonOk", "frame 30");
         Assert.Equal(37, gl.MessageIndex);
-        Assert.Equal(((int)(gl.GetBasicFare(Montreal, NewYork, 0) * 0.4f), (int)(gl.GetBasicFare(NewYork, Miami, 0) * 0.4f), fare), (a.fare[0], b.fare[0], d.fare[0]));
+        Assert.Equal(((int)(gl.GetBasicFare(Montreal, Frankfurt, 0) * 0.4f), (int)(gl.GetBasicFare(Frankfurt, Bangkok, 0) * 0.4f), fare), (a.fare[0], b.fare[0], d.fare[0]));
         Assert.Empty(Engine.Errors);
     }
 
@@ -167,7 +176,11 @@ public class RouteTests
         var r = gl.Route[0][0];
         int economy = r.fare[0], flights = gl.RouteSum[Montreal, NewYork].schedule_num[0];
         Manage(game);
-        Play(game, "tap RouteManagement.SetSchedules", "tap ScheduleFare.MinusPlus 6", "tap ScheduleFare.MinusPlus 6", "tap ScheduleFare.MinusPlus 0");
+        Assert.DoesNotContain("Newly Opened Route", game.Show());   // it has flown
+        string fares = Play(game, "tap RouteManagement.SetSchedules", "show");
+        Assert.Contains("groupClass1/textClassValue1", fares);
+        Assert.DoesNotContain("groupClass2", fares);                // the B707-120 has no first class
+        Play(game, "tap ScheduleFare.MinusPlus 6", "tap ScheduleFare.MinusPlus 6", "tap ScheduleFare.MinusPlus 0");
         Assert.Equal("18", Screen<ScheduleFare>().textWeekValue.text);
         game.Run("tap ScheduleFare.Back");
         Assert.Equal((18, economy - 1), (r.schedule, r.fare[0]));
@@ -198,7 +211,11 @@ public class RouteTests
         Assert.Equal((76, "$ 300K"), (gl.MessageIndex, gl.MessageAdd));
         game.Run("tap MessageMgr.buttonOk");
         Assert.Equal(cash - 300, gl.CompanyCash[0]);
-        Play(game, "tap SelectService.Menu 0", "press ButtonFood9", "tap SelectService.Back");
+        Assert.DoesNotContain("ImageSelectMeal", game.Show());
+        string menu = Play(game, "tap SelectService.Menu 0", "show");
+        Assert.Contains("ImageSelectMeal1/Food9", menu);
+        Assert.DoesNotContain("ImageSelectMeal2", menu);
+        Play(game, "press ButtonFood9", "tap SelectService.Back");
         Assert.Equal((1, 9 * 312500000L), (r.cabin_service % 2, r.meal));
         Assert.True(r.service_level > 20);
         Assert.NotNull(Screen<RouteManagement>());

@@ -75,8 +75,8 @@ public class TurnTests
     public void FullVersionCheckAndGameEnd()
     {
         var (game, gl) = Boot.Game();
-        Boot.Play(game, "tap SelectLanguageVC.OnTouchApply", "tap TitleManager.OnNewGame", "hold _modeMinusPlusManager/buttonPlus 0.2", "tap GameSetting.updateMode",
-            "hold _yearsMinusPlusManager/buttonPlus 0.2", "hold _yearsMinusPlusManager/buttonPlus 0.2", "tap GameSetting.updateYears", "tap GameSetting.OnNext",
+        Boot.Play(game, "tap SelectLanguageVC.OnTouchApply", "tap TitleManager.OnNewGame", "hold buttonPlusPlayMode 0.2", "tap GameSetting.updateMode",
+            "hold buttonPlusYears 0.2", "hold buttonPlusYears 0.2", "tap GameSetting.updateYears", "tap GameSetting.OnNext",
             "tap SceneManager.OnNextByGameSetting", "tap SelectBackgroundCities.SelectNum 0", "tap SceneManager.OnNextBySelectBackgroundCities",
             "tap SelectMainHub.OnNext", "set RegisterCompany.inputCompanyName MyAir", "tap RegisterCompany.OnInputCompanyName", "tap RegisterCompany.OnSelectCompanyLogo",
             "tap SelectCompanyLogo.OnSelectLogo 5", "tap RegisterCompany.OnNext",

@@ -41,7 +41,7 @@ namespace Player
         }
 
         // ---- the table's language ----
-        sealed class FieldSpec { public int? size; public bool inactive, template, empty; public string comps; public string[] links; public float[] range; public List<(string path, string comps)> kids = new List<(string, string)>(); }
+        sealed class FieldSpec { public int? size; public bool inactive, template, empty; public string comps; public string[] links, holds; public float[] range; public float? anchorX, width; public List<(string path, string comps)> kids = new List<(string, string)>(); }
         sealed class Spec { public List<(string path, string comps)> objects = new List<(string, string)>(); public Dictionary<string, FieldSpec> fields = new Dictionary<string, FieldSpec>(); }
 
         static IEnumerable<string> Expand(string s)
@@ -50,8 +50,9 @@ namespace Player
             if (a < 0) { yield return s; yield break; }
             int d = 0, b = a;
             for (; b < s.Length; b++) { if (s[b] == '{') d++; else if (s[b] == '}' && --d == 0) break; }
+            string group = s.Substring(a, b - a + 1);
             foreach (var alt in Alternatives(s.Substring(a + 1, b - a - 1)))
-                foreach (var r in Expand(s.Substring(0, a) + alt + s.Substring(b + 1))) yield return r;
+                foreach (var r in Expand(s.Substring(0, a) + alt + s.Substring(b + 1).Replace(group, alt))) yield return r;
         }
 
         static List<string> Alternatives(string inner)
@@ -76,12 +77,15 @@ namespace Player
                 string left = eq < 0 ? raw : raw.Substring(0, eq), right = eq < 0 ? null : raw.Substring(eq + 1);
                 foreach (var tok in Expand(left).Select(x => x.Replace('+', ' ')))
                 {
-                    var m = Regex.Match(tok, @"^([A-Za-z_]\w*)\.(\w+)(\*\d+)?(?:~(?<lo>\d+)\.\.(?<hi>\d+))?(!)?(@)?(-)?(?:/(.*))?(?:>(.*))?$");
+                    var m = Regex.Match(tok, @"^([A-Za-z_]\w*)\.(\w+)(\*\d+)?(?:~(?<lo>\d+)\.\.(?<hi>\d+)(?::(?<at>\d+))?)?(?:\^(?<ax>[\d.]+)?(?::(?<w>\d+))?)?(?:<(?<from>\w+)\.\.(?<to>\w+))?(!)?(@)?(-)?(?:/(.*))?(?:>(.*))?$");
                     if (!m.Success) { spec.objects.Add((tok, right ?? "")); continue; }
                     var key = m.Groups[1].Value + "." + m.Groups[2].Value;
                     if (!spec.fields.TryGetValue(key, out var fs)) spec.fields[key] = fs = new FieldSpec();
                     if (m.Groups[3].Success) fs.size = int.Parse(m.Groups[3].Value.Substring(1));
-                    if (m.Groups["lo"].Success) fs.range = new[] { float.Parse(m.Groups["lo"].Value), float.Parse(m.Groups["hi"].Value) };
+                    if (m.Groups["lo"].Success) fs.range = new[] { float.Parse(m.Groups["lo"].Value), float.Parse(m.Groups["hi"].Value), float.Parse(m.Groups[m.Groups["at"].Success ? "at" : "lo"].Value) };
+                    if (m.Groups["ax"].Success) fs.anchorX = float.Parse(m.Groups["ax"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                    if (m.Groups["w"].Success) fs.width = float.Parse(m.Groups["w"].Value);
+                    if (m.Groups["from"].Success) fs.holds = new[] { m.Groups["from"].Value, m.Groups["to"].Value };
                     fs.inactive |= m.Groups[4].Success; fs.template |= m.Groups[5].Success; fs.empty |= m.Groups[6].Success;
                     if (m.Groups[8].Success) fs.links = m.Groups[8].Value.Split(',');
                     if (m.Groups[7].Success) fs.kids.Add((m.Groups[7].Value, right ?? ""));
@@ -232,11 +236,19 @@ namespace Player
         static void Fill(Ctx ctx, Component comp, int depth)
         {
             for (var t = comp.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+            {
+                Transform into = null; string until = null;
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-                    ctx.spec.fields.TryGetValue(comp.GetType().Name + "." + f.Name, out var fs);
+                    ctx.spec.fields.TryGetValue(comp.name + "." + f.Name, out var fs);
+                    if (fs == null) ctx.spec.fields.TryGetValue(comp.GetType().Name + "." + f.Name, out fs);
                     if (fs == null) ctx.spec.fields.TryGetValue(t.Name + "." + f.Name, out fs);
+                    var holder = ctx.spec.fields.FirstOrDefault(kv => kv.Value.holds?[0] == f.Name && kv.Key.StartsWith(t.Name + "."));
+                    if (holder.Value != null && t.GetField(holder.Key.Substring(t.Name.Length + 1), Inst)?.GetValue(comp) is object h)
+                        (into, until) = ((h as GameObject)?.transform ?? (h as Component)?.transform, holder.Value.holds[1]);
+                    var parent = into ?? comp.transform;
+                    if (f.Name == until) into = null;
                     if (fs != null && fs.empty) continue;
                     var ft = f.FieldType;
                     var v = f.GetValue(comp);
@@ -249,25 +261,38 @@ namespace Player
                         int n = fs?.size ?? (old != null && old.Length > 0 ? old.Length : fill ? DefaultArraySize : 0);
                         var arr = Array.CreateInstance(el, n);
                         if (old != null) Array.Copy(old, arr, Math.Min(n, old.Length));
-                        if (fill) for (int i = 0; i < n; i++) if (!(arr.GetValue(i) is Object o && o)) arr.SetValue(Make(ctx, comp, el, f.Name + i, i, fs, depth), i);
+                        if (fill) for (int i = 0; i < n; i++) if (!(arr.GetValue(i) is Object o && o)) arr.SetValue(Lay(Make(ctx, comp, parent, el, f.Name + i, i, fs, depth), fs), i);
                         f.SetValue(comp, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                     {
                         var list = (IList)(v ?? Activator.CreateInstance(ft));
                         var el = ft.GetGenericArguments()[0];
-                        if (fs?.size is int n && Fillable(el)) for (int i = list.Count; i < n; i++) list.Add(Make(ctx, comp, el, f.Name + i, i, fs, depth));
+                        if (fs?.size is int n && Fillable(el)) for (int i = list.Count; i < n; i++) list.Add(Make(ctx, comp, parent, el, f.Name + i, i, fs, depth));
                         f.SetValue(comp, list);
                     }
-                    else if (Fillable(ft)) { if (!(v is Object o && o)) f.SetValue(comp, Make(ctx, comp, ft, f.Name, -1, fs, depth)); }
+                    else if (Fillable(ft)) { if (!(v is Object o && o)) f.SetValue(comp, Lay(Make(ctx, comp, parent, ft, f.Name, -1, fs, depth), fs)); }
                     else if (ft == typeof(string) && v == null) f.SetValue(comp, "");
                 }
+            }
+        }
+
+        const BindingFlags Inst = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        // A field's rect placed as the table says: anchored at x of its parent's width (0 left,
+        // 1 right) and set on that anchor; w wide.
+        static object Lay(object o, FieldSpec fs)
+        {
+            var r = ((o as GameObject)?.transform ?? (o as Component)?.transform) as RectTransform;
+            if (r != null && fs?.anchorX is float x) { r.anchorMin = new Vector2(x, r.anchorMin.y); r.anchorMax = new Vector2(x, r.anchorMax.y); r.anchoredPosition = Vector2.zero; }
+            if (r != null && fs?.width is float w) r.sizeDelta = new Vector2(w, r.sizeDelta.y);
+            return o;
         }
 
         static bool Under(Transform a, Transform b) { for (; a != null; a = a.parent) if (a == b) return true; return false; }
         static string Norm(string s) => s.Replace("_", "").ToLowerInvariant();
 
-        static object Make(Ctx ctx, Component owner, Type t, string name, int index, FieldSpec fs, int depth)
+        static object Make(Ctx ctx, Component owner, Transform parent, Type t, string name, int index, FieldSpec fs, int depth)
         {
             if (fs?.links != null)
             {
@@ -286,10 +311,10 @@ namespace Player
                         return t == typeof(GameObject) || typeof(Transform).IsAssignableFrom(t) ? As(kv.Value, t) : Add(kv.Value, t);
             if (depth >= MaxDepth && t.Assembly == game) return null;
             bool template = fs != null && fs.template || name.IndexOf("pref", StringComparison.OrdinalIgnoreCase) >= 0;
-            var g = NewObj(name, template ? null : owner.transform, template || templates.Contains(owner.gameObject));
+            var g = NewObj(name, template ? null : parent, template || templates.Contains(owner.gameObject));
             Component made = t == typeof(GameObject) ? null : Add(g, t);
             if (made is Slider sl && fs?.range != null) { sl.maxValue = fs.range[1]; sl.minValue = fs.range[0]; }
-            if (made is MinusPlusManager mp && fs?.range != null) { mp.MinimumValue = (int)fs.range[0]; mp.MaximumValue = (int)fs.range[1]; }
+            if (made is MinusPlusManager mp && fs?.range != null) { mp.MinimumValue = (int)fs.range[0]; mp.MaximumValue = (int)fs.range[1]; mp.setChangeValue((int)fs.range[2]); }
             if (made is MonoBehaviour && t.Assembly == game) ctx.todo.Enqueue((made, depth + 1));
             if (fs != null)
             {

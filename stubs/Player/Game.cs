@@ -61,7 +61,7 @@ namespace Player
                     case "tap": sb.AppendLine(Tap(rest)); Settle(sb, SettleFrames); break;
                     case "set": sb.AppendLine(Set(rest)); Settle(sb, SettleFrames); break;
                     case "press": sb.AppendLine(Press(rest)); Settle(sb, SettleFrames); break;
-                    case "hold": sb.AppendLine(Hold(rest)); Settle(sb, SettleFrames); break;
+                    case "hold": case "drag": sb.AppendLine(Finger(cmd, rest)); Settle(sb, SettleFrames); break;
                     case "open": sb.AppendLine(Open(rest)); Settle(sb, SettleFrames); break;
                     case "key":
                         Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
@@ -72,7 +72,7 @@ namespace Player
                     case "show": sb.Append(Show()); break;
                     case "gl": sb.AppendLine(rest + " = " + Format(Eval(SceneLoader.gl, rest), 0)); break;
                     case "quit": Quit = true; sb.AppendLine("bye"); break;
-                    default: sb.AppendLine("unknown command: " + cmd + " (tap, press, hold, set, key, frame, show, gl, quit)"); break;
+                    default: sb.AppendLine("unknown command: " + cmd + " (tap, press, hold, drag, open, set, key, frame, show, gl, quit)"); break;
                 }
             }
             catch (Exception e) { sb.AppendLine("cannot: " + (e is TargetInvocationException t && t.InnerException != null ? t.InnerException.Message : e.Message)); Changes(sb); }
@@ -206,20 +206,30 @@ namespace Player
             return "turned on " + path;
         }
 
-        // A finger held on a button (by name or path) as Input sees it: Fire1 down with the button
-        // selected, up after the seconds given (default 0.1); for buttons a screen reads in Update.
-        static string Hold(string rest)
+        // A finger put on a button (by name or path) as Input sees it, the button selected: `hold`
+        // keeps it still for the seconds given (default 0.1), `drag` moves it by dx [dy] pixels in
+        // the next frame; then it is lifted. For buttons and handles a screen reads in Update.
+        static string Finger(string cmd, string rest)
         {
-            var m = Regex.Match(rest, @"^(.*?)(?:\s+([\d.]+))?$");
+            var m = Regex.Match(rest, cmd == "hold" ? @"^(.*?)(?:\s+([\d.]+))?$" : @"^(.*?)\s+(-?[\d.]+)(?:\s+(-?[\d.]+))?$");
+            if (!m.Success) throw new ArgumentException("write drag Path dx [dy]");
             string name = m.Groups[1].Value;
-            float secs = m.Groups[2].Success ? float.Parse(m.Groups[2].Value, Inv) : 0.1f;
             var b = Find(name, typeof(Button)) as Button ?? throw new ArgumentException("no active button " + name);
             if (!b.interactable || !b.enabled) return name + " is disabled";
             Select(b.gameObject);
-            Engine.PressButton("Fire1", true);
-            Engine.Frames(Math.Max(1, (int)Math.Round(secs * SettleFrames)));
-            Engine.PressButton("Fire1", false);
-            return "held " + name + " for " + secs.ToString(Inv) + "s";
+            Engine.Touch(TouchPhase.Began, Vector2.zero);
+            var to = Vector2.zero;
+            float secs = cmd == "hold" && m.Groups[2].Success ? float.Parse(m.Groups[2].Value, Inv) : 0.1f;
+            if (cmd == "hold") Engine.Frames(Math.Max(1, (int)Math.Round(secs * SettleFrames)));
+            else
+            {
+                Engine.Frame();
+                to = new Vector2(float.Parse(m.Groups[2].Value, Inv), m.Groups[3].Success ? float.Parse(m.Groups[3].Value, Inv) : 0);
+                Engine.Touch(TouchPhase.Moved, to);
+                Engine.Frame();
+            }
+            Engine.Touch(TouchPhase.Ended, to);
+            return cmd == "hold" ? "held " + name + " for " + secs.ToString(Inv) + "s" : "dragged " + name + " by " + to.x.ToString(Inv) + "," + to.y.ToString(Inv);
         }
 
         static void Select(GameObject g) { if (g != null && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(g); }

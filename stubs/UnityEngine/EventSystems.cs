@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems: the EventSystem (current, selected object),
-// pointer event data and the handler interfaces the scripts implement. No pointer exists here,
-// so nothing is ever under the pointer.
+// pointer event data and the handler interfaces the scripts implement.
 namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
@@ -10,8 +9,9 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-        public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
+        // The player's finger is only ever put on a UI button.
+        public bool IsPointerOverGameObject() => Input.touchCount > 0;
+        public bool IsPointerOverGameObject(int pointerId) => Input.touchCount > 0;
         void OnEnable() { if (current == null) current = this; }
         void OnDisable() { if (current == this) current = null; }
     }

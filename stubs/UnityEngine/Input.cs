@@ -1,6 +1,6 @@
-// Stand-in for Unity's legacy Input: no touch screen or mouse here, so no touches or pointer moves;
-// keys pressed through Engine.PressKey are down for the next frame only; a virtual button
-// ("Fire1") goes down and up through Engine.PressButton.
+// Stand-in for Unity's legacy Input: one finger at most, put down, moved and lifted through
+// Engine.Touch (also the left mouse button, "Fire1"); keys pressed through Engine.PressKey are
+// down for the next frame only.
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -17,9 +17,9 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Touch[] none = new Touch[0];
-        public static int touchCount => 0;
-        public static Touch[] touches => none;
-        public static Touch GetTouch(int index) => throw new System.ArgumentException("Index out of bounds.");
+        public static int touchCount => Engine.finger.HasValue ? 1 : 0;
+        public static Touch[] touches => Engine.finger is Touch t ? new[] { t } : none;
+        public static Touch GetTouch(int index) => index == 0 && Engine.finger is Touch t ? t : throw new System.ArgumentException("Index out of bounds.");
         // A device lying flat and still.
         public static Vector3 acceleration => new Vector3(0, 0, -1);
         // The left mouse button is "Fire1" (Unity's default input settings).
