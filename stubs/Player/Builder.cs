@@ -90,7 +90,7 @@ namespace Player
                     if (m.Groups[8].Success) fs.links = m.Groups[8].Value.Split(',');
                     if (m.Groups[7].Success) fs.kids.Add((m.Groups[7].Value, right ?? ""));
                     else if (right != null) fs.comps = right;
-                    if (FindType(m.Groups[1].Value) is Type t && t.GetField(m.Groups[2].Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
+                    if (FindType(m.Groups[1].Value) is Type t && t.GetField(m.Groups[2].Value, Inst) == null)
                         Warn("table: no field " + key);
                 }
             }
@@ -238,7 +238,7 @@ namespace Player
             for (var t = comp.GetType(); t != null && t.Assembly == game; t = t.BaseType)
             {
                 Transform into = null; string until = null;
-                foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | Inst))
                 {
                     if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
                     ctx.spec.fields.TryGetValue(comp.name + "." + f.Name, out var fs);

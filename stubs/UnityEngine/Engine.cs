@@ -36,15 +36,9 @@ namespace UnityEngine
         // The one finger Input sees, put down, moved or lifted in the next frame (position in pixels);
         // after a frame it is Stationary, or gone once Ended. As on a phone, it is also the left
         // mouse button ("Fire1").
-        public static void Touch(TouchPhase phase, Vector2 position)
-        {
-            fingerNext = (phase, position);
-            if (phase == TouchPhase.Began) buttonsDown.Add("Fire1");
-            if (phase == TouchPhase.Ended) buttonsUp.Add("Fire1");
-        }
+        public static void Touch(TouchPhase phase, Vector2 position) => fingerNext = (phase, position);
         static (TouchPhase phase, Vector2 position)? fingerNext;
         internal static Touch? finger;
-        internal static readonly HashSet<string> buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>(), downThisFrame = new HashSet<string>(), upThisFrame = new HashSet<string>(), held = new HashSet<string>();
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
@@ -52,8 +46,6 @@ namespace UnityEngine
         {
             Time.Advance();
             keysThisFrame.Clear(); keysThisFrame.UnionWith(keys); keys.Clear();
-            downThisFrame.Clear(); downThisFrame.UnionWith(buttonsDown); buttonsDown.Clear(); upThisFrame.Clear(); upThisFrame.UnionWith(buttonsUp); buttonsUp.Clear();
-            held.UnionWith(downThisFrame); held.ExceptWith(upThisFrame);
             var last = finger;
             finger = fingerNext is var (phase, at) ? new Touch { phase = phase, position = at, deltaPosition = at - (last?.position ?? at) }
                 : last is Touch l && l.phase != TouchPhase.Ended ? new Touch { phase = TouchPhase.Stationary, position = l.position } : (Touch?)null;
@@ -89,7 +81,7 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (g && g.tr.parentT == null) DestroyNow(g);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); loads.Clear();
             keys.Clear(); keysThisFrame.Clear(); pendingSync.Clear(); defer = 0;
-            buttonsDown.Clear(); buttonsUp.Clear(); downThisFrame.Clear(); upThisFrame.Clear(); held.Clear(); finger = null; fingerNext = null;
+            finger = null; fingerNext = null;
             Errors.Clear(); QuitRequested = false; BuildingPrefab = false;
             Time.ResetClock(); Application.ResetState(); PlayerPrefs.cache = null; Resources.ResetCache();
             EventSystems.EventSystem.current = null;

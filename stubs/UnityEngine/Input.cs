@@ -22,11 +22,12 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => index == 0 && Engine.finger is Touch t ? t : throw new System.ArgumentException("Index out of bounds.");
         // A device lying flat and still.
         public static Vector3 acceleration => new Vector3(0, 0, -1);
-        // The left mouse button is "Fire1" (Unity's default input settings).
-        public static bool GetMouseButton(int button) => button == 0 && Engine.held.Contains("Fire1");
-        public static bool GetMouseButtonUp(int button) => button == 0 && Engine.upThisFrame.Contains("Fire1");
-        public static bool GetButtonDown(string buttonName) => Engine.downThisFrame.Contains(buttonName);
-        public static bool GetButtonUp(string buttonName) => Engine.upThisFrame.Contains(buttonName);
+        // The left mouse button is "Fire1" (Unity's default input settings); the finger is both.
+        static bool Finger(TouchPhase phase) => Engine.finger?.phase == phase;
+        public static bool GetMouseButton(int button) => button == 0 && Engine.finger.HasValue && !Finger(TouchPhase.Ended);
+        public static bool GetMouseButtonUp(int button) => button == 0 && Finger(TouchPhase.Ended);
+        public static bool GetButtonDown(string buttonName) => buttonName == "Fire1" && Finger(TouchPhase.Began);
+        public static bool GetButtonUp(string buttonName) => buttonName == "Fire1" && Finger(TouchPhase.Ended);
         public static bool GetKeyDown(KeyCode key) => Engine.keysThisFrame.Contains(key);
     }
 }
