@@ -487,7 +487,7 @@ public class Plane_1_0 : MonoBehaviour
                 }
                 else if (gl.AirportInfo[gl.SelectedCityforAirport].level == 7)
                 {
-                    destpositionZ = 16.0f - offsetPosZ;
+                    destpositionZ = -16.0f - offsetPosZ;
                 }
 
                 if (transform.position.z <= destpositionZ)
