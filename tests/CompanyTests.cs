@@ -13,7 +13,7 @@ public class CompanyTests
         int home = gl.CountryContinent[gl.City[gl.MainCity[0]].country], away = (home + 1) % 6;
         Boot.Play(game, "tap MainButtonManager.OnTouchButton 1", "tap InvestmentVC.OnTouchPlusButton", "tap InvestmentVC.OnTouchPlusButton",
             "tap InvestmentVC.OnTouchModify", "tap AdvertisementVC.OnTouchPlusButton " + home, "tap AdvertisementVC.OnTouchPlusButton " + away);
-        Assert.Equal(2, gl.InvestService[0]);
+        Assert.Equal(5, gl.InvestService[0]);   // a new airline starts at level 3
         Assert.Equal(4, gl.InvestAdv[0, home]);
         Assert.Equal(0, gl.InvestAdv[0, away]);
         Assert.Contains("namevalueCost: \"80K/month\"", Boot.Play(game, "tap AdvertisementVC.OnTouchClose", "show"));

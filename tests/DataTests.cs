@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -11,12 +12,20 @@ public class DataTests
 {
     static string Res(string name) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", name));
 
-    // Global.Start reads every data and language table; any bad row throws there.
+    // Global.Start reads every data and language table; any bad row throws there. The tables write
+    // decimals with a dot, also on a phone whose locale writes them with a comma.
     [Fact]
     public void GlobalStartLoadsEveryTable()
     {
-        Global gl = Boot.Game().Item2;
+        var culture = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        CultureInfo.CurrentCulture = comma;
+        Global gl;
+        try { gl = Boot.Game().Item2; }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Empty(Engine.Errors);
+        Assert.Equal(-1.291648f, gl.City[403].location[0]);   // New York
         Assert.Equal("B707-120", gl.PlaneInfo[0].name);
         Assert.Equal("B737-600", gl.PlaneInfo[15].name);
         Assert.False(string.IsNullOrEmpty(gl.MessageContent[209]));

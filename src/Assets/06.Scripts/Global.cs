@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 public class Global : MonoBehaviour
 {
@@ -1596,8 +1597,8 @@ public class Global : MonoBehaviour
             City[i].country = Int32.Parse(cityDataIndex[j++]);
 
             j++;
-            City[i].location[0] = float.Parse(cityDataIndex[j++]);
-            City[i].location[1] = float.Parse(cityDataIndex[j++]);
+            City[i].location[0] = float.Parse(cityDataIndex[j++], CultureInfo.InvariantCulture);
+            City[i].location[1] = float.Parse(cityDataIndex[j++], CultureInfo.InvariantCulture);
 
             AirportInfo[i].background_img = Int32.Parse(cityDataIndex[j++]);
             AirportInfo[i].name = cityDataIndex[j++];
@@ -1606,10 +1607,10 @@ public class Global : MonoBehaviour
             City[i].exist = int.Parse(cityDataIndex[j++]);
 
             //airport_development을 float형으로 받아옴
-            City[i].busi_level_pre = float.Parse(cityDataIndex[j++]) * 0.75f;
-            City[i].tour_level_pre = float.Parse(cityDataIndex[j++]) * 0.75f;
+            City[i].busi_level_pre = float.Parse(cityDataIndex[j++], CultureInfo.InvariantCulture) * 0.75f;
+            City[i].tour_level_pre = float.Parse(cityDataIndex[j++], CultureInfo.InvariantCulture) * 0.75f;
             
-            City[i].development_rate = float.Parse(cityDataIndex[j++]);
+            City[i].development_rate = float.Parse(cityDataIndex[j++], CultureInfo.InvariantCulture);
 
             City[i].busi_level = (int)(City[i].busi_level_pre * City[i].development_rate);
             City[i].tour_level = (int)(City[i].tour_level_pre * City[i].development_rate);
@@ -1667,7 +1668,7 @@ public class Global : MonoBehaviour
         Array.Clear(CompanyLogoIndex, 0, CompanyLogoIndex.Length);
         Array.Clear(MainCity, 0, MainCity.Length);
 
-        Array.Clear(InvestService, 0, InvestService.Length);
+        for (int i = 0; i < InvestService.Length; i++) InvestService[i] = 3;
         Array.Clear(HoldingFuel, 0, HoldingFuel.Length);
         Array.Clear(AveFuelPrice, 0, AveFuelPrice.Length);
 
