@@ -283,9 +283,10 @@ public class RequestSubManager : NetworkObject {
 		
 		// using rate calculation
 		if(gl.SelectedFacility == 3) { //Tank
-			if(preUsageRate*(((float)preNum)/((float)(preNum - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum))) > 0) {
-				textUsingRate.text = string.Format("{0:f1}", (preUsageRate*(((float)preNum)/((float)(preNum - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum))))) + "%";
-				newUsageRate = preUsageRate*(((float)preNum)/((float)(preNum - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum)));
+			float newTotalFuelTank = (float)(totalFuelTank - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum);
+			if(newTotalFuelTank > 0 && (gl.HoldingFuel[0]/(40*newTotalFuelTank))*100 > 0) {
+				textUsingRate.text = string.Format("{0:f1}", ((gl.HoldingFuel[0]/(40*newTotalFuelTank))*100)) + "%";
+				newUsageRate = (gl.HoldingFuel[0]/(40*newTotalFuelTank))*100;
 			} else {
 				textUsingRate.text = "0%";
 				newUsageRate = 0;
