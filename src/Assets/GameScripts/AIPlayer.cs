@@ -379,6 +379,7 @@ public class AIPlayer : MonoBehaviour
 			dist_treshold = 16;
 			base_weight = (int)(g.SelectedCityNum * 0.7f);
 		}
+		int base_weight_lv = base_weight;
 		for (int j = 0; j < g.PlaneNum [user]; j++) 
 		{
 			if (g.RouteNum [user] >= 1495)
@@ -392,6 +393,7 @@ public class AIPlayer : MonoBehaviour
 			else
 				flag_sr = 0;
 			
+			base_weight = base_weight_lv;
 			int flag_lr;
 			if (flag_sr == 0 && g.PlaneInfo [g.Plane [user] [j].model].flight_range >= 9800) 
 			{
