@@ -21,9 +21,9 @@ public class StartTests
     }
 
     // Other settings through the screen's controls: 10 AI less five, hard (a third plus refused), free
-    // mode with 2 years passing and +$300M, the period's handles dragged to 1970 - 2010; 200 cities, a hub
-    // on the globe kept while a list folds; colours 10/20/30, blue held one down; an empty company
-    // name is refused (message 11).
+    // mode with 2 years passing and +$300M, the period's handles dragged to 1970 - 2010; 200 cities (a
+    // second press unticks them), a hub on the globe kept while a list folds; colours 10/20/30, blue
+    // held one down; an empty company name is refused (message 11).
     [Fact]
     public void OtherSettingsAndAnEmptyName()
     {
@@ -39,6 +39,8 @@ public class StartTests
         Assert.DoesNotContain("button_next", Boot.Play(game, "tap GameSetting.OnNext", "tap SceneManager.OnNextByGameSetting",
             "tap SelectBackgroundCities.SelectRegion 5", "show"));   // 25 cities, under 100
         Assert.Contains("button_next [button]", Boot.Play(game, "tap SelectBackgroundCities.SelectNum 1", "show"));
+        Assert.DoesNotContain("button_next", Boot.Play(game, "tap SelectBackgroundCities.SelectNum 1", "show"));   // pressed again: unticked
+        game.Run("tap SelectBackgroundCities.SelectNum 1");
         Boot.Play(game, "tap SceneManager.OnNextBySelectBackgroundCities",
             "tap PlanetManager.TouchCitySymbolInSelectMainHubScene 6", "tap SelectMainHub.OnShowScrollView 2", "tap SelectMainHub.OnShowScrollView 2");
         Assert.Equal(6, gl.MainCity[0]);

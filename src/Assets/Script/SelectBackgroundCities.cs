@@ -435,6 +435,7 @@ public class SelectBackgroundCities : MonoBehaviour
 	public void SelectNum(int idx)
 	{
 		GetOrder(1);			//	Sort City by City Level
+		bool was_selected = num_selected[idx];
 		
 		for(int i=0; i<487; i++)
 		{
@@ -452,7 +453,7 @@ public class SelectBackgroundCities : MonoBehaviour
 			region_selected[i] = false;
 		}
 		
-		if(!num_selected[idx])
+		if(!was_selected)
 		{
 			for(int i=0; i<3; i++)
 			{
