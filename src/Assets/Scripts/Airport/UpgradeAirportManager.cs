@@ -76,7 +76,7 @@ public class UpgradeAirportManager : NetworkObject
 	//================================	
 	public void UpgradeAirport() 
 	{		
-		if(gl.CompanyCash[0] < upgradeCost)
+		if(gl.CompanyCash[gl.CompanyIndex] < upgradeCost)
 		{
 			showMessageBox(gl.MSG_TYPE_ERROR, 44);
 		}	
