@@ -260,7 +260,7 @@ public class CameraControl : MonoBehaviour
         {
             _CameraObject.transform.position = new Vector3(-limitCameraDistance, 0, _CameraObject.transform.position.z);
         }
-        else if (transform.position.x > limitCameraDistance)
+        else if (_CameraObject.transform.position.x > limitCameraDistance)
         {
             _CameraObject.transform.position = new Vector3(limitCameraDistance, 0, _CameraObject.transform.position.z);
         }
@@ -269,9 +269,9 @@ public class CameraControl : MonoBehaviour
         {
             _CameraObject.transform.position = new Vector3(_CameraObject.transform.position.x, 0, -limitCameraDistance);
         }
-        else if (transform.position.z > limitCameraDistance)
+        else if (_CameraObject.transform.position.z > limitCameraDistance)
         {
-            _CameraObject.transform.position = new Vector3(transform.position.x, 0, limitCameraDistance);
+            _CameraObject.transform.position = new Vector3(_CameraObject.transform.position.x, 0, limitCameraDistance);
         }
     }
 
