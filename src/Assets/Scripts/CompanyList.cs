@@ -192,7 +192,7 @@ public class CompanyList : NetworkObject
     {
         if (scroll_item_distance == 0) return; // 行の間隔が0
         Vector3 content_pos = scrolling_layer.GetComponent<RectTransform>().localPosition;
-        float cell_index = (begin_drag_position.y + content_pos.y) / scroll_item_distance;
+        float cell_index = (content_pos.y - begin_drag_position.y) / scroll_item_distance;
 
         if (start_main_idx + max_display_scroll_num < total_item_num && cell_index > start_main_idx + 1)
         {
