@@ -184,7 +184,7 @@ public class MessageMgr : MonoBehaviour {
         //튜토리얼 14번, 21번 단계의 슬롯 메시지가 끝나면 다음 단계로
         if (gl.TutorialOn)
         {        
-            if(gl.TutorialIdx == 14 || gl.TutorialIdx == 21 && messageIdx == 56)//슬롯 메시지라서
+            if((gl.TutorialIdx == 14 || gl.TutorialIdx == 21) && messageIdx == 56)//슬롯 메시지라서
 				SceneLoader.tutorialMgr.Next();
         }
 
