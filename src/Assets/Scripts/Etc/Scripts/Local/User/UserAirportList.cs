@@ -340,6 +340,7 @@ public class UserAirportList : MonoBehaviour {
         RectTransform rs = scrolling_layer.gameObject.GetComponent<RectTransform>();
         rs.sizeDelta = new Vector2(rs.rect.width, (float)(total_item_num * scroll_item_distance));
         rs.GetComponent<RectTransform>().localPosition = new Vector3(begin_drag_position.x, begin_drag_position.y, 0.0f);
+        start_main_idx = 0;
 
         Vector3 begin_pos = scrolling_layer.GetComponent<RectTransform>().position;
 
