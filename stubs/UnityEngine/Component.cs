@@ -37,7 +37,8 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, onEnabled, started;
 
 
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutine(routine, null);
+        Coroutine StartCoroutine(IEnumerator routine, string method)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!go.activeInHierarchy)
@@ -45,7 +46,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine(this, routine, null);
+            var c = new Coroutine(this, routine, method);
             Engine.coroutines.Add(c);
             c.Step();
             return c;
@@ -56,9 +57,7 @@ namespace UnityEngine
             var m = Engine.FindMethod(GetType(), methodName, value);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             var it = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            var c = StartCoroutine(it);
-            if (c != null) c.method = methodName;
-            return c;
+            return StartCoroutine(it, methodName);
         }
         public void StopCoroutine(string methodName) { foreach (var c in Engine.coroutines) if (c.owner == this && c.method == methodName) c.done = true; }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.owner == this && c.root == routine) c.done = true; }
@@ -89,7 +88,7 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         int waitFrame; float waitUntil = float.MinValue; object waitOn;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method) { this.owner = owner; root = routine; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method) { this.owner = owner; root = routine; this.method = method; stack.Push(routine); }
 
         bool Ready()
         {

@@ -64,11 +64,11 @@ public class MinusPlusManager : MonoBehaviour
             {
                 if (buttonMinus.gameObject == EventSystem.current.currentSelectedGameObject)
                 {
-                    StartCoroutine(OnMinus());
+                    StartCoroutine("OnMinus");
                 }
                 else if (buttonPlus.gameObject == EventSystem.current.currentSelectedGameObject)
                 {
-                    StartCoroutine(OnPlus());
+                    StartCoroutine("OnPlus");
                 }
                 else
                 {
@@ -107,7 +107,6 @@ public class MinusPlusManager : MonoBehaviour
     {
         while(isButtonClick)
         {
-            yield return new WaitForSeconds(_repeatSpeed);
             if (!_setRepeat || (_setRepeat && (_repeatDelay >= 0.5f || _repeatDelay == 0f)))
             {
                 Minus();
@@ -120,6 +119,7 @@ public class MinusPlusManager : MonoBehaviour
             {
                 _repeatDelay += 0.1f;
             }
+            yield return new WaitForSeconds(_repeatSpeed);
 
         }
     }
@@ -128,7 +128,6 @@ public class MinusPlusManager : MonoBehaviour
     {
         while(isButtonClick)
         {
-            yield return new WaitForSeconds(_repeatSpeed);
             if (!_setRepeat || (_setRepeat && (_repeatDelay >= 0.5f || _repeatDelay == 0f)))
             {
                 Plus();
@@ -141,6 +140,7 @@ public class MinusPlusManager : MonoBehaviour
             {
                 _repeatDelay += 0.1f;
             }
+            yield return new WaitForSeconds(_repeatSpeed);
         }
     }
 
