@@ -140,6 +140,13 @@ public class MoneyVC : BaseObject
 				}
 			}
 
+			// credit
+			if (is_credit_change)
+			{
+				past_credit = gl.Credit;
+				is_credit_change = false;
+			}
+
 			yield return null;
 			if (!is_cash_change && !is_value_change && !is_credit_change) { break; }
 		}
