@@ -83,6 +83,13 @@ namespace Player
         void Settle(StringBuilder sb, int frames)
         {
             for (int i = 0; i < frames && !Engine.QuitRequested; i++) Engine.Frame();
+            if (Engine.Waiting)   // a reply on its way: real time passes, then what it brings settles too
+            {
+                for (var clock = System.Diagnostics.Stopwatch.StartNew(); Engine.Waiting && !Engine.QuitRequested && clock.Elapsed.TotalSeconds < 15; Engine.Frame())
+                    System.Threading.Thread.Sleep(1);
+                Settle(sb, frames);
+                return;
+            }
             Changes(sb);
         }
 

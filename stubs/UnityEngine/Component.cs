@@ -70,6 +70,20 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
+    // Run as a nested routine: checked once a frame until it stops waiting.
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
+        public void Reset() { }
+    }
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+        public override bool keepWaiting => !predicate();
+    }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -97,6 +111,9 @@ namespace UnityEngine
             if (waitOn is AsyncOperation a && !a.isDone) return false;
             return true;
         }
+
+        // Waiting on a condition outside the frames (a WaitUntil), which only real time can change.
+        internal bool WaitsOutside => !done && stack.Count > 0 && stack.Peek() is CustomYieldInstruction;
 
         internal void Step()
         {

@@ -41,6 +41,9 @@ namespace UnityEngine
         internal static Touch? finger;
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
+        // A coroutine waits on something outside the frames (a reply from the network): on a phone
+        // frames go on in real time meanwhile, so a player lets real time pass while this holds.
+        public static bool Waiting => coroutines.Exists(c => c.WaitsOutside);
 
         public static void Frame()
         {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 
 /// <summary> 서버와 통신하는 화면의 기반 클래스입니다. </summary>
@@ -38,10 +39,12 @@ public class NetworkObject : BaseObject {
 			connecting_vc = (GameObject)Instantiate(Resources.Load("Prefabs/Misc/ConnectingVC"));
 		yield return null;
 
+		Task<string> task = Post(phpPath, payload);
+		yield return new WaitUntil(() => task.IsCompleted);
+
 		string content = null;
 		try {
-			HttpResponseMessage res = client.PostAsync(ServerUrl + phpPath, new StringContent(payload, Encoding.UTF8, "text/plain")).Result;
-			content = res.Content.ReadAsStringAsync().Result;
+			content = task.Result;
 		} catch (Exception e) {
 			gl.MessageAdd = string.Format("[{0}]", e.GetBaseException().Message);
 		}
@@ -53,6 +56,11 @@ public class NetworkObject : BaseObject {
 			showMessageBox(2, 15);
 		else
 			ResponseFromServer(content.Trim());
+	}
+
+	async Task<string> Post(string phpPath, string payload) {
+		HttpResponseMessage res = await client.PostAsync(ServerUrl + phpPath, new StringContent(payload, Encoding.UTF8, "text/plain"));
+		return await res.Content.ReadAsStringAsync();
 	}
 
 	public void showDelayMessageBox(int type, int msgIdx) {
