@@ -43,6 +43,7 @@ public class PlaneListDetail : NetworkObject
 	private REQUEST request_idx;
 	private bool is_set_view = false;
 	private int touched_idx = -1;
+	private int tab_list_frame = -1;
 
 	//Detect Tap
 	Vector2 touch_pos = Vector2.zero;
@@ -302,6 +303,9 @@ public class PlaneListDetail : NetworkObject
 
 	private void TabList()
 	{
+		if(tab_list_frame == Time.frameCount) { return; }
+		tab_list_frame = Time.frameCount;
+
         gl.PlaySound_OpeningPage();
 
         GameObject unit = EventSystem.current.currentSelectedGameObject;
