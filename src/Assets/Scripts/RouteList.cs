@@ -346,6 +346,7 @@ public class RouteList : NetworkObject
 
 	void ResetScrollList()
 	{
+		start_main_idx = 0;
 		RectTransform base_pos = scrolling_layer.gameObject.GetComponent<RectTransform> ();
 		base_pos.sizeDelta = new Vector2 (base_pos.rect.width, total_item_num * scroll_item_distance);
 		base_pos.localPosition = new Vector3 (begin_drag_position.x, begin_drag_position.y, 0);
@@ -938,21 +939,21 @@ public class RouteList : NetworkObject
 					if(gl.Route[gl.CompanyIndex][route[rt_idx]].stop_over == (int)STOPOVER.OFF)
 					{
 						for (int i = 0 ; i < 5 ; i ++){
-							if (gl.Route[gl.CompanyIndex][route[rt_idx]].plane_idx[i] >= 0){
+							if (gl.Route[gl.CompanyIndex][route[rt_idx]].plane_idx[i] > 0){
 								max_schedule += gl.GetMaxSchedule(gl.Route[gl.CompanyIndex][route[rt_idx]].city[0], gl.Route[gl.CompanyIndex][route[rt_idx]].city[1], gl.Plane[gl.CompanyIndex][gl.getPlaneArrayIndex(gl.CompanyIndex, gl.Route[gl.CompanyIndex][route[rt_idx]].plane_idx[i])].speed);
 							}
 						}
 					} else if(gl.Route[gl.CompanyIndex][route[rt_idx]].stop_over == (int)STOPOVER.FIRST)
 					{
 						for (int i = 0 ; i < 5 ; i ++){
-							if (gl.Route[gl.CompanyIndex][route[rt_idx]].plane_idx[i] >= 0){
+							if (gl.Route[gl.CompanyIndex][route[rt_idx]].plane_idx[i] > 0){
 								max_schedule += gl.GetMaxScheduleStopOver(gl.Route[gl.CompanyIndex][route[rt_idx]].city[0], gl.Route[gl.CompanyIndex][route[rt_idx]].city[1], gl.Route[gl.CompanyIndex][route[rt_idx] + 1].city[1], gl.Plane[gl.CompanyIndex][gl.getPlaneArrayIndex(gl.CompanyIndex, gl.Route[gl.CompanyIndex][route[rt_idx]].plane_idx[i])].speed);
 							}
 						}
 					} else
 					{
 						for (int i = 0 ; i < 5 ; i ++){
-							if (gl.Route[gl.CompanyIndex][route[rt_idx]].plane_idx[i] >= 0){
+							if (gl.Route[gl.CompanyIndex][route[rt_idx]].plane_idx[i] > 0){
 								max_schedule += gl.GetMaxScheduleStopOver(gl.Route[gl.CompanyIndex][route[rt_idx] - 1].city[0], gl.Route[gl.CompanyIndex][route[rt_idx]].city[0], gl.Route[gl.CompanyIndex][route[rt_idx]].city[1], gl.Plane[gl.CompanyIndex][gl.getPlaneArrayIndex(gl.CompanyIndex, gl.Route[gl.CompanyIndex][route[rt_idx]].plane_idx[i])].speed);
 							}
 						}
