@@ -206,8 +206,8 @@ public class AirportManager : MonoBehaviour {
 			parkingPlanes = 6;
 		}
 
-		for (int i = 0 ; i < parkingPlanes ; i ++) {
-			ParkingPlanes [i].SetActive (true);
+		for (int i = 0 ; i < ParkingPlanes.Length ; i ++) {
+			ParkingPlanes [i].SetActive (i < parkingPlanes);
 		}
 
 	}
