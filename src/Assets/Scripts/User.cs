@@ -297,7 +297,10 @@ public class User : MonoBehaviour
                     {
                         for (int m = 0; m < 5; m++)
                         {
-                            gl.Plane[user_idx][gl.PlaneArrayIndex[user_idx, gl.Route[mna_user_idx][i].plane_idx[m] + plane_interval]].route_idx = -1;
+                            if (gl.Route[mna_user_idx][i].plane_idx[m] > 0)
+                            {
+                                gl.Plane[user_idx][gl.PlaneArrayIndex[user_idx, gl.Route[mna_user_idx][i].plane_idx[m] + plane_interval]].route_idx = -1;
+                            }
                         }
                     }
                     else
@@ -317,7 +320,10 @@ public class User : MonoBehaviour
                         }
                         for (int m = my_sch; m < 5; m++)
                         {
-                            gl.Plane[user_idx][gl.PlaneArrayIndex[user_idx, gl.Route[mna_user_idx][i].plane_idx[m] + plane_interval]].route_idx = -1;
+                            if (gl.Route[mna_user_idx][i].plane_idx[m] > 0)
+                            {
+                                gl.Plane[user_idx][gl.PlaneArrayIndex[user_idx, gl.Route[mna_user_idx][i].plane_idx[m] + plane_interval]].route_idx = -1;
+                            }
                         }
                         gl.UserAirport[user_idx, City[0]].used_slot += other_sch;
                         gl.UserAirport[user_idx, City[1]].used_slot += other_sch;
@@ -398,14 +404,17 @@ public class User : MonoBehaviour
                 {
                     for (int m = 0; m < 5; m++)
                     {
-                        gl.Plane[user_idx][gl.PlaneArrayIndex[user_idx, gl.Route[mna_user_idx][i].plane_idx[m] + plane_interval]].route_idx = -1;
+                        if (gl.Route[mna_user_idx][i].plane_idx[m] > 0)
+                        {
+                            gl.Plane[user_idx][gl.PlaneArrayIndex[user_idx, gl.Route[mna_user_idx][i].plane_idx[m] + plane_interval]].route_idx = -1;
+                        }
                     }
                 }
             }
         }
         gl.RouteNum[user_idx] = use_route_cnt;
 
-        gl.CompanyCash[0] -= (long)(gl.CompanyValue[mna_user_idx] * 1.1f);
+        gl.CompanyCash[user_idx] -= (long)(gl.CompanyValue[mna_user_idx] * 1.1f);
         gl.User[mna_user_idx].running = 0;
         gl.User[mna_user_idx].mna = 0;
         gl.RouteNum[mna_user_idx] = 0;
