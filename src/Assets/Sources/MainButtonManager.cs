@@ -245,7 +245,6 @@ public class MainButtonManager : NetworkObject
 
 			if (gl == null)
 			{
-				gl.IsRouteListFromAirport = false;
 				Instantiate(Resources.Load<GameObject>("SubView/RouteListVC"));
 			}
 			else
@@ -770,7 +769,6 @@ public class MainButtonManager : NetworkObject
 	{
 		if (gl == null)
 		{
-			gl.PauseMusic();
 			Application.LoadLevel ("LandingSimulator");
 		}
 		else
