@@ -250,7 +250,7 @@ public class Airport : MonoBehaviour {
 						gl.AirportInfo[i].full_count=0;
 						if (gl.AirportInfo[i].own>gl.PlayerNum){
 							int investmentCost = 0;
-							switch (gl.AirportInfo[i].level){
+							switch (gl.AirportInfo[i].level-1){
 							case 6: investmentCost = 1200000; break;
 							case 5: investmentCost = 750000; break;
 							case 4: investmentCost = 600000; break;
