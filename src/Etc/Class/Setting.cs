@@ -167,7 +167,7 @@ public class ChangeInfoVC : NetworkObject
             {
                 if (gl.User[i].running == 0)
                     continue;
-                if (gl.CompanyName[i].CompareTo(inputfield_newCompanyName.text) == 0 || gl.CompanyName[i].CompareTo("national") == 0)
+                if (gl.CompanyName[i].CompareTo(inputfield_newCompanyName.text) == 0 || inputfield_newCompanyName.text.CompareTo("national") == 0)
                 {
                     showDelayMessageBox(2, 89);
                     return;
