@@ -439,6 +439,7 @@ public class AirportList : MonoBehaviour {
         scrolling_layer.GetComponent<RectTransform>().localPosition = new Vector3(begin_drag_position.x, begin_drag_position.y, 0);
         
         Vector3 World_layer_absolute = scrolling_layer.GetComponent<RectTransform>().position;
+        start_main_idx = 0;
         int i = 0;
         foreach(GameObject unit in unit_list)
         {
