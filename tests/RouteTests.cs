@@ -148,7 +148,8 @@ public class RouteTests
     }
 
     // Job 14: the route screen's plane button adds the second plane to the route; unticking the
-    // first frees it. The schedule follows the planes and the free slots.
+    // first frees it. The schedule follows the planes and the free slots; with no plane left it
+    // can't be set.
     [Fact]
     public void AssignsPlanesToRoute()
     {
@@ -163,6 +164,9 @@ public class RouteTests
         Assert.Equal(new[] { gl.Plane[0][1].idx, -1, -1, -1, -1 }, r.plane_idx);
         Assert.Equal((-1, r.idx), (gl.Plane[0][0].route_idx, gl.Plane[0][1].route_idx));
         Assert.Equal(20, r.schedule);
+        Play(game, "tap RouteManagement.SetAirplanes", "press scroll_content_0/ButtonCheck", "tap SelectPlanes.Back");
+        Assert.Equal(new[] { -1, -1, -1, -1, -1 }, r.plane_idx);
+        Assert.Contains("buttonSetSchedules [button] (disabled)", game.Show());   // no plane to schedule
         Assert.Empty(Engine.Errors);
     }
 

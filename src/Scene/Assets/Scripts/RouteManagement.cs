@@ -674,19 +674,19 @@ public class RouteManagement : NetworkObject
 		
 		if (gl.Route [gl.CompanyIndex][gl.SelectedRoute].stop_over == 0) {
 			for (int i = 0; i < 5; i++) {
-				if (gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [i] >= 0) {
+				if (gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [i] > 0) {
 					maxSchedule += gl.GetMaxSchedule (gl.Route [gl.CompanyIndex][gl.SelectedRoute].city [0], gl.Route [gl.CompanyIndex][gl.SelectedRoute].city [1], gl.Plane [gl.CompanyIndex][gl.getPlaneArrayIndex(gl.CompanyIndex,gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [i])].speed);
 				}
 			}
 		} else if (gl.Route [gl.CompanyIndex][gl.SelectedRoute].stop_over == 1) {
 			for (int i = 0; i < 5; i++) {
-				if (gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [i] >= 0) {
+				if (gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [i] > 0) {
 					maxSchedule += gl.GetMaxScheduleStopOver (gl.Route [gl.CompanyIndex][gl.SelectedRoute].city [0], gl.Route [gl.CompanyIndex][gl.SelectedRoute].city [1], gl.Route [gl.CompanyIndex][gl.SelectedRoute+1].city [1], gl.Plane[gl.CompanyIndex][gl.getPlaneArrayIndex(gl.CompanyIndex,gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [i])].speed);
 				}
 			}
 		} else {
 			for (int i = 0; i < 5; i++) {
-				if (gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [i] >= 0) {
+				if (gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [i] > 0) {
 					maxSchedule += gl.GetMaxScheduleStopOver (gl.Route [gl.CompanyIndex][gl.SelectedRoute-1].city [0], gl.Route [gl.CompanyIndex][gl.SelectedRoute].city [0], gl.Route [gl.CompanyIndex][gl.SelectedRoute].city [1], gl.Plane [gl.CompanyIndex][gl.getPlaneArrayIndex(gl.CompanyIndex,gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [i])].speed);
 				}
 			}
@@ -876,7 +876,9 @@ public class RouteManagement : NetworkObject
 			} else {
 				SetGui.SetButtonEnable(buttonSetAirplanes);
 			}
-			SetGui.SetButtonEnable(buttonSetSchedules);
+			if (gl.Route [gl.CompanyIndex][gl.SelectedRoute].plane_idx [0] > 0) {
+				SetGui.SetButtonEnable(buttonSetSchedules);
+			}
 			SetGui.SetButtonEnable(buttonSetService);
 			textFlightTime.gameObject.SetActive(true);
 		}
@@ -1229,6 +1231,8 @@ public class RouteManagement : NetworkObject
 				gl.UserAirport[gl.CompanyIndex, gl.Route [gl.CompanyIndex][delete_route[r]].city[1]].used_slot -= gl.Route [gl.CompanyIndex][delete_route[r]].schedule;
 			}
 
+			int closed_classify = gl.Route [gl.CompanyIndex][delete_route[0]].classify;
+
 			//object data copy
 			for (int copyIndex=delete_route[0]; copyIndex < gl.RouteNum[gl.CompanyIndex]-loop_num; copyIndex++) {
 				gl.CopyRouteData (0, copyIndex, copyIndex + loop_num);
@@ -1237,7 +1241,7 @@ public class RouteManagement : NetworkObject
 
 			gl.RouteNum[gl.CompanyIndex]-=loop_num;
 			
-			if (gl.ShowCargoRoute == gl.Route [gl.CompanyIndex][delete_route[0]].classify) {
+			if (gl.ShowCargoRoute == closed_classify) {
 				SceneLoader.Pmgr.ReDrawCurve();
 			}
 			
