@@ -73,6 +73,8 @@ public class PlaneList : NetworkObject
 
 	private bool is_set_view;
 
+	private bool is_tabbed;
+
 	protected override void Awake()
 	{
 		base.Awake();
@@ -309,6 +311,7 @@ public class PlaneList : NetworkObject
 			component2.localPosition = new Vector3(component2.localPosition.x, component2.localPosition.y - (float)(num * scroll_item_distance), 0f);
 			num++;
 		}
+		start_main_idx = 0;
 		is_init_complete = true;
 	}
 
@@ -390,6 +393,11 @@ public class PlaneList : NetworkObject
 
 	private void TabList()
 	{
+		if (is_tabbed)
+		{
+			return;
+		}
+		is_tabbed = true;
 		gl.PlaySound_OpeningPage();
 		int num = int.Parse(EventSystem.current.currentSelectedGameObject.name.Replace(prefab_name, string.Empty));
 		gl.IsNewRoute = false;
