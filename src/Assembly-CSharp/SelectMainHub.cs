@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using UnityEngine.EventSystems;
 
 public class SelectMainHub : NetworkObject {
@@ -512,9 +513,9 @@ public class SelectMainHub : NetworkObject {
 					{
 						gl.City[i].exist = int.Parse(words[idx++]);
 
-						float m_busi_level = float.Parse(words[idx++]);
-						float m_tour_level = float.Parse(words[idx++]);
-						float m_airGrade_percentage = float.Parse(words[idx++]);
+						float m_busi_level = float.Parse(words[idx++], CultureInfo.InvariantCulture);
+						float m_tour_level = float.Parse(words[idx++], CultureInfo.InvariantCulture);
+						float m_airGrade_percentage = float.Parse(words[idx++], CultureInfo.InvariantCulture);
 
 						gl.City[i].busi_level 	= (int)(m_busi_level   * m_airGrade_percentage);
 						gl.City[i].tour_level 	= (int)(m_tour_level   * m_airGrade_percentage);
