@@ -374,7 +374,7 @@ public class SelectBackgroundCities : MonoBehaviour
 		if(scroll_item_distance == 0) return;
 		
 		Vector3 current_position = ((RectTransform)this.scrolling_layer.transform).localPosition;
-		float offset = (this.begin_drag_position.y + current_position.y)/this.scroll_item_distance;
+		float offset = (current_position.y - this.begin_drag_position.y)/this.scroll_item_distance;
 		
 		if((start_main_idx + max_display_scroll_num) < total_item_num && offset > (start_main_idx + 1))
 		{

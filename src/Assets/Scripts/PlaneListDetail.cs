@@ -355,7 +355,7 @@ public class PlaneListDetail : NetworkObject
 		if (scroll_item_distance == 0) { return; }
 
 		Vector3 scroll_pos = scrolling_layer.GetComponent<RectTransform> ().localPosition;
-		float scroll_distance = (begin_drag_position.y + scroll_pos.y) / scroll_item_distance; //match scroll data
+		float scroll_distance = (scroll_pos.y - begin_drag_position.y) / scroll_item_distance; //match scroll data
 		
 		if(start_main_idx + max_display_scroll_num < total_item_num &&
 		   scroll_distance > start_main_idx + 1)

@@ -430,7 +430,7 @@ public class RouteList : NetworkObject
 
 		Vector3 cur_pos = scrolling_layer.GetComponent<RectTransform> ().localPosition;
 
-		float val = (begin_drag_position.y + cur_pos.y) / scroll_item_distance;
+		float val = (cur_pos.y - begin_drag_position.y) / scroll_item_distance;
 
 		// 앞으로 스크롤 (하늘 → 땅)
 		if (start_main_idx + max_display_scroll_num < total_item_num && val > start_main_idx + 1)

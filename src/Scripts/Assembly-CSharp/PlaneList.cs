@@ -357,7 +357,7 @@ public class PlaneList : NetworkObject
 			return;
 		}
 		Vector3 localPosition = scrolling_layer.GetComponent<RectTransform>().localPosition;
-		float num = (begin_drag_position.y + localPosition.y) / (float)scroll_item_distance;
+		float num = (localPosition.y - begin_drag_position.y) / (float)scroll_item_distance;
 		if (start_main_idx + 16 < total_item_num && num > (float)(start_main_idx + 1))
 		{
 			int num2 = (int)num - start_main_idx;

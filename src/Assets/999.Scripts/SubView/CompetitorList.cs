@@ -301,7 +301,7 @@ public class CompetitorList : NetworkObject
             return;
         }
         Vector3 position = scrolling_layer.GetComponent<RectTransform>().localPosition;
-        float main_idx_num = (float)(begin_drag_position.y + position.y) / scroll_item_distance;
+        float main_idx_num = (float)(position.y - begin_drag_position.y) / scroll_item_distance;
         if (start_main_idx + max_display_scroll_num < total_item_num && main_idx_num > (start_main_idx + 1))
         {
             int count = (int)main_idx_num - start_main_idx;

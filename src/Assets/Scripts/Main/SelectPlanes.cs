@@ -367,7 +367,7 @@ public class SelectPlanes : NetworkObject
 			return;
 
 		Vector3 p = scrolling_layer.GetComponent<RectTransform>().localPosition;
-		float current_scroll_y = (begin_drag_position.y + p.y) / scroll_item_distance;
+		float current_scroll_y = (p.y - begin_drag_position.y) / scroll_item_distance;
 
 		if (start_main_idx + max_display_scroll_num < total_item_num && current_scroll_y > (start_main_idx+1))
 		{

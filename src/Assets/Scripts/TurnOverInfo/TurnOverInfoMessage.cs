@@ -158,7 +158,7 @@ public class TurnOverInfoMessage : MonoBehaviour {
 			return;
 		
 		float move_distance = scrolling_layer.GetComponent<RectTransform>().localPosition.y;
-		float idx = (begin_drag_position.y + move_distance) / scroll_item_distance;
+		float idx = (move_distance - begin_drag_position.y) / scroll_item_distance;
 		
 		if(start_main_idx + max_display_scroll_num < total_item_num && idx > start_main_idx + 1) {
 			int move_cnt = (int)idx - start_main_idx;

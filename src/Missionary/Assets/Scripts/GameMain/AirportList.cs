@@ -613,7 +613,7 @@ public class AirportList : MonoBehaviour {
         if (scroll_item_distance == 0) return;
         
         Vector3 scrolling_layer_pos = scrolling_layer.GetComponent<RectTransform>().localPosition;
-        float temp = (begin_drag_position.y + scrolling_layer_pos.y)/scroll_item_distance;
+        float temp = (scrolling_layer_pos.y - begin_drag_position.y)/scroll_item_distance;
         
         if ((start_main_idx + max_display_scroll_num) < total_item_num && temp > (start_main_idx + 1)) // Bottom
         {

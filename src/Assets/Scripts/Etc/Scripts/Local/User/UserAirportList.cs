@@ -519,7 +519,7 @@ public class UserAirportList : MonoBehaviour {
             return;
 
         Vector3 temp = scrolling_layer.GetComponent<RectTransform>().localPosition;
-        float distance_idx = (begin_drag_position.y + temp.y) / scroll_item_distance;
+        float distance_idx = (temp.y - begin_drag_position.y) / scroll_item_distance;
 
         if ((start_main_idx + max_display_scroll_num) < total_item_num && (distance_idx > (start_main_idx + 1)))
         {
