@@ -1,4 +1,4 @@
-// Jobs 19-23: the airport view (from the map, a route's planning and the lists), slots,
+// The airport view (from the map, a route's planning and the lists), slots,
 // counters/offices/tanks, warehouses/depots/lounges, hotels/limousines/travel agencies, buying,
 // upgrading (the level rises at the turn-over the code sets), managing and selling an airport.
 using UnityEngine;
@@ -26,7 +26,7 @@ public class AirportTests
         return (game, gl);
     }
 
-    // Job 19: a touched city's airport opens over the map and Back returns to it.
+    // A touched city's airport opens over the map and Back returns to it.
     [Fact]
     public void AirportViewOpensAndCloses()
     {
@@ -46,7 +46,7 @@ public class AirportTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Jobs 19-20: slots with the counter/office/warehouse options (kept in PlayerPrefs), then more
+    // Slots with the counter/office/warehouse options (kept in PlayerPrefs), then more
     // counters and a fuel tank, a maintenance depot and a lounge.
     [Fact]
     public void SlotsAndFacilities()
@@ -70,7 +70,7 @@ public class AirportTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 21: a hotel is bought at the city's price (message 30) and sold for 90% (message 105).
+    // A hotel is bought at the city's price (message 30) and sold for 90% (message 105).
     [Fact]
     public void HotelBoughtAndSold()
     {
@@ -91,7 +91,7 @@ public class AirportTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 22 (and the player's own airport list, job 23): buy, rename, set fees, upgrade - the
+    // An airport (and the player's own airport list): buy, rename, set fees, upgrade - the
     // level rises at the third turn-over - and sell for 90%.
     [Fact]
     public void AirportBoughtManagedUpgradedAndSold()
@@ -138,7 +138,7 @@ public class AirportTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 23: the airport list sorts and opens an airport; the airport's company list.
+    // The airport list sorts and opens an airport; the airport's company list.
     [Fact]
     public void AirportListAndCompanyList()
     {

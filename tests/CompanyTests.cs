@@ -1,11 +1,11 @@
-// Jobs 24-26, 28, 32, 33, 35: investment and advertising, fuel trading, staff, the report and the
+// Investment and advertising, fuel trading, staff, the report and the
 // money view, another airline's view, M&A, options, company info and renaming.
 using UnityEngine;
 using Xunit;
 
 public class CompanyTests
 {
-    // Job 24: service and advertising levels; advertising is only bought where the company is present.
+    // Service and advertising levels; advertising is only bought where the company is present.
     [Fact]
     public void InvestmentAndAdvertising()
     {
@@ -20,7 +20,7 @@ public class CompanyTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 25: a tank rented at the hub; fuel bought by a long press and to the brim, then some sold.
+    // A tank rented at the hub; fuel bought by a long press and to the brim, then some sold.
     [Fact]
     public void FuelTrade()
     {
@@ -43,7 +43,7 @@ public class CompanyTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 26: staffing and salary levels; a salary above the usual level asks first (message 99).
+    // Staffing and salary levels; a salary above the usual level asks first (message 99).
     [Fact]
     public void StaffAndSalaries()
     {
@@ -59,7 +59,7 @@ public class CompanyTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 28: the report's tabs and a graph; the money view's credit, menu and message screens.
+    // The report's tabs and a graph; the money view's credit, menu and message screens.
     [Fact]
     public void ReportAndMoneyView()
     {
@@ -88,7 +88,7 @@ public class CompanyTests
         return (game, gl);
     }
 
-    // Job 32: another airline's view from the M&A list, and back.
+    // Another airline's view from the M&A list, and back.
     [Fact]
     public void AnotherAirlinesView()
     {
@@ -103,7 +103,7 @@ public class CompanyTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 33: taking an airline over (message 182): it stops running and its value x 1.1 is paid.
+    // Taking an airline over (message 182): it stops running and its value x 1.1 is paid.
     [Fact]
     public void TakeOver()
     {
@@ -117,7 +117,7 @@ public class CompanyTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 35: options are saved on closing and read back at the next start; route display too.
+    // Options are saved on closing and read back at the next start; route display too.
     [Fact]
     public void OptionsAreKeptAcrossARestart()
     {
@@ -134,7 +134,7 @@ public class CompanyTests
         Assert.Equal(1, gl2.ShowCargoRoute);
     }
 
-    // Job 35: company info: a new name, logo and livery colour.
+    // Company info: a new name, logo and livery colour.
     [Fact]
     public void CompanyInfoAndLivery()
     {

@@ -1,4 +1,4 @@
-// Job 36: the landing simulation, entered from a game (message 204, a landing trial used) or from
+// The landing simulation, entered from a game (message 204, a landing trial used) or from
 // the title, flown with FlightInfo's throttle, flap, gear and brake handlers until it is judged.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 37-39: in-app credit and the full version, the online parts, the platform services, played
+// In-app credit and the full version, the online parts, the platform services, played
 // through the player against the server stand-in (started in-process) and the device stand-in.
 using System;
 using System.Linq;
@@ -17,7 +17,7 @@ public class OnlineTests
         return s;
     }
 
-    // Job 37: the store fails the purchase; a purchase the store takes fails the receipt check.
+    // The store fails the purchase; a purchase the store takes fails the receipt check.
     [Fact]
     public void CreditPurchaseIsRefused()
     {
@@ -40,7 +40,7 @@ public class OnlineTests
         Assert.Equal(15, gl.MessageIndex);
     }
 
-    // Job 38: channel list and choice, nickname check, withdrawal, side status.
+    // Channel list and choice, nickname check, withdrawal, side status.
     [Fact]
     public void ChannelsAndOtherServerCalls()
     {
@@ -70,7 +70,7 @@ public class OnlineTests
         Assert.Equal("Title", Application.loadedLevelName);
     }
 
-    // Job 39: the phone's clipboard, notifications and links; Game Center not signed in.
+    // The phone's clipboard, notifications and links; Game Center not signed in.
     [Fact]
     public void PlatformServicesAnswerAsAPhone()
     {

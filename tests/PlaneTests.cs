@@ -1,4 +1,4 @@
-// Jobs 6-12: buying, seats, upgrades, leasing, the fleet screens, selling, returning, renovating,
+// Buying, seats, upgrades, leasing, the fleet screens, selling, returning, renovating,
 // played through the player from a new game.
 using System.Linq;
 using UnityEngine;
@@ -21,7 +21,7 @@ public class PlaneTests
     static T[] All<T>() => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
     static string Text<T>(System.Func<T, Text> f) where T : Object => f(Object.FindObjectOfType<T>()).text;
 
-    // Job 6 and 8 at purchase: model, upgrades and quantity; cash falls by price and upgrades.
+    // At purchase: model, upgrades and quantity; cash falls by price and upgrades.
     [Fact]
     public void BuyPlaneOrdersUpgradedPlanes()
     {
@@ -40,7 +40,7 @@ public class PlaneTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 7: the class split and the seat detail go into the ordered plane and are kept for the model.
+    // The class split and the seat detail go into the ordered plane and are kept for the model.
     [Fact]
     public void SeatConfigurationGoesIntoThePlane()
     {
@@ -61,7 +61,7 @@ public class PlaneTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 9: leasing needs an owned fleet (leased planes stay under 30%); the down payment is 15%.
+    // Leasing needs an owned fleet (leased planes stay under 30%); the down payment is 15%.
     [Fact]
     public void LeasePlaneWithinTheLeaseLimit()
     {
@@ -82,7 +82,7 @@ public class PlaneTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 10: the fleet by model (passenger and cargo tabs), a model's planes, sorting, a plane's detail.
+    // The fleet by model (passenger and cargo tabs), a model's planes, sorting, a plane's detail.
     [Fact]
     public void FleetListsAndDetail()
     {
@@ -105,7 +105,7 @@ public class PlaneTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Jobs 6, 9 and 11: ordered planes arrive after three months; a leased plane goes back (64),
+    // Ordered planes arrive after three months; a leased plane goes back (64),
     // a plane sells for 60% of its value (45), with the option every unused plane no younger.
     [Fact]
     public void DeliveredPlanesSellAndReturn()
@@ -138,7 +138,7 @@ public class PlaneTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Jobs 8 and 12: an owned plane's engine upgrade (21), its renovation (38); renovating a model
+    // An owned plane's engine upgrade (21), its renovation (38); renovating a model
     // or all finds no plane below the standard (120) until planes are worn, then renovates those only.
     [Fact]
     public void UpgradeAndRenovateOwnedPlanes()

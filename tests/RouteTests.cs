@@ -1,4 +1,4 @@
-// Jobs 13-18: opening routes (direct, stop-over, cargo), their planes, schedule and fares, service,
+// Opening routes (direct, stop-over, cargo), their planes, schedule and fares, service,
 // the route list and route screen, closing a route, and the competitors on a city pair, played
 // through the player from a new game.
 using System.Linq;
@@ -60,7 +60,7 @@ public class RouteTests
 
     static T Screen<T>() where T : Object => Object.FindObjectOfType<T>();
 
-    // Job 13: a direct route from the map through planes, schedule and service; it is flown and
+    // A direct route from the map through planes, schedule and service; it is flown and
     // carries passengers at the next turn.
     [Fact]
     public void OpenedRouteCarriesPassengersNextTurn()
@@ -83,10 +83,10 @@ public class RouteTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 13: a stop-over route (two legs on one long-range plane; a first try left at the plane
+    // A stop-over route (two legs on one long-range plane; a first try left at the plane
     // screen, message 191, makes nothing; the same cities again, message 187) and a cargo route
     // (warehouses at both ends, no service screen), in a game started in 1970; then Set All
-    // Routes from the stop-over list (job 15) leaves a direct route alone.
+    // Routes from the stop-over list leaves a direct route alone.
     [Fact]
     public void OpensStopOverAndCargoRoutes()
     {
@@ -147,7 +147,7 @@ public class RouteTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 14: the route screen's plane button adds the second plane to the route; unticking the
+    // The route screen's plane button adds the second plane to the route; unticking the
     // first frees it. The schedule follows the planes and the free slots; with no plane left it
     // can't be set.
     [Fact]
@@ -170,7 +170,7 @@ public class RouteTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 15: schedule and fares of one route (slots follow the schedule), then all routes at once
+    // Schedule and fares of one route (slots follow the schedule), then all routes at once
     // (routes with some load: the filter's lower bound of 0% leaves out empty ones).
     [Fact]
     public void ChangesScheduleAndFares()
@@ -200,7 +200,7 @@ public class RouteTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 16: duty-free sales (an international route: asks, then costs 300K) and a meal change
+    // Duty-free sales (an international route: asks, then costs 300K) and a meal change
     // the route keeps, with a higher service level.
     [Fact]
     public void ChangesServiceAndDutyFree()
@@ -226,7 +226,7 @@ public class RouteTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 17: the route list (type tabs, cargo/passenger, sorting), the trend, swapping the cities
+    // The route list (type tabs, cargo/passenger, sorting), the trend, swapping the cities
     // and closing the route (asks; frees its plane and slots).
     [Fact]
     public void ListsSwapsAndClosesRoute()
@@ -260,7 +260,7 @@ public class RouteTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 18: a city pair another airline flies: the new-route screen's competitor button lists it.
+    // A city pair another airline flies: the new-route screen's competitor button lists it.
     [Fact]
     public void ShowsCompetitorsOnCityPair()
     {

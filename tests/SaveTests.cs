@@ -1,4 +1,4 @@
-// Job 34: save, load, continue and delete games, played through the player.
+// Save, load, continue and delete games, played through the player.
 using System.IO;
 using System.Linq;
 using Player;

@@ -4,7 +4,7 @@ using Xunit;
 
 public class StartTests
 {
-    // Jobs 1-3 with the default settings: GameMain with the company, its hub and 10 AI airlines.
+    // With the default settings: GameMain with the company, its hub and 10 AI airlines.
     [Fact]
     public void NewGameEndsInGameMain()
     {
@@ -64,7 +64,7 @@ public class StartTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Jobs 4-5: the tutorial advances and can be skipped; the map: a city, the search, the toggles.
+    // The tutorial advances and can be skipped; the map: a city, the search, the toggles.
     [Fact]
     public void TutorialAndMap()
     {

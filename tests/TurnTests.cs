@@ -1,4 +1,4 @@
-// Jobs 27, 29-31: ending the turn (the turn-over screens, the AI airlines, autosave, the full-version
+// Ending the turn (the turn-over screens, the AI airlines, autosave, the full-version
 // check, the game's end), news, alarms and quests, played through the player; and the turn model's rules.
 using System.IO;
 using System.Linq;
@@ -29,7 +29,7 @@ public class TurnTests
             "tap PlanetManager.OnTouchReadyToMakeRoute 0", "tap MakeRoute.OpenRoute", "press scroll_content_0/ButtonCheck", "tap SelectPlanes.Next",
             "tap ScheduleFare.Next", "tap MessageMgr.buttonMessage", "tap SelectService.Next", "tap MessageMgr.buttonOk", "tap AirportUIManager.BackForRouteOpen");
 
-    // Job 27: msg 8 (cancel keeps the month), the results pages, the new month, autosave to slot 5,
+    // Msg 8 (cancel keeps the month), the results pages, the new month, autosave to slot 5,
     // the AI airlines buying planes and opening routes, and cash moving by the report's net profit.
     [Fact]
     public void EndTurnRunsTheMonth()
@@ -69,7 +69,7 @@ public class TurnTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 27: from turn 24 the turn goes through the full-version check (a 2-year head start puts the
+    // From turn 24 the turn goes through the full-version check (a 2-year head start puts the
     // game there); the last month ends the game (EndingVC); without the full version the store opens.
     [Fact]
     public void FullVersionCheckAndGameEnd()
@@ -98,7 +98,7 @@ public class TurnTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 29: news of the month opens after the turn (a model on sale in April 1960), closes, and
+    // News of the month opens after the turn (a model on sale in April 1960), closes, and
     // reopens from the money bar with the traveler index and the fuel price.
     [Fact]
     public void NewsAfterTheTurn()
@@ -117,7 +117,7 @@ public class TurnTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 30 and a plane's lifetime: deliveries and a plane at the end of its life (taken off its
+    // A plane's lifetime: deliveries and a plane at the end of its life (taken off its
     // route, alarm 2 whose button opens that model's planes); delete one, remove all (msg 53; cancel keeps them).
     [Fact]
     public void AlarmsOpenGoDeleteAndRemoveAll()
@@ -152,7 +152,7 @@ public class TurnTests
         Assert.Empty(Engine.Errors);
     }
 
-    // Job 31: the first route completes the route quest; its reward is claimed once; an unmet quest offers none.
+    // The first route completes the route quest; its reward is claimed once; an unmet quest offers none.
     [Fact]
     public void QuestRewardForTheFirstRoute()
     {
