@@ -196,7 +196,7 @@ public class HumanVC : NetworkObject
 
 		gl.EmployeeNum[gl.CompanyIndex, 1] = 10;	// Executive		e.g> CEO, President
 		// Staff
-		for (int i=0; i<487; ++i)
+		for (int i=0; i<Global.CityNum; ++i)
 		{
 			if (gl.UserAirport[gl.CompanyIndex, i].owned_slot > 0)
 				gl.EmployeeNum[gl.CompanyIndex, 1] += 6;
@@ -209,7 +209,7 @@ public class HumanVC : NetworkObject
 		}
 		// Other
 		gl.EmployeeNum[gl.CompanyIndex, 3] = (int)((gl.EmployeeNum[gl.CompanyIndex, 0] + gl.EmployeeNum[gl.CompanyIndex, 1] + gl.EmployeeNum[gl.CompanyIndex, 2] + gl.EmployeeNum[gl.CompanyIndex, 4]) * 0.1f);
-		for (int i=0; i<487; ++i)
+		for (int i=0; i<Global.CityNum; ++i)
 		{
 			if (gl.AirportInfo[i].own == (gl.CompanyIndex + 1))
 			{

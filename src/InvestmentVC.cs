@@ -98,7 +98,7 @@ public class InvestmentVC : NetworkObject
 
 		total_oil_storage = 0;
 		// SUM of Storage. From User Airport.
-		for (int i = 0; i < 487; i++)
+		for (int i = 0; i < Global.CityNum; i++)
 		{
 			total_oil_storage = total_oil_storage + gl.UserAirport[gl.CompanyIndex, i].fuel_tank;
 		}
@@ -138,7 +138,7 @@ public class InvestmentVC : NetworkObject
 		}
 
 		// Set the advertise expense for owned airport.
-		for (int i = 0; i < 487; i++)
+		for (int i = 0; i < Global.CityNum; i++)
 		{
 			if (gl.UserAirport[gl.CompanyIndex, i].owned_slot > 0)
 			{
@@ -146,7 +146,7 @@ public class InvestmentVC : NetworkObject
 			}
 		}
 		// Set the advertise expense and service expense for managed airport.
-		for (int i = 0; i < 487; i++)
+		for (int i = 0; i < Global.CityNum; i++)
 		{
 			if (gl.AirportInfo[i].own == (gl.CompanyIndex + 1))
 			{

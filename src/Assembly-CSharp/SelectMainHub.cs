@@ -61,7 +61,7 @@ public class SelectMainHub : NetworkObject {
 		}
 
 		country_order			= new int[165];
-		city_order = new int[487];
+		city_order = new int[Global.CityNum];
 		country_num_in_region	= new int[6];
 		city_num_in_country		= new int[165];
 		unit_height	   = (int)prefabScrollUnit.GetComponent<RectTransform>().rect.height;
@@ -74,7 +74,7 @@ public class SelectMainHub : NetworkObject {
 			list_units[i] = new List<Transform>();
 
 		// 나라, 도시 정보 초기화
-		for (int i = 0; i < 487; ++i)
+		for (int i = 0; i < Global.CityNum; ++i)
 			gl.UserAirport[0,i].used_slot = gl.UserAirport[0,i].owned_slot = 0;
 
 		// 폰트사이즈 조정(언어 지원시)
@@ -110,7 +110,7 @@ public class SelectMainHub : NetworkObject {
 			city_num_in_country[i] = 0;
 
 		// 현재 도시 존재할 때 나라의 도시 개수 count
-		for (int i = 0; i < 487; ++i)
+		for (int i = 0; i < Global.CityNum; ++i)
 		{
 			city_order[i] = 0;
 
@@ -139,7 +139,7 @@ public class SelectMainHub : NetworkObject {
 		for (int i = 0; i < 165; ++i)
 			for (int j = 0; j < 486; ++j)
 				if (gl.City[j].country == i && gl.City[j].exist == 1 && gl.CitySelection[j] == 1)
-					for (int k = j+1; k < 487; ++k)
+					for (int k = j+1; k < Global.CityNum; ++k)
 						if (gl.City[k].country == i && gl.City[k].exist == 1 && gl.CitySelection[k] == 1)
 							if (string.Compare(gl.City[j].name, gl.City[k].name) > 0) ++city_order[j]; else ++city_order[k];
 
@@ -306,7 +306,7 @@ public class SelectMainHub : NetworkObject {
 
 			// City List 채우기
 			for (int i = 0; i < city_num_in_country[sel_idx[1]]; ++i)
-				for (int j = 0; j < 487; ++j)
+				for (int j = 0; j < Global.CityNum; ++j)
 					if (gl.City[j].country == sel_idx[1] && city_order[j] == i && gl.City[j].exist == 1 && gl.CitySelection[j] == 1)
 						addScrollViewUnit(type, i, j);
 
@@ -372,7 +372,7 @@ public class SelectMainHub : NetworkObject {
 			}
 
 			// Update defualt City
-			for (int i = 0; i < 487; ++i)
+			for (int i = 0; i < Global.CityNum; ++i)
 			{
 				if (gl.City[i].country == sel_idx[1] && city_order[i] == 0 && gl.City[i].exist == 1 && gl.CitySelection[i] == 1)
 				{
@@ -412,7 +412,7 @@ public class SelectMainHub : NetworkObject {
 			if (sel_idx[1] != current_country)
 			{
 				// Update defualt City
-				for (int i = 0; i < 487; ++i)
+				for (int i = 0; i < Global.CityNum; ++i)
 				{
 					if (gl.City[i].country == sel_idx[1] && city_order[i] == 0 && gl.City[i].exist == 1 && gl.CitySelection[i] == 1)
 					{
@@ -436,7 +436,7 @@ public class SelectMainHub : NetworkObject {
 		// Check City
 		else if (type == City)
 		{
-			for (int i = 0; i < 487; ++i)
+			for (int i = 0; i < Global.CityNum; ++i)
 			{
 				if (gl.City[i].country == sel_idx[1] && city_order[i] == idx && gl.City[i].exist == 1 && gl.CitySelection[i] == 1)
 				{
@@ -509,7 +509,7 @@ public class SelectMainHub : NetworkObject {
 					idx++;
 					// 도시 정보 Update
 
-					for (int i = 0; i < 487; ++i)
+					for (int i = 0; i < Global.CityNum; ++i)
 					{
 						gl.City[i].exist = int.Parse(words[idx++]);
 

@@ -349,7 +349,7 @@ public class Tutorial : NetworkObject
     {
         int MinCityNum = 0;
 
-        for (int i = 0; i < 487; i++)
+        for (int i = 0; i < Global.CityNum; i++)
         {
             if (gl.MainCity[0] == i)
                 continue;

@@ -12,9 +12,9 @@ public class AIPlayer : MonoBehaviour
 
 
 		// city arrangement count
-		int[] TmpCityCount = new int[487];
+		int[] TmpCityCount = new int[Global.CityNum];
 		int i;
-		for (i = 0; i < 487; i++)
+		for (i = 0; i < Global.CityNum; i++)
 			TmpCityCount [i] = 0;
 		for (i = 0; i < g.RouteNum [user]; i++) 
 		{
@@ -143,7 +143,7 @@ public class AIPlayer : MonoBehaviour
 				// 개소/구매 할 도시 모색 (보유 슬롯이 1이상이고, 점유여부 0일때, 비즈니스 레벨이 200이상 넘을 경우)
 				int select_city = -1;
 				int select_city_weight = 200;
-				for (i = 0; i < 487; i++) 
+				for (i = 0; i < Global.CityNum; i++) 
 				{
 					if (g.CitySelection [i] == 1 && g.City [i].exist == 1) 
 					{
@@ -409,7 +409,7 @@ public class AIPlayer : MonoBehaviour
 				city_weight = 0;
 				rt_city [0] = -1;
 				// 성공확률 확보 위해 global 공항배치수 2~ (dist_treshold * 3-1) 의 공항중 후보선정 및 weight 계산
-				for (int k = 0; k < 487; k++) {
+				for (int k = 0; k < Global.CityNum; k++) {
 					if (g.CitySelection [k] == 1 && g.City [k].exist == 1) {
 						if (flag_sr == 0)
 							ap_target = (int)(g.City[k].busi_level + g.City[k].tour_level);
@@ -427,7 +427,7 @@ public class AIPlayer : MonoBehaviour
 
 				// 성공확률 확보 위해 global 공항배치수 sum = 1 (1대 도시) -> 후보선정 및 weight 계산
 				if (rt_city [0] < 0) {
-					for (int k = 0; k < 487; k++) {
+					for (int k = 0; k < Global.CityNum; k++) {
 						if (g.CitySelection [k] == 1 && g.City [k].exist == 1) {
 							if (flag_sr == 0)
 								ap_target = (int)(g.City[k].busi_level + g.City[k].tour_level);
@@ -450,11 +450,11 @@ public class AIPlayer : MonoBehaviour
 			//////////// SHORT ROUTE STUDY
 			if (flag_lr == 0) 
 			{
-				city_idx = random.Next (0, 487);
+				city_idx = random.Next (0, Global.CityNum);
 				int city_cnt = 0;
 				city_weight = 0;
 				rt_city [1] = -1;
-				for (int k = 0; k < 487; k++) 
+				for (int k = 0; k < Global.CityNum; k++) 
 				{
 					if (g.CitySelection [city_idx] == 1 && g.City [city_idx].exist == 1 && city_idx != rt_city [0] && 
 						g.RouteSum [ rt_city[0] , city_idx].company_num[flag_sr] < 3
@@ -492,7 +492,7 @@ public class AIPlayer : MonoBehaviour
 						if (city_cnt >= base_weight)
 							break;
 					}
-					city_idx = (city_idx + 1) % 487;
+					city_idx = (city_idx + 1) % Global.CityNum;
 				}
 				if (rt_city [1] >= 0) 
 				{
@@ -506,14 +506,14 @@ public class AIPlayer : MonoBehaviour
 			else 
 			{
 				// 후보지 검색 : 슬롯 10초과 지점 중 거리가 7000초과인 도시, 비즈니스레벨 높은 도시 구함
-				city_idx = random.Next (0, 487);
+				city_idx = random.Next (0, Global.CityNum);
 				int city_cnt = 0;
 				int city_inrange_dist = 0;
 				city_weight = 0;
 				rt_city [1] = -1;
 				int sld_treshold = 10;
 
-				for (int k = 0; k < 487; k++) 
+				for (int k = 0; k < Global.CityNum; k++) 
 				{
 					if (g.CitySelection [city_idx] == 1 && g.City [city_idx].exist == 1 && city_idx != rt_city [0] && 
 					    g.RouteSum [ rt_city[0] , city_idx].company_num[flag_sr] < 3
@@ -536,7 +536,7 @@ public class AIPlayer : MonoBehaviour
 						if (city_cnt >= base_weight)
 							break;
 					}
-					city_idx = (city_idx + 1) % 487;
+					city_idx = (city_idx + 1) % Global.CityNum;
 				}
 
 				// 첫번째 설정지점 없으면 패스
@@ -544,12 +544,12 @@ public class AIPlayer : MonoBehaviour
 					continue;
 
 				// 후보지 검색2 : 슬롯 10초과 지점 중 1번째 지점에서 500초과 떨어진 지점, 합산거리 13000이상, 출발지~후보지 10000이상, 출발지~1번째지점 > 1,2번째지점 거리 탐색
-				city_idx = random.Next (0, 487);
+				city_idx = random.Next (0, Global.CityNum);
 				city_cnt = 0;
 				city_weight = 0;
 				rt_city [2] = -1;
 
-				for (int k = 0; k < 487; k++) 
+				for (int k = 0; k < Global.CityNum; k++) 
 				{
 					if (g.CitySelection [city_idx] == 1 && g.City [city_idx].exist == 1 && city_idx != rt_city [0] && city_idx != rt_city[1] && 
 					    g.RouteSum [ rt_city[1] , city_idx].company_num[flag_sr] < 3
@@ -577,7 +577,7 @@ public class AIPlayer : MonoBehaviour
 						if (city_cnt >= base_weight)
 							break;
 					}
-					city_idx = (city_idx + 1) % 487;
+					city_idx = (city_idx + 1) % Global.CityNum;
 				}
 
 				// 최종설정지점 없으면 PASS
@@ -688,8 +688,8 @@ public class AIPlayer : MonoBehaviour
 		// limousine/travel agency
 		if (g.TurnNum % 3 == 1 && FlagLifetimeLeftCheck == 0 && g.RouteNum [user] > 12 && random.Next (0, 4) == 0) 
 		{
-			city_idx = random.Next (0, 487);
-			for (i = 0; i < 487; i++)
+			city_idx = random.Next (0, Global.CityNum);
+			for (i = 0; i < Global.CityNum; i++)
 			{
 				if (g.CitySelection [city_idx] == 1 && g.City [city_idx].exist == 1 && TmpCityCount[city_idx] > 6) 
 				{
@@ -706,13 +706,13 @@ public class AIPlayer : MonoBehaviour
 						break;
 					}
 				}
-				city_idx = (city_idx + 1) % 487;
+				city_idx = (city_idx + 1) % Global.CityNum;
 			}
 		}
 
 		// fuel tank
 		int tmp_ffsum = 0;
-		for (i = 0; i < 487; i++) 
+		for (i = 0; i < Global.CityNum; i++) 
 		{
 			if (g.CitySelection [i] == 1 && g.City [i].exist == 1) 
 			{
@@ -730,14 +730,14 @@ public class AIPlayer : MonoBehaviour
 			// 1Rt 1일 평균연료 소비량 40 ton 기준임
 			if (g.User [user].fuel_consumption * fuel_consumption_mul > 40 * tmp_ffsum) 
 			{
-				city_idx = random.Next (0, 487);
-				for (i = 0; i < 487; i++) {
+				city_idx = random.Next (0, Global.CityNum);
+				for (i = 0; i < Global.CityNum; i++) {
 					// 보유 연료탱크수 궁극적으로 3까지
 					if (TmpCityCount [city_idx] > 0 && g.UserAirport [user, city_idx].fuel_tank < 3) {
 						g.UserAirport [user, city_idx].fuel_tank++;
 						break;
 					}
-					city_idx = (city_idx + 1) % 487;
+					city_idx = (city_idx + 1) % Global.CityNum;
 				}
 			}
 		}
@@ -770,26 +770,26 @@ public class AIPlayer : MonoBehaviour
 				lounge_threshold = 7;
 			}
 
-			city_idx = random.Next(0, 487);
-			for (i = 0; i < 487; i++) 
+			city_idx = random.Next(0, Global.CityNum);
+			for (i = 0; i < Global.CityNum; i++) 
 			{
 				if (TmpCityCount [city_idx] > mnt_depot_threshold && g.UserAirport [user, city_idx].mnt_depot < 1) 
 				{
 					g.UserAirport [user, city_idx].mnt_depot = 1;
 					break;
 				}
-				city_idx = (city_idx + 1) % 487;
+				city_idx = (city_idx + 1) % Global.CityNum;
 			}
 			
-			city_idx = random.Next(0, 487);
-			for (i = 0; i < 487; i++) 
+			city_idx = random.Next(0, Global.CityNum);
+			for (i = 0; i < Global.CityNum; i++) 
 			{
 				if (TmpCityCount [city_idx] > lounge_threshold && g.UserAirport [user, city_idx].lounge < 1) 
 				{
 					g.UserAirport [user, city_idx].lounge = 1;
 					break;
 				}
-				city_idx = (city_idx + 1) % 487;
+				city_idx = (city_idx + 1) % Global.CityNum;
 			}
 		}
 		// InvestAdv, InvestService - 예산조정

@@ -114,12 +114,12 @@ public class SelectBackgroundCities : MonoBehaviour
 	
 	private void InitData()
 	{
-		for (int i = 0; i < 487; i++)
+		for (int i = 0; i < Global.CityNum; i++)
 		{
 			gl.CitySelection[i] = 0;
 		}
 		
-		total_item_num = 487;
+		total_item_num = Global.CityNum;
 	}
 
 	private void InitScrollList()
@@ -144,7 +144,7 @@ public class SelectBackgroundCities : MonoBehaviour
 		
 		int item_idx = int.Parse(_obj.gameObject.name.Replace(prefab_name, string.Empty));
 		
-		for(int i=0; i<487; i++)
+		for(int i=0; i<Global.CityNum; i++)
 		{
 			if(gl.ItemOrder[i] == item_idx)
 			{
@@ -168,7 +168,7 @@ public class SelectBackgroundCities : MonoBehaviour
 
 	void GetOrder(int sort_by)
 	{
-		for(int i=0; i<487; i++)
+		for(int i=0; i<Global.CityNum; i++)
 		{
 			gl.ItemOrder[i] = 0;
 		}
@@ -177,7 +177,7 @@ public class SelectBackgroundCities : MonoBehaviour
 		{
 			for(int i=0; i<486; i++)
 			{
-				for(int j=i+1; j<487; j++)
+				for(int j=i+1; j<Global.CityNum; j++)
 				{
 					if(gl.City[i].busi_level+gl.City[i].tour_level < gl.City[j].busi_level+gl.City[j].tour_level)
 					{
@@ -195,7 +195,7 @@ public class SelectBackgroundCities : MonoBehaviour
 		{
 			for(int i=0; i<486; i++)
 			{
-				for(int j=i+1; j<487; j++)
+				for(int j=i+1; j<Global.CityNum; j++)
 				{
 					if(string.CompareOrdinal(gl.City[i].name, gl.City[j].name) > 0)
 					{
@@ -270,7 +270,7 @@ public class SelectBackgroundCities : MonoBehaviour
 		
 		gl.SelectedCityNum = 0;
 		
-		for(int i=0; i<487; i++)
+		for(int i=0; i<Global.CityNum; i++)
 		{
 			if(gl.CitySelection[i] == 1)
 			{
@@ -302,7 +302,7 @@ public class SelectBackgroundCities : MonoBehaviour
 					item.SetActive(true);
 					
 					int sorted_item_idx = 0;
-					for(int i=0; i<487; i++)
+					for(int i=0; i<Global.CityNum; i++)
 					{
 						if(gl.ItemOrder[i] == item_idx)
 						{
@@ -407,7 +407,7 @@ public class SelectBackgroundCities : MonoBehaviour
 		{
 			all_selected = false;
 			
-			for(int i=0; i<487; i++)
+			for(int i=0; i<Global.CityNum; i++)
 			{
 				gl.CitySelection[i] = 0;
 			}
@@ -415,7 +415,7 @@ public class SelectBackgroundCities : MonoBehaviour
 		else
 		{
 			all_selected = true;
-			for(int i=0; i<487; i++)
+			for(int i=0; i<Global.CityNum; i++)
 			{
 				gl.CitySelection[i] = 1;
 			}
@@ -437,7 +437,7 @@ public class SelectBackgroundCities : MonoBehaviour
 		GetOrder(1);			//	Sort City by City Level
 		bool was_selected = num_selected[idx];
 		
-		for(int i=0; i<487; i++)
+		for(int i=0; i<Global.CityNum; i++)
 		{
 			gl.CitySelection[i] = 0;
 		}
@@ -463,7 +463,7 @@ public class SelectBackgroundCities : MonoBehaviour
 			num_selected[idx] = true;
 			for(int i=0; i<(idx+1)*minimumCityNum; i++)		//	Select Top 100/200/300 CityLevel
 			{
-				for(int j=0; j<487; j++)
+				for(int j=0; j<Global.CityNum; j++)
 				{
 					if(gl.ItemOrder[j] == i)
 					{
@@ -486,7 +486,7 @@ public class SelectBackgroundCities : MonoBehaviour
 	{
 		if(all_selected)
 		{
-			for(int i=0; i<487; i++)
+			for(int i=0; i<Global.CityNum; i++)
 			{
 				gl.CitySelection[i] = 0;
 			}
@@ -497,7 +497,7 @@ public class SelectBackgroundCities : MonoBehaviour
 		{
 			if(num_selected[i])
 			{
-				for(int j=0; j<487; j++)
+				for(int j=0; j<Global.CityNum; j++)
 				{
 					gl.CitySelection[j] = 0;
 				}
@@ -520,7 +520,7 @@ public class SelectBackgroundCities : MonoBehaviour
 			region_selected[idx] = false;
 		}
 		
-		for(int i=0; i<487; i++)
+		for(int i=0; i<Global.CityNum; i++)
 		{
 			if(gl.CountryContinent[gl.City[i].country] == idx)
 			{

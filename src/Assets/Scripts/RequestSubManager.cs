@@ -193,7 +193,7 @@ public class RequestSubManager : NetworkObject {
 	void countFuelTank() {
 		totalFuelTank = 0;
 		
-		for(int i = 0; i < 487; i++) {
+		for(int i = 0; i < Global.CityNum; i++) {
 			totalFuelTank = totalFuelTank + gl.UserAirport[0, i].fuel_tank;
 		}
 	}

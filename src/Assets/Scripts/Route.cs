@@ -297,9 +297,9 @@ public class Route : MonoBehaviour {
     {
         Global gl = SceneLoader.gl;
 
-        for (int i = 0; i < 487; i++)
+        for (int i = 0; i < Global.CityNum; i++)
         {
-            for (int j = 0; j < 487; j++)
+            for (int j = 0; j < Global.CityNum; j++)
             {
                 gl.RouteSum[i, j].company_num[0] = 0;
                 gl.RouteSum[i, j].schedule_num[0] = 0;

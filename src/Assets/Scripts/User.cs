@@ -164,7 +164,7 @@ public class User : MonoBehaviour
         Global gl = SceneLoader.gl;
 
         Function.MakeArrayIndex();
-        for (int ari = 0; ari < 487; ari++)
+        for (int ari = 0; ari < Global.CityNum; ari++)
         {
             if (gl.AirportInfo[ari].own == mna_user_idx + 1)
             {

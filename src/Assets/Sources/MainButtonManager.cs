@@ -378,7 +378,7 @@ public class MainButtonManager : NetworkObject
 		if (idx == 1 && gl != null)
 		{
 			bool is_my_airport = false;
-			for (int i = 0; i < 487; i++)
+			for (int i = 0; i < Global.CityNum; i++)
 			{
 				if (gl.AirportInfo[i].own == gl.CompanyIndex + 1)
 				{

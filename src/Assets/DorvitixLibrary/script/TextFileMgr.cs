@@ -47,7 +47,7 @@ public class TextFileMgr : MonoBehaviour
 		AppendData (builder, gl.FuelCrisisStartTurn);
 		AppendData (builder, gl.FuelCrisisRisingPeriod);
 
-		for (int i = 0; i < 487; i++)
+		for (int i = 0; i < Global.CityNum; i++)
 		{
 			AppendData (builder, gl.CitySelection[i]);
 			AppendData (builder, gl.City[i].exist);
@@ -57,7 +57,7 @@ public class TextFileMgr : MonoBehaviour
 			AppendData (builder, gl.City[i].developing);			
 		}
 		
-		for (int i = 0; i < 487; i++)
+		for (int i = 0; i < Global.CityNum; i++)
 		{
 			AppendData (builder, gl.AirportInfo[i].own);
 			AppendData (builder, gl.AirportInfo[i].level);
@@ -172,7 +172,7 @@ public class TextFileMgr : MonoBehaviour
 			AppendData (builder, gl.User[i].landing_success);
 			AppendData (builder, gl.User[i].landing_trial);
 			AppendData (builder, gl.User[i].ai_character);
-			for (int j = 0; j < 487; j++)
+			for (int j = 0; j < Global.CityNum; j++)
 			{
 				AppendData (builder, gl.UserAirport[i, j].owned_slot);
 				AppendData (builder, gl.UserAirport[i, j].used_slot);
@@ -366,7 +366,7 @@ public class TextFileMgr : MonoBehaviour
 					gl.FuelCrisisStartTurn = int.Parse(data[index ++]);
 					gl.FuelCrisisRisingPeriod = int.Parse(data[index ++]);
 					
-					for (int i = 0; i < 487; i ++)
+					for (int i = 0; i < Global.CityNum; i ++)
 					{
 						gl.CitySelection[i] = int.Parse(data[index ++]);
 						gl.City[i].exist = int.Parse(data[index ++]);
@@ -378,7 +378,7 @@ public class TextFileMgr : MonoBehaviour
 						gl.City[i].tour_level = gl.City[i].tour_level_pre * gl.City[i].development_rate;
 					}
 	
-					for (int i = 0; i < 487; i ++)
+					for (int i = 0; i < Global.CityNum; i ++)
 					{			
 						gl.AirportInfo[i].own = int.Parse(data[index ++]);
 						gl.AirportInfo[i].level = int.Parse(data[index ++]);
@@ -504,7 +504,7 @@ public class TextFileMgr : MonoBehaviour
 						gl.User[i].landing_success = int.Parse(data[index ++]);
 						gl.User[i].landing_trial = int.Parse(data[index ++]);
 						gl.User[i].ai_character = int.Parse(data[index ++]);
-						for (int j = 0; j < 487; j ++)
+						for (int j = 0; j < Global.CityNum; j ++)
 						{
 							gl.UserAirport[i, j].owned_slot = int.Parse(data[index ++]);
 							gl.UserAirport[i, j].used_slot = int.Parse(data[index ++]);
@@ -625,9 +625,9 @@ public class TextFileMgr : MonoBehaviour
 					{
 						gl.QuestComplete[i] = int.Parse(data[index ++]);
 					}
-					for (int i = 0; i < 487; i ++)
+					for (int i = 0; i < Global.CityNum; i ++)
 					{
-						for (int j = 0; j < 487; j ++)
+						for (int j = 0; j < Global.CityNum; j ++)
 						{
 							gl.RouteSum[i, j].company_num[0] = 0;
 							gl.RouteSum[i, j].schedule_num[0] = 0;

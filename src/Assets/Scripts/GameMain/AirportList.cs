@@ -250,7 +250,7 @@ public class AirportList : MonoBehaviour {
             gl.ItemOrder[i] = -1;
         }
 
-        for (int i=0; i<487; i++)
+        for (int i=0; i<Global.CityNum; i++)
         {
 			if (gl.UserAirport[gl.CompanyIndex,i].owned_slot > 0
 				|| gl.UserAirport[gl.CompanyIndex,i].request_slot > 0
@@ -269,7 +269,7 @@ public class AirportList : MonoBehaviour {
         {
             for(int i=0; i<486; i++)
             {
-                for(int j=(i+1); j<487; j++)
+                for(int j=(i+1); j<Global.CityNum; j++)
                 {
                     if(gl.ItemOrder[i] != -1 && gl.ItemOrder[j] != -1)
                     {
@@ -283,7 +283,7 @@ public class AirportList : MonoBehaviour {
         {  
             for(int i=0; i<486; i++)
             {
-                for(int j=(i+1); j<487; j++)
+                for(int j=(i+1); j<Global.CityNum; j++)
                 {
                     if(gl.ItemOrder[i] != -1 && gl.ItemOrder[j] != -1)
                     {
@@ -297,7 +297,7 @@ public class AirportList : MonoBehaviour {
         {  
             for(int i=0; i<486; i++)
             {
-                for(int j=(i+1); j<487; j++)
+                for(int j=(i+1); j<Global.CityNum; j++)
                 {
                     if(gl.ItemOrder[i] != -1 && gl.ItemOrder[j] != -1)
                     {
@@ -312,7 +312,7 @@ public class AirportList : MonoBehaviour {
         {  
             for(int i=0; i<486; i++)
             {
-                for(int j=(i+1); j<487; j++)
+                for(int j=(i+1); j<Global.CityNum; j++)
                 {
                     if(gl.ItemOrder[i] != -1 && gl.ItemOrder[j] != -1)
                     {
@@ -326,7 +326,7 @@ public class AirportList : MonoBehaviour {
         {  
             for(int i=0; i<486; i++)
             {
-                for(int j=(i+1); j<487; j++)
+                for(int j=(i+1); j<Global.CityNum; j++)
                 {
                     if(gl.ItemOrder[i] != -1 && gl.ItemOrder[j] != -1)
                     {
@@ -340,7 +340,7 @@ public class AirportList : MonoBehaviour {
         {  
             for(int i=0; i<486; i++)
             {
-                for(int j=(i+1); j<487; j++)
+                for(int j=(i+1); j<Global.CityNum; j++)
                 {
                     if(gl.ItemOrder[i] != -1 && gl.ItemOrder[j] != -1)
                     {
@@ -356,11 +356,11 @@ public class AirportList : MonoBehaviour {
 
         if (gl.AirportListSortUp == true)
         {
-            int[] _ItemOrder = new int[487];
+            int[] _ItemOrder = new int[Global.CityNum];
             
-            for (int i = 0; i <487; i++) { _ItemOrder[i] = gl.ItemOrder[i]; }
+            for (int i = 0; i <Global.CityNum; i++) { _ItemOrder[i] = gl.ItemOrder[i]; }
             
-            for (int i = 0; i < 487; i++) 
+            for (int i = 0; i < Global.CityNum; i++) 
             { 
                 if(gl.ItemOrder[i] != -1) gl.ItemOrder[i] = total_item_num - _ItemOrder[i] - 1; 
             } 
@@ -412,7 +412,7 @@ public class AirportList : MonoBehaviour {
             int _id = int.Parse(_selobj.gameObject.name.Replace(prefab_name, string.Empty));
 
             int _index = 0;
-            for(int i=0; i<487; i++)
+            for(int i=0; i<Global.CityNum; i++)
             {
                 if(gl.ItemOrder[i] == _id) 
                 {
@@ -472,7 +472,7 @@ public class AirportList : MonoBehaviour {
 					unit.SetActive (true);
 
 					int _index = 0;
-					for (int j = 0; j < 487; j++) {
+					for (int j = 0; j < Global.CityNum; j++) {
 						if (gl.ItemOrder [j] == _idx) {
 							_index = j;
 							break;

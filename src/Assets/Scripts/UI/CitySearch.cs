@@ -69,7 +69,7 @@ public class CitySearch : BaseObject
 
 		index_list.Clear();
 
-		for(int i=0; i<487; i++)
+		for(int i=0; i<Global.CityNum; i++)
 		{
 			if(gl.CitySelection[i] == 0)	continue;
 

@@ -137,13 +137,13 @@ public class AdvertisementVC : MonoBehaviour {
 			invest_adv_exp_basic[gl.CountryContinent[gl.City[gl.Route[gl.CompanyIndex][i].city[1]].country]] += 12;
 		}
 
-		for(int i = 0; i < 487; i++) {
+		for(int i = 0; i < Global.CityNum; i++) {
 			if (gl.UserAirport[gl.CompanyIndex, i].owned_slot > 0) {
 				invest_adv_exp_basic[gl.CountryContinent[gl.City[i].country]] += 20;
 			}
 		}
 		
-		for(int i = 0; i < 487; i++) {
+		for(int i = 0; i < Global.CityNum; i++) {
 			if ( gl.AirportInfo[i].own == gl.CompanyIndex + 1 ) {
 				invest_adv_exp_basic[gl.CountryContinent[gl.City[i].country]] += ((gl.AirportInfo[i].level + 1) * 30 );
 			}

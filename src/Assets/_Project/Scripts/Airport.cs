@@ -4,7 +4,7 @@ public class Airport : MonoBehaviour {
 	static public void ProcessAirportBuild(){
 		Global gl = SceneLoader.gl;
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.AirportInfo[i].order_status>0){
 				gl.AirportInfo[i].order_status--;
 			}
@@ -35,7 +35,7 @@ public class Airport : MonoBehaviour {
 		for (int i=0; i<gl.TotalPlayerNum; i++){
 			if (gl.User[i].running==0) continue;
 
-			for (int j=0; j<487; j++){
+			for (int j=0; j<Global.CityNum; j++){
 				if (gl.UserAirport[i, j].hotel==1) gl.UserAirport[i, j].hotel=1;
 				if (gl.UserAirport[i, j].limousine==1) gl.UserAirport[i, j].limousine=1;
 				if (gl.UserAirport[i, j].travel_agency==1) gl.UserAirport[i, j].travel_agency=1;
@@ -49,7 +49,7 @@ public class Airport : MonoBehaviour {
 		for (int i=0; i<gl.TotalPlayerNum; i++){
 			if (gl.User[i].running==0) continue;
 			
-			for (int j=0; j<487; j++){
+			for (int j=0; j<Global.CityNum; j++){
 				if (gl.UserAirport[i, j].owned_slot<gl.UserAirport[i, j].used_slot) gl.UserAirport[i, j].owned_slot=gl.UserAirport[i, j].used_slot;
 				if (gl.UserAirport[i, j].owned_slot-gl.UserAirport[i, j].used_slot>50) gl.UserAirport[i, j].owned_slot=gl.UserAirport[i, j].used_slot+50;
 			}
@@ -59,7 +59,7 @@ public class Airport : MonoBehaviour {
 	static public void CalcOfficeCounterUseRate(){
 		Global gl = SceneLoader.gl;
 
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			gl.AirportInfo[i].passanger_num=0;
 			gl.AirportInfo[i].cargo_ton=0;
 			gl.AirportInfo[i].route_num=0;
@@ -68,7 +68,7 @@ public class Airport : MonoBehaviour {
 		for (int i=0; i<gl.TotalPlayerNum; i++){
 			if (gl.User[i].running==0) continue;
 			
-			for (int j=0; j<487; j++){
+			for (int j=0; j<Global.CityNum; j++){
 				gl.UserAirport[i, j].passenger_num=0;
 				gl.UserAirport[i, j].cargo_ton=0;
 				gl.UserAirport[i, j].route_num=0;
@@ -97,7 +97,7 @@ public class Airport : MonoBehaviour {
 				gl.AirportInfo[gl.Route[i][j].city[1]].route_num++;
 			}
 
-			for (int j=0; j<487; j++){
+			for (int j=0; j<Global.CityNum; j++){
 				if (gl.CitySelection[j]==1 && gl.AirportInfo[j].level>=0){
 					if (gl.UserAirport[i, j].owned_slot>0){
 						if (gl.UserAirport[i, j].counter>0){
@@ -137,7 +137,7 @@ public class Airport : MonoBehaviour {
 		for (int i=0; i<gl.TotalPlayerNum; i++){
 			if (gl.User[i].running==0) continue;
 			
-			for (int j=0; j<487; j++) gl.UserAirport[i, j].used_slot=0;
+			for (int j=0; j<Global.CityNum; j++) gl.UserAirport[i, j].used_slot=0;
 		}
 		
 		for (int user=0; user<gl.TotalPlayerNum; user++){
@@ -153,19 +153,19 @@ public class Airport : MonoBehaviour {
 	static public void CountAirportUsedSlot(){
 		Global gl = SceneLoader.gl;
 		
-		for (int i=0; i<487; i++) gl.AirportInfo[i].used_slot = 0;
+		for (int i=0; i<Global.CityNum; i++) gl.AirportInfo[i].used_slot = 0;
 		
 		for (int i=0; i<gl.TotalPlayerNum; i++){
 			if (gl.User[i].running==0) continue;
 			
-			for (int j=0; j<487; j++){
+			for (int j=0; j<Global.CityNum; j++){
 				if (gl.CitySelection[j]==1 && gl.UserAirport[i, j].owned_slot>0){
 					gl.AirportInfo[j].used_slot+=gl.UserAirport[i, j].owned_slot+gl.UserAirport[i, j].request_slot;
 				}
 			}
 		}
 
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.CitySelection[i]==1){
 				if (gl.AirportInfo[i].used_slot>gl.AirportInfo[i].total_slot) gl.AirportInfo[i].used_slot=gl.AirportInfo[i].total_slot;
 			}
@@ -175,7 +175,7 @@ public class Airport : MonoBehaviour {
 	static public void CheckAirportFull(){
 		Global gl = SceneLoader.gl;
 
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.AirportInfo[i].own>=0 && gl.AirportInfo[i].level>=0){
 				if (gl.AirportInfo[i].used_slot > gl.AirportInfo[i].total_slot-20) gl.AirportInfo[i].full_count++;
 				else gl.AirportInfo[i].full_count = 0;
@@ -186,7 +186,7 @@ public class Airport : MonoBehaviour {
 	static public void CalcAirportIncome(){
 		Global gl = SceneLoader.gl;
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			gl.AirportInfo[i].slot_income = 0;
 			gl.AirportInfo[i].counter_income = 0;
 			gl.AirportInfo[i].office_income = 0;
@@ -200,7 +200,7 @@ public class Airport : MonoBehaviour {
 		for (int i=0; i<gl.TotalPlayerNum; i++){
 			if (gl.User[i].running==0) continue;
 
-			for (int j=0; j<487; j++){
+			for (int j=0; j<Global.CityNum; j++){
 				if (gl.CitySelection[j]==1 && gl.AirportInfo[j].own>0 && gl.UserAirport[i, j].owned_slot>0){
 					gl.AirportInfo[j].slot_income += gl.UserAirport[i, j].owned_slot;
 					gl.AirportInfo[j].counter_income += gl.UserAirport[i, j].counter;
@@ -213,7 +213,7 @@ public class Airport : MonoBehaviour {
 			}
 		}
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.CitySelection[i]==1 && gl.AirportInfo[i].own>0 && gl.AirportInfo[i].level>=0){
 				gl.AirportInfo[i].slot_income=gl.AirportInfo[i].slot_income*gl.AirportInfo[i].slot_cost;
 				gl.AirportInfo[i].counter_income=gl.AirportInfo[i].counter_income*gl.AirportInfo[i].counter_cost;
@@ -233,7 +233,7 @@ public class Airport : MonoBehaviour {
 		int count=0;
 		int threshold=0;
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.CitySelection[i]==1){
 				if (gl.AirportInfo[i].own==0 || gl.AirportInfo[i].own>gl.PlayerNum){
 					if (gl.AirportInfo[i].level<7 && gl.AirportInfo[i].full_count>threshold) threshold = gl.AirportInfo[i].full_count;
@@ -242,7 +242,7 @@ public class Airport : MonoBehaviour {
 		}
 		
 		for (int j=threshold; j>3; j--){
-			for (int i=0; i<487; i++){
+			for (int i=0; i<Global.CityNum; i++){
 				if (gl.AirportInfo[i].own==0 || gl.AirportInfo[i].own>gl.PlayerNum){
 					if (gl.AirportInfo[i].full_count==j && gl.AirportInfo[i].level<7){
 						gl.AirportInfo[i].level++;
@@ -269,21 +269,21 @@ public class Airport : MonoBehaviour {
 			if (count>2) break;
 		}
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.CitySelection[i]==1 && gl.AirportInfo[i].own>=0 && gl.AirportInfo[i].turn>0 &&
             gl.AirportInfo[i].turn==gl.TurnNum && gl.AirportInfo[i].level>0){
 			Info.AddNewNews(14, i, 0, 0, gl.TurnNum+1);
 			}
 		}
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.CitySelection[i]==1 && gl.AirportInfo[i].level>=0){
 				gl.AirportInfo[i].total_slot=(int)(Mathf.Pow((float)(gl.AirportInfo[i].level+1), 1.2f)*2)*100;
 				if (gl.AirportInfo[i].level==7) gl.AirportInfo[i].total_slot=2600;
 			}
 		}
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.CitySelection[i]==1 && gl.AirportInfo[i].level>=0){
 				if (gl.AirportInfo[i].level>=5) gl.AirportInfo[i].runaway_num = 3;
 				else if (gl.AirportInfo[i].level>=2) gl.AirportInfo[i].runaway_num = 2;
@@ -291,7 +291,7 @@ public class Airport : MonoBehaviour {
 			}
 		}
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.CitySelection[i]==1){
 				int level= 6;
 				if (gl.AirportInfo[i].level<7) level=gl.AirportInfo[i].level;
@@ -330,7 +330,7 @@ public class Airport : MonoBehaviour {
 		Global gl = SceneLoader.gl;
 
 		for (int i=gl.PlayerNum; i<gl.TotalPlayerNum; i++){
-			for (int j=0; j<487; j++){
+			for (int j=0; j<Global.CityNum; j++){
 				gl.UserAirport[i, j].owned_slot-=(gl.UserAirport[i, j].owned_slot-gl.UserAirport[i, j].used_slot);
 				gl.UserAirport[i, j].used_slot=gl.UserAirport[i, j].owned_slot;
 				if (gl.UserAirport[i, j].counter>1 && gl.UserAirport[i, j].counter_usage<20) gl.UserAirport[i, j].counter--;

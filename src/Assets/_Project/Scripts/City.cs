@@ -11,14 +11,14 @@ public class City : MonoBehaviour {
 		int check = random.Next(0, 5);
 		
 		if (check==0){
-			int n=random.Next(0, 487);
-			for (int i=0; i<487; i++){
+			int n=random.Next(0, Global.CityNum);
+			for (int i=0; i<Global.CityNum; i++){
 				if (gl.City[n].exist == 0 && gl.CitySelection[n]==1){
 					gl.City[n].exist = 1;
 					Info.AddNewNews(13, n, 0, 0, gl.TurnNum+1);
 					break;
 				}
-				n=(n+1) % 487;
+				n=(n+1) % Global.CityNum;
 			}
 		}
 	}	
@@ -41,7 +41,7 @@ public class City : MonoBehaviour {
 		float trand;
 		float temp = gl.EconomyGrowth/12.0f;
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			trand=(random.Next(0, 21)-10)*0.001f;
 			gl.City[i].busi_level_pre*=(1+temp+trand); 
 			trand=(random.Next(0, 21)-10)*0.001f;
@@ -50,7 +50,7 @@ public class City : MonoBehaviour {
 			if (gl.City[i].tour_level_pre>999) gl.City[i].tour_level_pre=999;
 		}
 		
-		for (int i=0; i<487; i++){
+		for (int i=0; i<Global.CityNum; i++){
 			if (gl.City[i].developing==1){
 				trand=(random.Next(0, 9)+6)*0.002f; 
 				gl.City[i].development_rate+=trand;
@@ -65,14 +65,14 @@ public class City : MonoBehaviour {
 		
 		int check=random.Next(0, 5);
 		if (check==0){
-			int n=random.Next(0, 487);
-			for (int i=0; i<487; i++){
+			int n=random.Next(0, Global.CityNum);
+			for (int i=0; i<Global.CityNum; i++){
 				if (gl.CitySelection[n]==1 && gl.City[n].exist==1 && gl.City[n].developing==0 && gl.City[n].development_rate<0.9f){
 					gl.City[n].developing=1;
 					Info.AddNewNews(12, n, 0, 0, gl.TurnNum+1);
 					break;
 				}
-				n=(n+1) % 487;
+				n=(n+1) % Global.CityNum;
 			}
 		}
 	} 

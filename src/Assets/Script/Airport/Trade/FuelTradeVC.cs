@@ -131,7 +131,7 @@ public class FuelTradeVC : NetworkObject
         fuelSellBtn.text = lang_mgr.getString("sell");
 
         total_oil_storage = 0;
-        for (int i = 0; i < 487; ++i)
+        for (int i = 0; i < Global.CityNum; ++i)
             total_oil_storage += gl.UserAirport[0, i].fuel_tank;
     }
 

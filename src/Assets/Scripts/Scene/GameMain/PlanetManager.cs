@@ -170,7 +170,7 @@ public class PlanetManager : NetworkObject {
             }
         }
 
-        cities = new GameObject[487];
+        cities = new GameObject[Global.CityNum];
         labels = new GameObject[label_num];
         for (int i = 0; i < labels.Length; i++)
         {
@@ -181,7 +181,7 @@ public class PlanetManager : NetworkObject {
 
         if (gl != null)
         {
-            for (int i = 0; i < 487; i++)
+            for (int i = 0; i < Global.CityNum; i++)
             {
                 cities[i] = Instantiate(go_dot) as GameObject;
                 cities[i].name = string.Format("{0}{1}", prefab_name, i);
@@ -309,7 +309,7 @@ public class PlanetManager : NetworkObject {
     {
         for (int i = 0; i < 486; i++)
         {
-            for (int j = i + 1; j < 487; j++)
+            for (int j = i + 1; j < Global.CityNum; j++)
             {
                 Color color = Color.black;
                 if (gl.ShowCargoRoute == 0)
@@ -1450,7 +1450,7 @@ public class PlanetManager : NetworkObject {
             color = OTHER_CARGO_COLOR;
 
         route_count = 0;
-        for (int i = idx + 1; i < 487; i++)
+        for (int i = idx + 1; i < Global.CityNum; i++)
         {
             if (gl.RouteSum[idx, i].company_num[gl.ShowCargoRoute] > 0)
             {

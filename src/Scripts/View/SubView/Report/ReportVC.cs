@@ -213,7 +213,7 @@ public class ReportVC : BaseObject {
 		cargo_route = 0;
 		passenger_route = 0;
 
-		for (int i = 0; i < 487; i++) {
+		for (int i = 0; i < Global.CityNum; i++) {
 			if (gl.UserAirport[gl.CompanyIndex, i].hotel > 0) {
 				total_subbis_value = total_subbis_value + gl.City[i].hotel_price;
 			}

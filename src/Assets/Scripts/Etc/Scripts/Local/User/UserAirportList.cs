@@ -187,7 +187,7 @@ public class UserAirportList : MonoBehaviour {
             gl.ItemOrder[i] = -1;
         }
 
-        for (int i = 0; i < 487; i++)
+        for (int i = 0; i < Global.CityNum; i++)
         {
             if(gl.AirportInfo[i].own == gl.CompanyIndex + 1)
             {
@@ -200,9 +200,9 @@ public class UserAirportList : MonoBehaviour {
 
         if(sort_by == 1)
         {
-            for(int i = 0 ; i < 487 - 1 ; i++)
+            for(int i = 0 ; i < Global.CityNum - 1 ; i++)
             {
-                for(int j = i + 1 ; j < 487 ; j++)
+                for(int j = i + 1 ; j < Global.CityNum ; j++)
                 {
                     if(gl.ItemOrder[i] != -1 && gl.ItemOrder[j] != -1)
                     {
@@ -220,9 +220,9 @@ public class UserAirportList : MonoBehaviour {
         }
         else if (sort_by == 2)
         {
-            for (int i = 0; i < 487 - 1; i++)
+            for (int i = 0; i < Global.CityNum - 1; i++)
             {
-                for (int j = i + 1; j < 487; j++)
+                for (int j = i + 1; j < Global.CityNum; j++)
                 {
                     if (gl.ItemOrder[i] != -1 && gl.ItemOrder[j] != -1)
                     {
@@ -240,11 +240,11 @@ public class UserAirportList : MonoBehaviour {
         }
         else if(sort_by == 3)
         {
-            for (int i = 0; i < 487 - 1; i++)
+            for (int i = 0; i < Global.CityNum - 1; i++)
             {
                 if(gl.AirportInfo[i].own == gl.CompanyIndex + 1) { 
                     int total_income = gl.AirportInfo[i].slot_income + gl.AirportInfo[i].counter_income + gl.AirportInfo[i].office_income + gl.AirportInfo[i].lounge_income + gl.AirportInfo[i].fueltank_income + gl.AirportInfo[i].maintenance_income + gl.AirportInfo[i].storage_income + gl.AirportInfo[i].tax_income;
-                    for (int j = i + 1; j < 487; j++)
+                    for (int j = i + 1; j < Global.CityNum; j++)
                     {
                         if (gl.AirportInfo[j].own == gl.CompanyIndex + 1) { 
                             int total_income2 = gl.AirportInfo[j].slot_income + gl.AirportInfo[j].counter_income + gl.AirportInfo[j].office_income + gl.AirportInfo[j].lounge_income + gl.AirportInfo[j].fueltank_income + gl.AirportInfo[j].maintenance_income + gl.AirportInfo[j].storage_income + gl.AirportInfo[j].tax_income;
@@ -272,12 +272,12 @@ public class UserAirportList : MonoBehaviour {
         // desc
         if (gl.UserAirportListSortUp)
         {
-            int[] temp_itemOrder = new int[487];
-            for (int i = 0; i < 487; i++)
+            int[] temp_itemOrder = new int[Global.CityNum];
+            for (int i = 0; i < Global.CityNum; i++)
             {
                 temp_itemOrder[i] = gl.ItemOrder[i];
             }
-            for (int i = 0; i < 487; i++)
+            for (int i = 0; i < Global.CityNum; i++)
             {
                 if(gl.ItemOrder[i] != -1)
                 {
@@ -317,7 +317,7 @@ public class UserAirportList : MonoBehaviour {
         int user_order = int.Parse(item.gameObject.name.Replace(prefab_name, string.Empty));
         int nPossibleIdx = 0;
 
-        for (int i = 0; i < 487; i++)
+        for (int i = 0; i < Global.CityNum; i++)
         {
             if(gl.ItemOrder[i] == user_order) {
                 nPossibleIdx = i;
@@ -379,7 +379,7 @@ public class UserAirportList : MonoBehaviour {
 
                     int nPossibleIdx = 0;
 
-                    for (int i = 0; i < 487; i++)
+                    for (int i = 0; i < Global.CityNum; i++)
                     {
                         if(gl.ItemOrder[i] == user_order) {
                             nPossibleIdx = i;
