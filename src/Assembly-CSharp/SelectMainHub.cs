@@ -60,10 +60,10 @@ public class SelectMainHub : NetworkObject {
 			sel_idx[i]		  = 0;
 		}
 
-		country_order			= new int[165];
+		country_order			= new int[Global.CountryNum];
 		city_order = new int[Global.CityNum];
 		country_num_in_region	= new int[6];
-		city_num_in_country		= new int[165];
+		city_num_in_country		= new int[Global.CountryNum];
 		unit_height	   = (int)prefabScrollUnit.GetComponent<RectTransform>().rect.height;
 		setArea					= new int[6];
 
@@ -106,7 +106,7 @@ public class SelectMainHub : NetworkObject {
 			country_num_in_region[i] = 0;
 
 		// 나라별 도시 개수 초기화
-		for (int i = 0; i < 165; ++i)
+		for (int i = 0; i < Global.CountryNum; ++i)
 			city_num_in_country[i] = 0;
 
 		// 현재 도시 존재할 때 나라의 도시 개수 count
@@ -119,7 +119,7 @@ public class SelectMainHub : NetworkObject {
 		}
 
 		// 현재 도시 존재하는 나라일 때 대륙의 나라 개수 count
-		for (int i = 0; i < 165; ++i)
+		for (int i = 0; i < Global.CountryNum; ++i)
 		{
 			country_order[i] = 0;
 
@@ -131,12 +131,12 @@ public class SelectMainHub : NetworkObject {
 		for (int i = 0; i < 6; ++i)
 			for (int j = 0; j < 164; ++j)
 				if (gl.CountryContinent[j] == i && city_num_in_country[j] > 0)
-					for (int k = j+1; k < 165; ++k)
+					for (int k = j+1; k < Global.CountryNum; ++k)
 						if (gl.CountryContinent[k] == i && city_num_in_country[k] > 0)
 							if (string.Compare(gl.CountryName[j], gl.CountryName[k]) > 0) ++country_order[j]; else ++country_order[k];
 
 		// 도시 정렬
-		for (int i = 0; i < 165; ++i)
+		for (int i = 0; i < Global.CountryNum; ++i)
 			for (int j = 0; j < 486; ++j)
 				if (gl.City[j].country == i && gl.City[j].exist == 1 && gl.CitySelection[j] == 1)
 					for (int k = j+1; k < Global.CityNum; ++k)
@@ -285,7 +285,7 @@ public class SelectMainHub : NetworkObject {
 			// Country List 채우기
 			for (int i = 0; i < country_num_in_region[sel_idx[0]]; ++i)
 			{
-				for (int j = 0; j < 165; ++j)
+				for (int j = 0; j < Global.CountryNum; ++j)
 				{
 					if (gl.CountryContinent[j] == sel_idx[0] && country_order[j] == i && city_num_in_country[j] > 0)
 						addScrollViewUnit(type, i, j);
@@ -363,7 +363,7 @@ public class SelectMainHub : NetworkObject {
 			sel_idx[type] = idx;
 
 			// Update defualt Country
-			for (int i = 0; i < 165; ++i)
+			for (int i = 0; i < Global.CountryNum; ++i)
 			{
 				if (gl.CountryContinent[i] == sel_idx[0] && country_order[i] == 0 && city_num_in_country[i] > 0)
 				{
@@ -400,7 +400,7 @@ public class SelectMainHub : NetworkObject {
 		{
 			int current_country = sel_idx[1];
 
-			for (int i = 0; i < 165; ++i)
+			for (int i = 0; i < Global.CountryNum; ++i)
 			{
 				if (gl.CountryContinent[i] == sel_idx[0] && country_order[i] == idx && city_num_in_country[i] > 0)
 				{

@@ -39,7 +39,7 @@ public class AIPlayer : MonoBehaviour
 					int routeClass = g.Route [user] [r_arr_idx].classify;
 					int maxpayload = g.PlaneInfo [g.Plane [user] [i].model].max_payload;
 
-					for (int j = 0; j < 155; j++)
+					for (int j = 0; j < Global.PlaneModelNum; j++)
 					{
 						if (j == 94)
 							continue;
@@ -73,7 +73,7 @@ public class AIPlayer : MonoBehaviour
 					// max_payload 차이 0.3 - 3.0
 					if (flag_ac_buy_remove == 0) 
 					{
-						for (int j = 0; j < 155; j++)
+						for (int j = 0; j < Global.PlaneModelNum; j++)
 						{
 							if (j == 94)
 								continue;
@@ -248,8 +248,8 @@ public class AIPlayer : MonoBehaviour
 				// const add plane check
 				int addFlagSuccessfulBought = 0;
 				
-				int new_ac_model = random.Next (0, 155);
-				for (i = 0; i < 155; i++) {
+				int new_ac_model = random.Next (0, Global.PlaneModelNum);
+				for (i = 0; i < Global.PlaneModelNum; i++) {
 					if (new_ac_model != 94 && g.PlaneInfo [new_ac_model].time_production <= g.TurnNum && g.PlaneInfo [new_ac_model].time_prod_end >= g.TurnNum && g.PlaneInfo [new_ac_model].price < plane_maxprice) {
 						
 						if ((new_character == 0 && g.PlaneInfo [new_ac_model].classnum > 0 && g.PlaneInfo [new_ac_model].flight_range > 2700)
@@ -268,7 +268,7 @@ public class AIPlayer : MonoBehaviour
 							break;
 						}
 					}
-					new_ac_model = (new_ac_model + 1) % 155;
+					new_ac_model = (new_ac_model + 1) % Global.PlaneModelNum;
 					if (addFlagSuccessfulBought == 1)
 						break;
 				}

@@ -58,7 +58,7 @@ public class BuyPlane : NetworkObject {
 		model_unit_list = new List<Transform>();
 
 		// 기존 회사가 몇개가 있는지
-		for ( int i = 0; i < 155; i++ ) {
+		for ( int i = 0; i < Global.PlaneModelNum; i++ ) {
 			if ( gl.PlaneInfo[i].time_production <= gl.TurnNum && gl.PlaneInfo[i].time_prod_end > gl.TurnNum ) {
 				company_exist[gl.PlaneInfo[i].company]++;
 			}
@@ -153,7 +153,7 @@ public class BuyPlane : NetworkObject {
 			for ( int i = 0; i < 13; i++ ) {
 				for ( int j = 0; j < 9; j++ ) {
 					if ( gl.PlaneFamily[i, j] != null ) {
-						for ( int k = 0; k < 155; k++ ) {
+						for ( int k = 0; k < Global.PlaneModelNum; k++ ) {
 							if ( gl.PlaneInfo[k].company == i && gl.PlaneInfo[k].family == j
 								&& gl.PlaneInfo[k].time_production <= gl.TurnNum && gl.PlaneInfo[k].time_prod_end > gl.TurnNum ) {
 								company_idx = i;
@@ -273,7 +273,7 @@ public class BuyPlane : NetworkObject {
 		int j = 0;
 		for ( int i = 0; i < 9; i++ ) {
 			if ( gl.PlaneFamily[company_idx, i] != null ) {
-				for ( int k = 0; k < 155; k++ ) {
+				for ( int k = 0; k < Global.PlaneModelNum; k++ ) {
 					if ( gl.PlaneInfo[k].company == company_idx && gl.PlaneInfo[k].family == i 
 						&& gl.PlaneInfo[k].time_production <= gl.TurnNum && gl.PlaneInfo[k].time_prod_end > gl.TurnNum ) {
 						string str = gl.PlaneFamily[company_idx, gl.PlaneInfo[k].family] + " Family";
@@ -364,7 +364,7 @@ public class BuyPlane : NetworkObject {
 
 		// 스크롤 뷰 데이터 갱신
 		model_count = 0;
-		for ( int i = 0; i < 155; i++ ) {
+		for ( int i = 0; i < Global.PlaneModelNum; i++ ) {
 			if ( gl.PlaneInfo[i].company == company_idx && gl.PlaneInfo[i].family == family_idx
 			    && gl.PlaneInfo[i].time_production <= gl.TurnNum && gl.PlaneInfo[i].time_prod_end > gl.TurnNum ) {
 				model_unit_list[model_count].name = i.ToString();

@@ -413,7 +413,7 @@ public class PlaneListDetail : NetworkObject
 
 			if(!gl.IsAllPlaneDetail)
 			{
-				for(int p = define.None; p < 155; p++)
+				for(int p = define.None; p < Global.PlaneModelNum; p++)
 				{
 					for(int i = define.None; i < gl.PlaneNum[gl.CompanyIndex]; i++)
 					{
@@ -444,7 +444,7 @@ public class PlaneListDetail : NetworkObject
             {
                 int order = define.None;
 
-                for (int p = define.None; p < 155; p++)
+                for (int p = define.None; p < Global.PlaneModelNum; p++)
                 {
                     for (int i = define.None; i < gl.PlaneNum[gl.CompanyIndex]; i++)
                     {
