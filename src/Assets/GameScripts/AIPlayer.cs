@@ -743,19 +743,19 @@ public class AIPlayer : MonoBehaviour
 		}
 
 		// fuel cost modification
-		if (tmp_ffsum > 0 && g.HoldingFuel [user] < 40 * tmp_ffsum * 0.5f)
+		if (tmp_ffsum > 0 && g.HoldingFuel [user] < Global.FuelCapacityPerTank * tmp_ffsum * 0.5f)
 		{
-			g.AveFuelPrice [user] = (int)((g.AveFuelPrice [user] * g.HoldingFuel [user] + g.FuelPrice * 0.8f * (40 * tmp_ffsum - g.HoldingFuel [user]) ) / 
-				(g.HoldingFuel [user] + (40 * tmp_ffsum - g.HoldingFuel [user])) );
+			g.AveFuelPrice [user] = (int)((g.AveFuelPrice [user] * g.HoldingFuel [user] + g.FuelPrice * 0.8f * (Global.FuelCapacityPerTank * tmp_ffsum - g.HoldingFuel [user]) ) / 
+				(g.HoldingFuel [user] + (Global.FuelCapacityPerTank * tmp_ffsum - g.HoldingFuel [user])) );
 
 			if (g.GameLevel == 0)
-				g.CompanyCash [user] -= (long)((40 * tmp_ffsum - g.HoldingFuel [user]) * g.FuelPrice * 0.8f);
+				g.CompanyCash [user] -= (long)((Global.FuelCapacityPerTank * tmp_ffsum - g.HoldingFuel [user]) * g.FuelPrice * 0.8f);
 			else if (g.GameLevel == 1)
-				g.CompanyCash [user] -= (long)((40 * tmp_ffsum - g.HoldingFuel [user]) * g.FuelPrice * 0.7f);
+				g.CompanyCash [user] -= (long)((Global.FuelCapacityPerTank * tmp_ffsum - g.HoldingFuel [user]) * g.FuelPrice * 0.7f);
 			else if (g.GameLevel == 2)
-				g.CompanyCash [user] -= (long)((40 * tmp_ffsum - g.HoldingFuel [user]) * g.FuelPrice * 0.6f);
+				g.CompanyCash [user] -= (long)((Global.FuelCapacityPerTank * tmp_ffsum - g.HoldingFuel [user]) * g.FuelPrice * 0.6f);
 		
-			g.HoldingFuel [user] = 40 * tmp_ffsum;
+			g.HoldingFuel [user] = Global.FuelCapacityPerTank * tmp_ffsum;
 		}
 
 		// 정비창고설치

@@ -84,7 +84,7 @@ public class RequestSubManager : NetworkObject {
 				
 				if(setNum > 0) {
 					if(gl.SelectedFacility == 3) { //Tank
-					    if(Mathf.Ceil(gl.HoldingFuel[0]/40) <= totalFuelTank - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum - 1) {
+					    if(Mathf.Ceil(gl.HoldingFuel[0]/Global.FuelCapacityPerTank) <= totalFuelTank - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum - 1) {
 							Minus();
 							_isButtonTouchState = true;
 							StartCoroutine(OnMinus());
@@ -137,7 +137,7 @@ public class RequestSubManager : NetworkObject {
 	void Minus() {
 		if(setNum > 0) {
 			if(gl.SelectedFacility == 3) { //Tank
-			    if(Mathf.Ceil(gl.HoldingFuel[0]/40) <= totalFuelTank - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum - 1) {
+			    if(Mathf.Ceil(gl.HoldingFuel[0]/Global.FuelCapacityPerTank) <= totalFuelTank - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum - 1) {
 					gl.PlaySound_PlusMinus();
 					setNum--;
 					updateSetRequest();
@@ -248,12 +248,12 @@ public class RequestSubManager : NetworkObject {
 			textMonthlyCharge.text = "$" + Currency.currency(gl.AirportInfo[gl.SelectedCityforAirport].fueltank_cost) + "K";
 			setNum = gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank;
 			if(totalFuelTank > 0) {
-				textUsingRate.text = string.Format("{0:f1}", ((gl.HoldingFuel[0]/(40*totalFuelTank))*100)) + "%";
+				textUsingRate.text = string.Format("{0:f1}", ((gl.HoldingFuel[0]/(Global.FuelCapacityPerTank*totalFuelTank))*100)) + "%";
 			} else {
 				textUsingRate.text = "0%";
 			}
 			preNum = gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank;
-			preUsageRate = (gl.HoldingFuel[0]/(40*totalFuelTank))*100;
+			preUsageRate = (gl.HoldingFuel[0]/(Global.FuelCapacityPerTank*totalFuelTank))*100;
 			
 			textTotalMonthlyCostText.text = lang.getString("totalcost");
 		}
@@ -284,9 +284,9 @@ public class RequestSubManager : NetworkObject {
 		// using rate calculation
 		if(gl.SelectedFacility == 3) { //Tank
 			float newTotalFuelTank = (float)(totalFuelTank - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum);
-			if(newTotalFuelTank > 0 && (gl.HoldingFuel[0]/(40*newTotalFuelTank))*100 > 0) {
-				textUsingRate.text = string.Format("{0:f1}", ((gl.HoldingFuel[0]/(40*newTotalFuelTank))*100)) + "%";
-				newUsageRate = (gl.HoldingFuel[0]/(40*newTotalFuelTank))*100;
+			if(newTotalFuelTank > 0 && (gl.HoldingFuel[0]/(Global.FuelCapacityPerTank*newTotalFuelTank))*100 > 0) {
+				textUsingRate.text = string.Format("{0:f1}", ((gl.HoldingFuel[0]/(Global.FuelCapacityPerTank*newTotalFuelTank))*100)) + "%";
+				newUsageRate = (gl.HoldingFuel[0]/(Global.FuelCapacityPerTank*newTotalFuelTank))*100;
 			} else {
 				textUsingRate.text = "0%";
 				newUsageRate = 0;
@@ -300,7 +300,7 @@ public class RequestSubManager : NetworkObject {
 				SetGui.SetButtonEnable(buttonPlus);
 			}
 				
-			if(setNum == 0 || Mathf.Ceil(gl.HoldingFuel[0]/40) > totalFuelTank - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum - 1) {
+			if(setNum == 0 || Mathf.Ceil(gl.HoldingFuel[0]/Global.FuelCapacityPerTank) > totalFuelTank - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum - 1) {
 				SetGui.SetButtonDisable(buttonMinus);
 				stopChangeValue();
 			} else {

@@ -276,13 +276,13 @@ public class AirportUIManager : BaseObject
 			sliderTankPer.gameObject.SetActive(true);
 			sliderTankPer.enabled = true;
 			
-			if(gl.HoldingFuel[0] == 0 || (40 * totalFuelTank) == 0){
+			if(gl.HoldingFuel[0] == 0 || (Global.FuelCapacityPerTank * totalFuelTank) == 0){
 				sliderTankPer.value = 0.0f;
 				textTankPer.text = "0%";
 			}
 			else{
-				sliderTankPer.value = gl.HoldingFuel[0] / (40 * (float) totalFuelTank);
-				textTankPer.text = string.Format("{0:f1}", gl.HoldingFuel[0] / (40 * (float) totalFuelTank) * 100) + "%";
+				sliderTankPer.value = gl.HoldingFuel[0] / (Global.FuelCapacityPerTank * (float) totalFuelTank);
+				textTankPer.text = string.Format("{0:f1}", gl.HoldingFuel[0] / (Global.FuelCapacityPerTank * (float) totalFuelTank) * 100) + "%";
 			}
 			sliderTankPer.enabled = false;
 		}

@@ -164,8 +164,8 @@ public class FuelTradeVC : NetworkObject
     {
         totalFuel.text = total_oil_storage.ToString();
         holdingCapacity.text = Currency.currency((int)(gl.HoldingFuel[0])) + " Mℓ";
-        fuelStorageCapacity.text = Currency.currency(40 * total_oil_storage) + " Mℓ";
-        fuelCapacity.value = (float)(gl.HoldingFuel[0]) / (40 * total_oil_storage);
+        fuelStorageCapacity.text = Currency.currency(Global.FuelCapacityPerTank * total_oil_storage) + " Mℓ";
+        fuelCapacity.value = (float)(gl.HoldingFuel[0]) / (Global.FuelCapacityPerTank * total_oil_storage);
         fuelAveragePrice.text = "( " + lang_mgr.getString("averagepurchaseprice") + " : $ " + Currency.currencyL(gl.AveFuelPrice[0]) + "/Mℓ )";
         currentWholesalePrice.text = CustomCurrency("$ ", gl.FuelPriceHistory[0] * discountRate, "K/Mℓ");
 
@@ -203,7 +203,7 @@ public class FuelTradeVC : NetworkObject
                 SetGui.SetButtonDisable(fuelPurchasePlus);
                 SetGui.SetButtonDisable(fuelPurchaseFull);
             }
-            else if (gl.HoldingFuel[0] + fuel_count >= total_oil_storage * 40)
+            else if (gl.HoldingFuel[0] + fuel_count >= total_oil_storage * Global.FuelCapacityPerTank)
             {
                 SetGui.SetButtonDisable(fuelPurchasePlus);
                 SetGui.SetButtonDisable(fuelPurchaseFull);
@@ -283,7 +283,7 @@ public class FuelTradeVC : NetworkObject
         {
             if ((int)((fuel_count + 1) * (gl.FuelPriceHistory[0] * discountRate)) > gl.CompanyCash[0])
                 return;
-            if (gl.HoldingFuel[0] + fuel_count >= total_oil_storage * 40)
+            if (gl.HoldingFuel[0] + fuel_count >= total_oil_storage * Global.FuelCapacityPerTank)
                 return;
             gl.PlaySound_PlusMinus();
             fuel_count += 1;
@@ -308,7 +308,7 @@ public class FuelTradeVC : NetworkObject
         {
             for (int i = 0; (int)((i + 1) * (gl.FuelPriceHistory[0] * discountRate)) <= gl.CompanyCash[0]; i++)
             {
-                if (gl.HoldingFuel[0] + fuel_count >= total_oil_storage * 40)
+                if (gl.HoldingFuel[0] + fuel_count >= total_oil_storage * Global.FuelCapacityPerTank)
                 {
                     UpdateView();
                     return;
