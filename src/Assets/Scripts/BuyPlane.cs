@@ -443,8 +443,8 @@ public class BuyPlane : NetworkObject {
 			this.showMessageBox(2, 44);
 			return;
 		}
-		if ( gl.PlaneNum[0] >= 4000 ) {
-			gl.MessageAdd = 4000.ToString();
+		if ( gl.PlaneNum[0] >= Global.MaxUserPlaneNum ) {
+			gl.MessageAdd = Global.MaxUserPlaneNum.ToString();
 			this.showMessageBox(2, 73);
 			return;
 		}

@@ -363,13 +363,13 @@ public class Global : MonoBehaviour
 
     public int[] PlaneNum;
     public int[,] PlaneArrayIndex;
-    public plane[][] Plane = new plane[25][];
+    public plane[][] Plane = new plane[MaxPlayerNum][];
 
     public long[] SlotRequestTime;
     public int[,] SlotRequestAirportIdx;
 
     public int[] RouteNum;
-    public route[][] Route = new route[25][];
+    public route[][] Route = new route[MaxPlayerNum][];
     public route_pre[,] RoutePre;
     public int[,] RouteArrayIndex;
     public route_sum[,] RouteSum;

@@ -50,7 +50,7 @@ public class SaveLoadMgr : NetworkObject {
         buttonBug.transform.FindChild("Text").GetComponent<Text>().text = lang_mgr.getString("bugreport");
         buttonNext.transform.FindChild("Text").GetComponent<Text>().text = lang_mgr.getString("go");
 
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < Global.SaveSlotNum; i++)
         {
             SetGui.SetButtonEnable(buttonSlots[i]);
 
@@ -102,7 +102,7 @@ public class SaveLoadMgr : NetworkObject {
     public void BugReportMode()
     {
         onBugReport = (++onBugReport) % 2;
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < Global.SaveSlotNum; i++)
         {
             buttonDelete[i].image.sprite = spriteSlotSideBtn[onBugReport];
             SpriteState state = new SpriteState();

@@ -183,7 +183,7 @@ public class UserAirportList : MonoBehaviour {
     void GetOrder(int sort_by)
     {
         total_item_num = 0;
-            for(int i = 0 ; i < 4000 ; i++) {
+            for(int i = 0 ; i < Global.MaxUserPlaneNum ; i++) {
             gl.ItemOrder[i] = -1;
         }
 
