@@ -284,9 +284,9 @@ public class RequestSubManager : NetworkObject {
 		// using rate calculation
 		if(gl.SelectedFacility == 3) { //Tank
 			float newTotalFuelTank = totalFuelTank - gl.UserAirport[0, gl.SelectedCityforAirport].fuel_tank + setNum;
-			if(newTotalFuelTank > 0 && (gl.HoldingFuel[0]/(Global.FuelCapacityPerTank*newTotalFuelTank))*100 > 0) {
-				textUsingRate.text = string.Format("{0:f1}", ((gl.HoldingFuel[0]/(Global.FuelCapacityPerTank*newTotalFuelTank))*100)) + "%";
-				newUsageRate = (gl.HoldingFuel[0]/(Global.FuelCapacityPerTank*newTotalFuelTank))*100;
+			newUsageRate = newTotalFuelTank > 0 ? (gl.HoldingFuel[0]/(Global.FuelCapacityPerTank*newTotalFuelTank))*100 : 0;
+			if(newUsageRate > 0) {
+				textUsingRate.text = string.Format("{0:f1}", newUsageRate) + "%";
 			} else {
 				textUsingRate.text = "0%";
 				newUsageRate = 0;
