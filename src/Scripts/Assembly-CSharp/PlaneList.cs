@@ -73,7 +73,7 @@ public class PlaneList : NetworkObject
 
 	private bool is_set_view;
 
-	private bool is_tabbed;
+	private int tab_list_frame = -1;
 
 	protected override void Awake()
 	{
@@ -393,11 +393,11 @@ public class PlaneList : NetworkObject
 
 	private void TabList()
 	{
-		if (is_tabbed)
+		if (tab_list_frame == Time.frameCount)
 		{
 			return;
 		}
-		is_tabbed = true;
+		tab_list_frame = Time.frameCount;
 		gl.PlaySound_OpeningPage();
 		int num = int.Parse(EventSystem.current.currentSelectedGameObject.name.Replace(prefab_name, string.Empty));
 		gl.IsNewRoute = false;
