@@ -70,20 +70,24 @@ public class TurnTests
     }
 
     // From turn 24 the turn goes through the full-version check (a 2-year head start puts the
-    // game there); the last month ends the game (EndingVC); without the full version the store opens.
+    // game there); closing the month's view levels up a company worth 500K, with a 50K bonus; the
+    // last month ends the game (EndingVC); without the full version the store opens.
     [Fact]
     public void FullVersionCheckAndGameEnd()
     {
         var (game, gl) = Boot.Game();
         Boot.Play(game, "tap SelectLanguageVC.OnTouchApply", "tap TitleManager.OnNewGame", "hold buttonPlusPlayMode 0.2", "tap GameSetting.updateMode",
-            "hold buttonPlusYears 0.2", "hold buttonPlusYears 0.2", "tap GameSetting.updateYears", "tap GameSetting.OnNext",
+            "hold buttonPlusYears 0.2", "hold buttonPlusYears 0.2", "tap GameSetting.updateYears",
+            "hold buttonPlusMoney 0.05", "hold buttonPlusMoney 0.05", "tap GameSetting.updateMoney", "tap GameSetting.OnNext",
             "tap SceneManager.OnNextByGameSetting", "tap SelectBackgroundCities.SelectNum 0", "tap SceneManager.OnNextBySelectBackgroundCities",
             "tap SelectMainHub.OnNext", "set RegisterCompany.inputCompanyName MyAir", "tap RegisterCompany.OnInputCompanyName", "tap RegisterCompany.OnSelectCompanyLogo",
             "tap SelectCompanyLogo.OnSelectLogo 5", "tap RegisterCompany.OnNext",
             "tap Tutorial.Skip", "tap MessageMgr.buttonOk");
         Assert.Equal((24, 1), (gl.TurnNum, gl.FullVersion));
         gl.EndTurnNum = 25;  // the game's last month
-        Boot.Play(game, "tap TurnOverVC.OnTouchDestroy", "tap MainButtonManager.OnTouchButton 15");
+        Boot.Play(game, "tap TurnOverVC.OnTouchDestroy");
+        Assert.Equal((1, 550000L), (gl.User[0].level, gl.CompanyCash[0]));
+        Boot.Play(game, "tap MainButtonManager.OnTouchButton 15");
         Assert.Equal(8, gl.MessageIndex);
         Boot.Play(game, "tap MessageMgr.buttonOk", "frame 10", "tap TurnOverInfoVC.OnNext", "tap TurnOverInfoVC.OnNext");
         Assert.True(gl.IsEndTurn);

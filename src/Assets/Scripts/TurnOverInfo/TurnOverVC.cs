@@ -145,6 +145,8 @@ public class TurnOverVC : NetworkObject {
         switch (request_idx) {
             case REQUEST.LEVEL_UP:
                 gl.User[0].level = next_level[0];
+                gl.CompanyCash[0] += 50000L;
+                gl.CompanyValue[0]+= 50000L;
                 UpdateMoneyView();
                 break;
         }
