@@ -84,7 +84,8 @@ public class RouteTests
     }
 
     // A stop-over route (two legs on one long-range plane; a first try left at the plane
-    // screen, message 191, makes nothing; the same cities again, message 187) and a cargo route
+    // screen, message 191, makes nothing; declining it on the second leg's fares stays on that
+    // leg; the same cities again, message 187) and a cargo route
     // (warehouses at both ends, no service screen), in a game started in 1970; then Set All
     // Routes from the stop-over list leaves a direct route alone.
     [Fact]
@@ -109,7 +110,7 @@ public class RouteTests
         Play(game, "tap MessageMgr.buttonOk");
         Assert.Equal((0, false), (gl.RouteNum[0], gl.IsNewRoute));
         Play(game, "tap PlanetManager.OnTouchReadyToMakeRoute 0", "tap MakeRouteStopOver.OpenRoute", "press scroll_content_0/ButtonCheck", "tap SelectPlanes.Next",
-            "tap ScheduleFare.Next", "tap MessageMgr.buttonMessage", "tap SelectService.Next",
+            "tap ScheduleFare.Next", "tap MessageMgr.buttonMessage", "tap SelectService.Next", "tap ScheduleFare.Close", "tap MessageMgr.buttonCancel",
             "tap ScheduleFare.Next", "tap MessageMgr.buttonMessage", "tap SelectService.Next", "tap MessageMgr.buttonOk", "tap AirportUIManager.BackForRouteOpen");
         Assert.Equal(2, gl.RouteNum[0]);
         var (a, b) = (gl.Route[0][0], gl.Route[0][1]);

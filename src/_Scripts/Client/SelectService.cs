@@ -648,10 +648,6 @@ public class SelectService : NetworkObject {
 			return;
 		}
 		
-		gl.MakeRouteIdx = 0;
-		for(int i=0; i<5; i++) {
-			gl.MakeRouteChanged[i] = false;
-		}
 		showMessageBox(3, 191);
 	}
 	
@@ -805,6 +801,10 @@ public class SelectService : NetworkObject {
 				Response();
 			}
 		} else if (gl.MessageIndex == 191) {
+			gl.MakeRouteIdx = 0;
+			for(int i=0; i<5; i++) {
+				gl.MakeRouteChanged[i] = false;
+			}
 			gl.IsNewRoute = false;
 			Destroy(this.gameObject.transform.parent.gameObject);
 		}

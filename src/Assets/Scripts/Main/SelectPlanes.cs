@@ -979,11 +979,6 @@ public class SelectPlanes : NetworkObject
         if (gl.TutorialOn)
             return;
 
-        //reset flag for loading before view
-        for (int i = 0; i < 5; i++)
-        {
-            gl.MakeRouteChanged[i] = false;
-        }
         showMessageBox(3, 191);
     }
 
@@ -1023,6 +1018,11 @@ public class SelectPlanes : NetworkObject
     {
         base.closeMessageYes(); //NetworkObject
 
+        //reset flag for loading before view
+        for (int i = 0; i < 5; i++)
+        {
+            gl.MakeRouteChanged[i] = false;
+        }
         gl.IsNewRoute = false;
         Destroy(this.gameObject.transform.parent.gameObject);
     }

@@ -648,10 +648,6 @@ public class ScheduleFare : NetworkObject
 		if (gl.TutorialOn == true)
 			return;
 
-		gl.MakeRouteIdx = 0;
-		for (int i = 0; i < 5; i++)
-			gl.MakeRouteChanged[i] = false;
-
 		showMessageBox(3, 191);
 	}
 
@@ -811,6 +807,10 @@ public class ScheduleFare : NetworkObject
 		}
 		else if (gl.MessageIndex == 191)
 		{
+			gl.MakeRouteIdx = 0;
+			for (int i = 0; i < 5; i++)
+				gl.MakeRouteChanged[i] = false;
+
 			gl.IsNewRoute = false;
 			Destroy(gameObject.transform.parent.gameObject);
 		}
