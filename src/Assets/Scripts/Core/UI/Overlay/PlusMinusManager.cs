@@ -151,8 +151,6 @@ public class PlusMinusManager : MonoBehaviour {
         //버튼을 누르고 있는경우
         while (_isButtonTouchState)
         {
-            yield return new WaitForSeconds(0.1f);
-
             //최솟값 보다 변경된 수치가 클 경우
             if (_changeValue > _minimumValue)
             {
@@ -164,6 +162,8 @@ public class PlusMinusManager : MonoBehaviour {
                 //view update
                 updateUI();
             }
+
+            yield return new WaitForSeconds(0.1f);
         }
     }
     /// <summary> 수치를 증가하는 코루틴 함수입니다. </summary>
@@ -173,8 +173,6 @@ public class PlusMinusManager : MonoBehaviour {
         //버튼을 누르고 있는경우
         while (_isButtonTouchState)
         {
-            yield return new WaitForSeconds(0.1f);
-
             //최대값 보다 변경된 수치가 낮을 경우
             if (_changeValue < _maximumValue)
             {
@@ -186,6 +184,8 @@ public class PlusMinusManager : MonoBehaviour {
                 //view update
                 updateUI();
             }
+
+            yield return new WaitForSeconds(0.1f);
         }
     }
 
